@@ -1,0 +1,11 @@
+namespace ObvaTec.BluetoothPlugin
+{
+    public enum BluetoothServiceState
+    {
+        None,
+        Connecting,
+        Connected,
+        Failed,
+        Lost
+    }
+}

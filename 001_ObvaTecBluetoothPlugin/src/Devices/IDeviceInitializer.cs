@@ -1,0 +1,7 @@
+namespace ObvaTec.BluetoothPlugin.Devices
+{
+    public interface IDeviceInitializer
+    {
+        void InitializeDevice(IBluetoothService bluetoothService);
+    }
+}

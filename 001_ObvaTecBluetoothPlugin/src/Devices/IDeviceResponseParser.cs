@@ -1,0 +1,7 @@
+namespace ObvaTec.BluetoothPlugin.Devices
+{
+    public interface IDeviceResponseParser<TDataRecord>
+    {
+        TDataRecord ParseDeviceResponse(byte[] response);
+    }
+}

@@ -1,0 +1,8 @@
+namespace ObvaTec.BluetoothPlugin.Devices.Zephyr
+{
+    public enum ZephyrDeviceType
+    {
+        Copd,
+        Lung
+    }
+}

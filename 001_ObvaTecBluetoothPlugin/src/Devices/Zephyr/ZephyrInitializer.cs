@@ -1,0 +1,13 @@
+namespace ObvaTec.BluetoothPlugin.Devices.Zephyr
+{
+    public class ZephyrInitializer : IZephyrInitializer
+    {
+        #region IDeviceInitializer Members
+
+        public void InitializeDevice(IBluetoothService bluetoothService)
+        {
+        }
+
+        #endregion
+    }
+}

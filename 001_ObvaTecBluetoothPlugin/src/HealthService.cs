@@ -1,0 +1,8 @@
+namespace ObvaTec.BluetoothPlugin
+{
+    public enum HealthService
+    {
+        BloodPressure = 0x1007,
+        BodyWeight = 0x100F
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace ObvaTec.BluetoothPlugin
+{
+    public interface IBluetoothDeviceFinder
+    {
+        List<IBluetoothDevice> Devices { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ObvaTec.BluetoothPlugin
+{
+    public interface IBluetoothDeviceFinderFactory
+    {
+        bool CheckEnabled();
+
+        IBluetoothDeviceFinder CreateFinder();
+    }
+}

@@ -1,0 +1,9 @@
+namespace ObvaTec.BluetoothPlugin
+{
+    public interface IBluetoothHealthServiceFactory
+    {
+        bool CheckEnabled();
+
+        IBluetoothHealthService Create(HealthService service);
+    }
+}

@@ -1,0 +1,9 @@
+namespace ObvaTec.BluetoothPlugin
+{
+    public interface IBluetoothServiceFactory
+    {
+        IBluetoothService Create();
+
+        IBluetoothService CreateMyGlucoHealth();
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace ObvaTec.BluetoothPlugin
+{
+    public interface IBluetoothThread : IDisposable
+    {
+        void Cancel();
+
+        void Start();
+    }
+}

@@ -1,0 +1,7 @@
+namespace ObvaTec.BluetoothPlugin
+{
+    public interface IRequestBluetoothService
+    {
+        void RequestSystemBluetooth();
+    }
+}

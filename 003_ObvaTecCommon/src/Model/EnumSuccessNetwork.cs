@@ -1,0 +1,9 @@
+namespace ObvaTec.Common.Model
+{
+    public enum EnumSuccessNetwork
+    {
+        Success,
+        Failed,
+        Offline
+    }
+}

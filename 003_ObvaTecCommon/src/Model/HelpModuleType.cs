@@ -1,0 +1,7 @@
+namespace ObvaTec.Common.Model
+{
+    public enum HelpModuleType
+    {
+        HelpTest
+    }
+}

@@ -1,0 +1,46 @@
+using System.Linq;
+
+namespace ObvaTec.Common.Portable.Services.NetServices
+{
+    using System;
+
+    using ObvaTec.Common.Model;
+    using ObvaTec.Common.Services;
+
+    using Newtonsoft.Json;
+
+    public class DomainService : ServiceBase, IDomainService
+    {
+        private IRestClient _client;
+
+        public void GetDomains(Action<bool, System.Collections.Generic.List<Domain>> callback)
+        {
+            var request = BuildRequest("sites.json");
+            _client = BuildClient("https://care.carehost.example");
+
+            _client.ExecuteAsync(request, response =>
+            {
+                if (response.StatusCode == 200)
+                {
+                    var result = JsonConvert.DeserializeObject<DomainList>(response.Content).Items;
+                    if (!result.Any(x => x.SiteUrl.Contains("caredev.")))
+                    {
+                        result.Add(new Domain
+                        {
+                            IcalFeedUrl = "https://caredev.carehost.example/calendar/sync/getChanges",
+                            Name = "caredev.carehost.example",
+                            SiteUrl = "https://caredev.carehost.example/"
+                        });
+                    }
+
+                    callback.Invoke(true, result);
+                }
+                else
+                {
+                    callback.Invoke(false, null);
+                }
+                _client = null;
+            });
+        }
+    }
+}

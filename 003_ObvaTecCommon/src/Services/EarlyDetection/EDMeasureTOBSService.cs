@@ -1,0 +1,37 @@
+using ObvaTec.Common.Model.EarlyDetection;
+using ObvaTec.Common.Portable.Services.NetServices;
+using ObvaTec.Common.Services.Analytics;
+using Cirrious.CrossCore;
+using Newtonsoft.Json.Linq;
+
+namespace ObvaTec.Common.Services.EarlyDetection
+{	
+	public class EDMeasureTOBSService : IBaseMeasureService<TobsData>
+	{
+        public void Post(string url, TobsData data, System.Action<bool, string, Cirrious.CrossCore.UI.MvxColor> callback)
+		{
+			var service = new BaseMeasureSevice<TobsData>();
+            service.Post(url, data,
+			    getResponseObjectFromJObject: jobj =>
+                {
+                    var dataResponse = jobj.ToObject<TobsData>();
+                    return dataResponse;
+                },
+			    callback: callback,
+				callBackMessageFormatter: (responseObject) => 
+                {
+					if (responseObject.Messages != null)
+					{
+						return string.Join("\n\n", responseObject.Messages);
+					}
+
+					Mvx.GetSingleton<IInsightsService>().ReportMessage (AnalyticsEventNames.NULLREFERENCE, AnalyticsKeyNames.MESSAGESNULLREFERENCE, "TOBS");
+
+					return "data_submitted_succesfully".Local();
+					
+				},
+				handleErrorEndPoint: "TOBS"
+              );
+		}
+	}
+}

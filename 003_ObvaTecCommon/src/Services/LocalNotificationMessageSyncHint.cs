@@ -1,0 +1,9 @@
+using Cirrious.MvvmCross.ViewModels;
+
+namespace ObvaTec.Common.Services
+{
+	public class LocalNotificationMessageSyncHint : MvxPresentationHint 
+	{
+	
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+using Cirrious.CrossCore;
+namespace ObvaTec.Common.Services.Repository
+{
+    public class CSVPrimaryKeyException : Exception
+    {
+        public CSVPrimaryKeyException() : base("Primary key exception violation") 
+        {
+        }
+    }
+}

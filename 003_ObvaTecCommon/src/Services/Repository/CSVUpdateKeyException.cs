@@ -1,0 +1,11 @@
+using System;
+using Cirrious.CrossCore;
+namespace ObvaTec.Common.Services.Repository
+{
+    public class CSVUpdateKeyException : Exception
+    {
+        public CSVUpdateKeyException() : base("Element not exist to update") 
+        {
+        }
+    }
+}

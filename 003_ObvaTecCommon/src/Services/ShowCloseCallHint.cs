@@ -1,0 +1,8 @@
+using Cirrious.MvvmCross.ViewModels;
+
+namespace ObvaTec.Common.Services
+{
+    public class ShowCloseCallHint : MvxPresentationHint
+    {
+    }
+}

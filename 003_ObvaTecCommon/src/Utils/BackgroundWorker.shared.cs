@@ -1,0 +1,4 @@
+namespace ObvaTec.Common.Utils
+{
+    internal delegate void TimerCallback(object state);
+}

@@ -1,0 +1,7 @@
+namespace ObvaTec.Common.ViewModels.Questions
+{
+    public interface IVisibleAware
+    {
+        void IsVisible(bool isVisible);
+    }
+}

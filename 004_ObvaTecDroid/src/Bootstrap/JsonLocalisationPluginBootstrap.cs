@@ -1,0 +1,7 @@
+using Cirrious.CrossCore.Plugins;
+using Cirrious.MvvmCross.Plugins.JsonLocalisation;
+
+namespace ObvaTec.Droid.Bootstrap
+{
+    public class JsonLocalisationPluginBootstrap : MvxPluginBootstrapAction<PluginLoader> { }
+}

@@ -1,0 +1,7 @@
+using Cirrious.CrossCore.Plugins;
+using Cirrious.MvvmCross.Plugins.Json;
+
+namespace ObvaTec.Droid.Bootstrap
+{
+    public class JsonPluginBootstrap : MvxPluginBootstrapAction<PluginLoader> { }
+}
