@@ -8,6 +8,10 @@ namespace ObvaTec.BluetoothPlugin
             BP_Dia = 1,
             BP_Pulse = 3,
             Weight = 101,
+            Sys = BP_Sys,
+            Dia = BP_Dia,
+            Pulse = BP_Pulse,
+            kWeightMeasurement = Weight,
         }
 
         public BluetoothHealthReading(ReadingName name, int value)

@@ -6,6 +6,8 @@ namespace ObvaTec.BluetoothPlugin
         Connecting,
         Connected,
         Failed,
-        Lost
+        Lost,
+        ConnectionFailed = Failed,
+        ConnectionLost = Lost
     }
 }

@@ -3,6 +3,7 @@ namespace ObvaTec.BluetoothPlugin
     public enum HealthService
     {
         BloodPressure = 0x1007,
-        BodyWeight = 0x100F
+        BodyWeight = 0x100F,
+        WeightScaleService = BodyWeight
     }
 }

@@ -1,0 +1,6 @@
+namespace ObvaTec.BluetoothPlugin.Devices.MyGlucoHealth
+{
+    public interface IMyGlucoHealthDeviceFinder : IDeviceFinder<IMyGlucoHealthDevice>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ObvaTec.BluetoothPlugin.Devices.MyGlucoHealth
+{
+    public interface IMyGlucoHealthInitializer : IDeviceInitializer
+    {
+    }
+}

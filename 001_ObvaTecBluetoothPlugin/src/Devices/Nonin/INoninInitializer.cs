@@ -1,0 +1,6 @@
+namespace ObvaTec.BluetoothPlugin.Devices.Nonin
+{
+    public interface INoninInitializer : IDeviceInitializer
+    {
+    }
+}

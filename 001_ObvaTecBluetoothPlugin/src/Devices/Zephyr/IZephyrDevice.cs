@@ -1,0 +1,6 @@
+namespace ObvaTec.BluetoothPlugin.Devices.Zephyr
+{
+    public interface IZephyrDevice : IDevice<ZephyrRecord>
+    {
+    }
+}
