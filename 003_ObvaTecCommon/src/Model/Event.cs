@@ -5,7 +5,6 @@
  */
 using System;
 using Cirrious.CrossCore;
-using ObvaTec.Common.Services.Language;
 using Newtonsoft.Json;
 using ObvaTec.Common.Services.Repository;
 

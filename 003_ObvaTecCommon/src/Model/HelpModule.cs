@@ -3,7 +3,6 @@
  */
 using System.IO;
 using System.Net.Http;
-using ObvaTec.Common.Services.Language;
 using Newtonsoft.Json;
 
 namespace ObvaTec.Common.Model

@@ -2,6 +2,7 @@ namespace ObvaTec.Common.Model
 {
     public enum HelpModuleType
     {
-        HelpTest
+        HelpTest,
+        DocumentWeb = HelpTest
     }
 }

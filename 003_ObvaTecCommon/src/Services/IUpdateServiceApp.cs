@@ -13,7 +13,7 @@ namespace ObvaTec.Common.Services
 
         void CheckHotFixUpdate(Action<int, string> findUpdateCallback);
 
-        void DoUpdate(string versionCode, Action<int> showPercentage, Action finishWithErrors);
+        void DoUpdate(string versionCode, Action<int> showPercentage, Action finishWithErrors = null);
 
         void Cancel();
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ObvaTec.Common.Exceptions;
 using ObvaTec.Common.Portable.Services.NetServices;
 using ObvaTec.Common.Services;
 using ObvaTec.Common.Services.COPD;
@@ -104,7 +103,7 @@ namespace ObvaTec.Common.ViewModels
 			{
 				return new MvxCommand(() =>
 				                      {
-					ReloadData( requireFetch: true );
+					ReloadData( forceRemoteReload: true );
 				});
 			}
 		}

@@ -11,6 +11,7 @@ using ObvaTec.Common.Interaction.BeforeSubmit;
 using ObvaTec.Common.Interaction.ChangeVisibility;
 using ObvaTec.Common.Interaction.UnSelectAll;
 using ObvaTec.Common.Interaction.ScrollTo;
+using ObvaTec.Common.Interaction.ResetForm;
 using ObvaTec.Common.Model;
 using ObvaTec.Common.Utils;
 using ObvaTec.Common.Utils.AutoForm;

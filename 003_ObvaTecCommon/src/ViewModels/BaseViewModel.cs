@@ -137,7 +137,7 @@ namespace ObvaTec.Common.ViewModels
         {
             ShowViewModel<MessageDetailViewModel>(new
             {
-                messageId = _curMessage.Id
+                id = _curMessage.Id
 
             });
         }

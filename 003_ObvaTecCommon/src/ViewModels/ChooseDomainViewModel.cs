@@ -358,9 +358,9 @@ namespace ObvaTec.Common.ViewModels
             else
                 ShowViewModel<ModuleMenuViewModel>(new
                 {
-                    userId = _appSettings.UserId,
+                    userid = _appSettings.UserId,
                     userName = _appSettings.FullName,
-                    userSex = _appSettings.UserSex
+                    sex = _appSettings.UserSex
                 });
         }
 

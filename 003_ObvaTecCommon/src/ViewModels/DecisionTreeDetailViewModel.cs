@@ -1,7 +1,6 @@
 using System.Windows.Input;
 using Cirrious.MvvmCross.Plugins.Network.Reachability;
 using Cirrious.MvvmCross.ViewModels;
-using ObvaTec.Common.Interaction.ChangeLocation;
 using ObvaTec.Common.Interaction.Confirm;
 using ObvaTec.Common.Model;
 using ObvaTec.Common.Model.DecisionTrees;

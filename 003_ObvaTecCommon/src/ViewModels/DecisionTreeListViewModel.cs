@@ -59,7 +59,7 @@ namespace ObvaTec.Common.ViewModels
 
 		private void DoSelectItem(string str)
 		{
-			ShowViewModel<DecisionTreeListDetailViewModel>(new { str = str });
+			ShowViewModel<DecisionTreeListDetailViewModel>(new { strItem = str });
 		}
 
 

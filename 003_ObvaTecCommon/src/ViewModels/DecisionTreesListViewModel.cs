@@ -150,7 +150,7 @@ namespace ObvaTec.Common.ViewModels
 		{
 			if (tree != null)
 			{
-				ShowViewModel<DecisionTreeMainElementViewModel>(new { name = tree.name });
+				ShowViewModel<DecisionTreeMainElementViewModel>(new { treeName = tree.name });
 			}
 		}
 			

@@ -6,7 +6,6 @@ using ObvaTec.Common.Portable.Services.EarlyDetection;
 using ObvaTec.Common.Services;
 using ObvaTec.Common.Services.Repository;
 using ObvaTec.Common.Services.Saml;
-using ObvaTec.Common.Services.Strings;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

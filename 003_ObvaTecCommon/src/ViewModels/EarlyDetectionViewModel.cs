@@ -124,9 +124,9 @@ namespace ObvaTec.Common.ViewModels
         {
           ShowViewModel<AttentionCitizenListViewModel>(new {
                 userid = _currentUser.Id,
-                username = _currentUser.fullname,
+                userName = _currentUser.fullname,
                 sex = _currentUser.Sex,
-                avatar = _currentUser.Image
+                image = _currentUser.Image
             });
         }
 

@@ -42,7 +42,7 @@ namespace ObvaTec.Common.ViewModels
 		public ICommand CommandItemSelected
 		{
 			get { return new MvxCommand<HelpModule>(helpElement => { 
-					ShowViewModel<HelpDetailViewModel>(new { helpType = helpElement.HelpModuleType }); 
+					ShowViewModel<HelpDetailViewModel>(new { helpElementModule = helpElement.HelpModuleType }); 
 				});
 			}        
 		}

@@ -1,5 +1,4 @@
 using Cirrious.MvvmCross.ViewModels;
-using ObvaTec.Common.Exceptions;
 using Cirrious.MvvmCross.Plugins.Network.Reachability;
 using ObvaTec.Common.Portable.Services.NetServices;
 using ObvaTec.Common.Services;

@@ -56,7 +56,7 @@ namespace ObvaTec.Common.ViewModels
         public IMvxCommand ShowReminderCommand
         {
             get { return new MvxCommand<Event>((Event e) => {
-                ShowViewModel<ReminderViewModel>(new { messageId = e.Id });
+                ShowViewModel<ReminderViewModel>(new { id = e.Id });
             });}
         }
         public IMvxCommand ForceReloadCommand { get { return new MvxCommand(() => ReloadData(true)); } }

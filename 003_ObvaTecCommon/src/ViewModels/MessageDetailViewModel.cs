@@ -3,9 +3,9 @@ using System.Linq;
 using Cirrious.CrossCore;
 using Cirrious.MvvmCross.Plugins.Messenger;
 using Cirrious.MvvmCross.ViewModels;
-using ObvaTec.Common.Exceptions;
 using Cirrious.MvvmCross.Plugins.Network.Reachability;
 using ObvaTec.Common.Messages;
+using ReminderNotificationMessage = ObvaTec.Common.Messages.ReminderNotificationMessage;
 using ObvaTec.Common.Services;
 using ObvaTec.Common.Services.Notifications;
 using ObvaTec.Common.Services.Repository;
@@ -157,9 +157,9 @@ namespace ObvaTec.Common.ViewModels
                                       {
                     ShowViewModel<MessageResponseViewModel>(new
                                                             {
-                        baseURL = AppSettings.DomainUrl,
-                        id = Message.Id,
-                        responderId = Message.SenderId
+                        domainUrl = AppSettings.DomainUrl,
+                        messageId = Message.Id,
+                        senderId = Message.SenderId
                     });
                 });
             }

@@ -1,6 +1,5 @@
 using System;
 using ObvaTec.Common.Interaction.ManualInput;
-using ObvaTec.Common.Exceptions;
 using ObvaTec.Common.Portable.Services.NetServices;
 using ObvaTec.Common.Services;
 using ObvaTec.Common.Services.COPD;
@@ -71,7 +70,7 @@ namespace ObvaTec.Common.ViewModels
 		{
 			get
 			{
-				return new MvxCommand(() => ReloadData( requireFetch: true ));
+				return new MvxCommand(() => ReloadData( forceRemoteReload: true ));
 			}
 		}
 
@@ -89,7 +88,7 @@ namespace ObvaTec.Common.ViewModels
 		{
 			get
 			{
-				return new MvxCommand(() => ReloadData( requireFetch: true ));
+				return new MvxCommand(() => ReloadData( forceRemoteReload: true ));
 			}
 		}
 

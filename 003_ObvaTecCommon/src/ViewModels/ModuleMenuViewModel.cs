@@ -6,7 +6,6 @@ using System.Linq;
 using Cirrious.CrossCore;
 using Cirrious.MvvmCross.Plugins.Messenger;
 using Cirrious.MvvmCross.ViewModels;
-using ObvaTec.Common.Constants;
 using ObvaTec.Common.Messages;
 using ObvaTec.Common.Model.Lin;
 using ObvaTec.Common.Services;
@@ -215,15 +214,15 @@ namespace ObvaTec.Common.ViewModels
                     break;
 
                 case CareModuleType.Measurement:
-                    ShowViewModel<MeasureViewModel>(new { id = _currentUserId });
+                    ShowViewModel<MeasureViewModel>(new { currentUserId = _currentUserId });
                     break;
 
                 case CareModuleType.CustomMeasurement:
-                    ShowViewModel<CustomMeasurementViewModel>(new { measurementId = careModule.Id, id = _currentUserId });
+                    ShowViewModel<CustomMeasurementViewModel>(new { measurementId = careModule.Id, currentUserId = _currentUserId });
                     break;
 
                 case CareModuleType.PregnantMeasure:
-                    ShowViewModel<PregnantMeasureViewModel>(new { id = _currentUserId });
+                    ShowViewModel<PregnantMeasureViewModel>(new { currentUserId = _currentUserId });
                     break;
 
                 case CareModuleType.MobileWebHome:
@@ -244,23 +243,23 @@ namespace ObvaTec.Common.ViewModels
                     break;
 
                 case CareModuleType.BloodPressure:
-                    ShowViewModel<BloodPressureViewModel>(new { id = _currentUserId });
+                    ShowViewModel<BloodPressureViewModel>(new { currentUserId = _currentUserId });
                     break;
 
                 case CareModuleType.Weight:
-                    ShowViewModel<WeightViewModel>(new { id = _currentUserId });
+                    ShowViewModel<WeightViewModel>(new { currentUserId = _currentUserId });
                     break;
 
                 case CareModuleType.BloodSugar:
-                    ShowViewModel<MyGlucoHealthViewModel>(new { id = _currentUserId });
+                    ShowViewModel<MyGlucoHealthViewModel>(new { currentUserId = _currentUserId });
                     break;
 
                 case CareModuleType.HeartOxygen:
-                    ShowViewModel<NoninViewModel>(new { id = _currentUserId });
+                    ShowViewModel<NoninViewModel>(new { currentUserId = _currentUserId });
                     break;
 
                 case CareModuleType.Spirometer:
-                    ShowViewModel<ZephyrViewModel>(new { id = _currentUserId });
+                    ShowViewModel<ZephyrViewModel>(new { currentUserId = _currentUserId });
                     break;
 
                 case CareModuleType.DecisionTree:
@@ -268,47 +267,47 @@ namespace ObvaTec.Common.ViewModels
                     break;
 
                 case CareModuleType.DepressionScale:
-                    ShowViewModel<EDDepressionViewModel>(new { id = _currentUserId });
+                    ShowViewModel<EDDepressionViewModel>(new { userid = _currentUserId });
                     break;
 
                 case CareModuleType.MainParameter:
-                    ShowViewModel<TOBSViewModel>(new { id = _currentUserId });
+                    ShowViewModel<TOBSViewModel>(new { userid = _currentUserId });
                     break;
 
                 case CareModuleType.ChangeSchema:
-                    ShowViewModel<EDChangeSchemaViewModel>(new { id = _currentUserId });
+                    ShowViewModel<EDChangeSchemaViewModel>(new { userid = _currentUserId });
                     break;
 
                 case CareModuleType.StoleGangTest:
-                    ShowViewModel<EDChairTestViewModel>(new { id = _currentUserId });
+                    ShowViewModel<EDChairTestViewModel>(new { userid = _currentUserId });
                     break;
 
                 case CareModuleType.NutriEvalutation:
-                    ShowViewModel<EDNutritionSchemaViewModel>(new { id = _currentUserId });
+                    ShowViewModel<EDNutritionSchemaViewModel>(new { userid = _currentUserId });
                     break;
 
                 case CareModuleType.PainScale:
-                    ShowViewModel<EDPainScaleViewModel>(new { id = _currentUserId, sex = _currentUserSex });
+                    ShowViewModel<EDPainScaleViewModel>(new { userid = _currentUserId, sex = _currentUserSex });
                     break;
 
                 case CareModuleType.HoldWheel:
-                    ShowViewModel<EDWheelViewModel>(new { id = _currentUserId, sex = _currentUserSex });
+                    ShowViewModel<EDWheelViewModel>(new { userid = _currentUserId, sex = _currentUserSex });
                     break;
                     
                 case CareModuleType.BMI:
-                    ShowViewModel<EDBMIFormViewModel>(new { id = _currentUserId });
+                    ShowViewModel<EDBMIFormViewModel>(new { userId = _currentUserId });
                     break;
 
                 case CareModuleType.VideoUsers:
-                    ShowViewModel<VideoMeetingListModuleViewModel>(new { id = _currentUserId });
+                    ShowViewModel<VideoMeetingListModuleViewModel>(new { userId = _currentUserId });
                     break;
 
                 case CareModuleType.FallRegistration:
-                    ShowViewModel<EDFallRegistrationViewModel>(new { id = _currentUserId });
+                    ShowViewModel<EDFallRegistrationViewModel>(new { userid = _currentUserId });
                     break;
 
                 case CareModuleType.EarlySigns:
-                    ShowViewModel<EDEarlySignsViewModel>(new { id = _currentUserId, sex = _appSettings.UserSex });
+                    ShowViewModel<EDEarlySignsViewModel>(new { userid = _currentUserId, sex = _appSettings.UserSex });
                     break;
 
                 case CareModuleType.VideoCallCenter:
@@ -331,7 +330,7 @@ namespace ObvaTec.Common.ViewModels
                         // Call them
                         Mvx.GetSingleton<IVideoMeetingApp>().CallTo(candidate.UserId.ToString(), candidate.Username,
                             candidate.FullName,
-                            isCallCenter: true);
+                            newMeeting: true);
                     }
                 },
                 (onDuty) =>

@@ -8,6 +8,7 @@ using Cirrious.MvvmCross.ViewModels;
 using ObvaTec.Common.Interaction.PostponeInterval;
 using ObvaTec.Common.Interaction.ReminderNotification;
 using ObvaTec.Common.Messages;
+using ReminderNotificationMessage = ObvaTec.Common.Messages.ReminderNotificationMessage;
 using ObvaTec.Common.Model;
 using ObvaTec.Common.Services.Notifications;
 using ObvaTec.Common.Services.Repository;

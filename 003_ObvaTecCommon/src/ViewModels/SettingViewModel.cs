@@ -1,4 +1,3 @@
-using ObvaTec.Common.Models.TriggerPluginModels.Domain;
 
 namespace ObvaTec.Common.ViewModels
 {

@@ -4,7 +4,6 @@ using Cirrious.CrossCore;
 using System.Windows.Input;
 using Cirrious.MvvmCross.ViewModels;
 using ObvaTec.BluetoothPlugin;
-using ObvaTec.Common.Extensions;
 using ObvaTec.Common.Interaction.Confirm;
 using ObvaTec.Common.Interaction.Detail;
 using ObvaTec.Common.Model;
@@ -367,7 +366,7 @@ namespace ObvaTec.Common.ViewModels
 
         private void GotoDetail(SETTINGS_VIEWTYPE ViewId)
         {
-             ShowViewModel<SettingsDetailViewModel>( new { ObjectId = ViewId });
+             ShowViewModel<SettingsDetailViewModel>( new { viewId = ViewId });
         }
 
 	}

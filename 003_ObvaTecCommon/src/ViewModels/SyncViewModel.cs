@@ -14,7 +14,6 @@ using ObvaTec.Common.Services.COPD;
 using ObvaTec.Common.Services.MP3;
 using ObvaTec.Common.Services.Repository;
 using ObvaTec.Common.Services.Saml;
-using ObvaTec.Common.Services.ServerInformation;
 using ObvaTec.Common.Services.Time;
 using ObvaTec.Common.Utils;
 using ObvaTec.Common.Portable.Services.NetServices;

@@ -8,7 +8,7 @@ namespace ObvaTec.Common.Interaction.Error
     {
         public event EventHandler<MvxValueEventArgs<ErrorMessage>> Occurred;
 
-        public void Raise(string title, string message, Action onFinishAction = null)
+        public void Raise(string title, string message, Action onFinishAction)
         {
             var handler = Occurred;
             if (handler != null)

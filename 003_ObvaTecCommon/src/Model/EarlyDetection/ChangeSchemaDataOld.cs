@@ -2,14 +2,10 @@ using System;
 using Cirrious.CrossCore;
 using Cirrious.CrossCore.Platform;
 using ObvaTec.Common.Services.Repository;
-using ObvaTec.Common.ViewModel.Enums;
-using ObvaTec.Common.ViewModel.Services.SyncAdapter;
 using ObvaTec.Common.Services.Repository;
 using ObvaTec.Common.Utils.Validation;
-using ObvaTec.Common.Utils.AppService;
 using Newtonsoft.Json;
 using System.Linq;
-using ObvaTec.Common.Utils.Helper;
 using System.Collections.Generic;
 using Cirrious.MvvmCross.Localization;
 

@@ -5,7 +5,6 @@ using ObvaTec.Common.Utils.AutoForm;
 using Newtonsoft.Json;
 using ObvaTec.Common.Utils.Validation;
 using ObvaTec.Common.Services.Repository;
-using ObvaTec.Common.Services.Network;
 
 
 namespace ObvaTec.Common.Model.EarlyDetection

@@ -76,6 +76,10 @@ namespace ObvaTec.Common.Model.EarlyDetection
         Delete,
         EndSubmit,
         Cancel,
-        CancelPosition
+        CancelPosition,
+        CorrectPosition = PositionEnd,
+        Move = StartMovement,
+        Deleted = Delete,
+        Submitted = EndSubmit
     }
 }

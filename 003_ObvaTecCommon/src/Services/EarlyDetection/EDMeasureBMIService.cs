@@ -3,7 +3,6 @@ using ObvaTec.Common.Portable.Services.NetServices;
 using ObvaTec.Common.Services.Analytics;
 using Cirrious.CrossCore;
 using Cirrious.CrossCore.UI;
-using ObvaTec.Plugin.Bluetooth.Plugin;
 using System;
 
 namespace ObvaTec.Common.Services.EarlyDetection

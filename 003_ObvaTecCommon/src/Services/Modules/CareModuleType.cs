@@ -1,7 +1,7 @@
 /*
  * Identifies every module the app can open, from settings and calendar to measurements,
  * questionnaires, video calls and fall registration. Each member has an explicit value, from 0 to
- * 31 with no gaps, so stored or transmitted integers stay valid if the members are reordered.
+ * 32 with no gaps, so stored or transmitted integers stay valid if the members are reordered.
  */
 namespace ObvaTec.Common.Services.Modules
 {
@@ -42,6 +42,7 @@ namespace ObvaTec.Common.Services.Modules
         EarlySigns = 28,
         VideoUsers = 29,
         FallRegistration = 30,
-        VideoCallCenter = 31
+        VideoCallCenter = 31,
+        AddMyCalendar = 32
     }
 }

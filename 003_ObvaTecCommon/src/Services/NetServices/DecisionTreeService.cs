@@ -78,9 +78,9 @@ namespace ObvaTec.Common.Services.NetServices
             return tree;
         }
 
-        private DecisionTree DeserializeDecisionTree(JToken decisionTreeJson)
+        private Model.DecisionTrees.DecisionTree DeserializeDecisionTree(JToken decisionTreeJson)
         {
-            var tree = new DecisionTree();
+            var tree = new Model.DecisionTrees.DecisionTree();
             if (decisionTreeJson != null && decisionTreeJson.HasValues)
             {
                 tree.question = ManualDeserializeQuestion(decisionTreeJson.SelectToken("question"));

@@ -72,6 +72,6 @@ namespace ObvaTec.Common.Services.NetServices
 
         void PostReport(LogReport logReport, Action<string> callback);
 
-        void MarkReadMessage(Message message, Action<bool, string> callback);
+        void MarkReadMessage(Message message, Action<bool, string> callback = null);
     }
 }

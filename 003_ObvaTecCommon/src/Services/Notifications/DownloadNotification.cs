@@ -5,7 +5,6 @@ using ObvaTec.Common.Messages;
 using Cirrious.MvvmCross.Plugins.Messenger;
 using ObvaTec.Common.Model;
 using ObvaTec.Common.Services.Repository;
-using ObvaTec.Common.Services.LocalStorage;
 using ObvaTec.Common.Services.Time;
 using ObvaTec.Common.Utils;
 using ObvaTec.Common.ViewModels;

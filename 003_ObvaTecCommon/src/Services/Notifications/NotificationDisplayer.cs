@@ -9,7 +9,6 @@ using ObvaTec.Common.Messages;
 using Cirrious.MvvmCross.Plugins.Messenger;
 using ObvaTec.Common.Model;
 using ObvaTec.Common.Services.Repository;
-using ObvaTec.Common.Services.LocalStorage;
 using ObvaTec.Common.Services.NetServices;
 using ObvaTec.Common.Services.Time;
 using ObvaTec.Common.Utils;
@@ -165,7 +164,7 @@ namespace ObvaTec.Common.Services.Notifications
                 if (orderedEvents.Any())
                 {
                     var mostRecentEvent = orderedEvents.First();
-                    ShowViewModel<ReminderViewModel>(new { eventId = mostRecentEvent.Id});
+                    ShowViewModel<ReminderViewModel>(new { id = mostRecentEvent.Id});
                     _messenger.Publish(new ReminderNotificationMessage(this, mostRecentEvent.Id));
                     UpdateBadgeCount();
                 }

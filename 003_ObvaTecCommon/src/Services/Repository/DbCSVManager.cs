@@ -43,7 +43,7 @@ namespace ObvaTec.Common.Services.Repository
 
         public List<Alarm> GetAllSetAlarms()
         {
-            return _db.Alarms.ToList(addBrackets: false);
+            return _db.Alarms.ToList(secure: false);
         }
         public void ClearAllSetAlarms()
         {
@@ -297,7 +297,7 @@ namespace ObvaTec.Common.Services.Repository
         #region MP3 Audio Descriptions
         public List<AudioFileDescription> GetAudioFileDescriptions()
         {
-            return _db.AudioFileDescriptions.ToList(addBrackets:false);
+            return _db.AudioFileDescriptions.ToList(secure: false);
         }
 
         public void ReplaceAudioFileDescriptions(List<AudioFileDescription> descriptions)

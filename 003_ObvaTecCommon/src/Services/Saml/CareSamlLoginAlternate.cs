@@ -52,7 +52,7 @@ namespace ObvaTec.Common.Services.Saml
         /// </summary>
         public void Start()
         {
-            if (CurrentState != CareSamlLoginState.NotStarted)
+            if (CurrentState != CareSamlLoginState.Initialised)
                 throw new Exception ("You cannot start a login more than once");
 
             // Get the state parameter for the SAML authentication

@@ -8,7 +8,7 @@ namespace ObvaTec.Common.Services.Saml
         {
             switch (state)
             {
-                case CareSamlLoginState.NotStarted:
+                case CareSamlLoginState.Initialised:
                 case CareSamlLoginState.AttemptingPreAuth:
                 case CareSamlLoginState.AuthStateAvailable:
                 case CareSamlLoginState.AttemptingLogin:

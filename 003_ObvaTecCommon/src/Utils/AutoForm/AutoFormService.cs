@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Cirrious.CrossCore.UI;
-using ObvaTec.BluetoothPlugin.Extensions;
 using ObvaTec.Common.ViewModels;
 
 namespace ObvaTec.Common.Utils.AutoForm

@@ -5,7 +5,6 @@ using ObvaTec.Common.Services;
 using ObvaTec.Common.Services.Saml;
 using ObvaTec.Common.ViewModels.Questions;
 using Cirrious.MvvmCross.Plugins.Network.Reachability;
-using ObvaTec.Common.Services.Soap;
 using System.Windows.Input;
 using Cirrious.MvvmCross.ViewModels;
 

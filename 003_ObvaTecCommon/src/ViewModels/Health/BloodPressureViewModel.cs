@@ -10,10 +10,7 @@ using ObvaTec.Common.Services;
 using ObvaTec.Common.Services.NetServices;
 using ObvaTec.Common.Services.Saml;
 using ObvaTec.Common.ViewModels.Questions;
-using ObvaTec.Common.ViewModels.RecordDates;
-using ObvaTec.Common.Views.RecordsDates;
 using Cirrious.MvvmCross.Plugins.Network.Reachability;
-using ObvaTec.Common.Services.Soap;
 
 namespace ObvaTec.Common.ViewModels.Health
 {
@@ -219,7 +216,7 @@ namespace ObvaTec.Common.ViewModels.Health
         {
             Mvx.Trace("Submit Back: {0} {1}", result, message);
             IsSubmitting = false;
-            if (result == EnumSuccessNetwork.None)
+            if (result == EnumSuccessNetwork.Success)
             {
                 RaiseError("", message, () =>
                 {

@@ -8,6 +8,7 @@
  * RetrieveDeviceData gathers it.
  */
 using System.Collections.Generic;
+using Cirrious.CrossCore;
 using Cirrious.CrossCore.Core;
 using Cirrious.MvvmCross.Plugins.Network.Reachability;
 using Cirrious.MvvmCross.ViewModels;
@@ -166,7 +167,7 @@ namespace ObvaTec.Common.ViewModels.Health
 
             // Both outcomes show the returned message; only success clears Weight and Comment, so
             // the next submit needs a new reading.
-            if (result == EnumSuccessNetwork.OK)
+            if (result == EnumSuccessNetwork.Success)
             {
                 RaiseError("", message, () => { });
                 Weight = 0;

@@ -9,8 +9,6 @@ using ObvaTec.Common.Model;
 using ObvaTec.Common.Services;
 using ObvaTec.Common.Services.NetServices;
 using ObvaTec.Common.Services.Saml;
-using ObvaTec.Common.Services.Soap;
-using ObvaTec.Common.Views.RecordsDates;
 using Cirrious.MvvmCross.Plugins.Network.Reachability;
 
 namespace ObvaTec.Common.ViewModels.MyGlucoHealth
@@ -124,7 +122,7 @@ namespace ObvaTec.Common.ViewModels.MyGlucoHealth
         {
             Mvx.Trace("Submit Back: {0} {1}", result, message);
             IsSubmitting = false;
-            if (result == EnumSuccessNetwork.None)
+            if (result == EnumSuccessNetwork.Success)
             {
                 RaiseError("", message, () =>
                 {

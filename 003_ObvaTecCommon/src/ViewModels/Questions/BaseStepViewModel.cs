@@ -2,12 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Cirrious.CrossCore;
 using Cirrious.MvvmCross.Plugins.Messenger;
-using ObvaTec.Common.Interaction.ReturnToWizard;
 using ObvaTec.Common.Model;
 using ObvaTec.Common.Services;
 using ObvaTec.Common.Services.Saml;
 using Cirrious.MvvmCross.Plugins.Network.Reachability;
-using ObvaTec.Common.Services.Soap;
 
 namespace ObvaTec.Common.ViewModels.Questions
 {

@@ -6,14 +6,11 @@ using Cirrious.MvvmCross.Plugins.Network.Reachability;
 using Cirrious.MvvmCross.ViewModels;
 using ObvaTec.BluetoothPlugin.Devices;
 using ObvaTec.BluetoothPlugin.Devices.Nonin;
-using ObvaTec.Common.Anywhere;
 using ObvaTec.Common.Model;
 using ObvaTec.Common.Services;
-using ObvaTec.Common.Services.Comm;
 using ObvaTec.Common.Services.NetServices;
 using ObvaTec.Common.Services.Saml;
 using ObvaTec.Common.Services.Security;
-using ObvaTec.Common.ViewModels.Admin;
 
 namespace ObvaTec.Common.ViewModels.Questions
 {
@@ -261,7 +258,7 @@ namespace ObvaTec.Common.ViewModels.Questions
         {
             Mvx.Trace("Submit Back: {0} {1}", result, message);
             IsSubmitting = false;
-            if (result == EnumSuccessNetwork.NetworkConnected)
+            if (result == EnumSuccessNetwork.Success)
             {
                 RaiseError("", message, () => { });
                 //clear previous values

@@ -9,8 +9,6 @@ using ObvaTec.Common.Services.COPD;
 using ObvaTec.Common.Services.NetServices;
 using ObvaTec.Common.Services.Saml;
 using ObvaTec.Common.Services.Security;
-using ObvaTec.Common.ViewModels.Admin;
-using ObvaTec.Common.ViewModels.Questions.Info;
 using ObvaTec.Common.ViewModels.Health;
 
 namespace ObvaTec.Common.ViewModels.Questions

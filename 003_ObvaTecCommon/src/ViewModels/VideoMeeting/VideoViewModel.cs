@@ -1,7 +1,6 @@
 namespace ObvaTec.Common.ViewModels.VideoMeeting
 {
     using ObvaTec.Common.Services;
-    using ObvaTec.Common.Services.MessageDispatcher;
     using ObvaTec.Common.Services.Saml;
     using ObvaTec.Common.Services.VideoMeeting;
     using ObvaTec.Common.Services.VideoMeeting.Interfaces;

@@ -42,6 +42,16 @@ namespace ObvaTec.Common.Portable.Services.NetServices
 			return helper.BuildPostRequest(resource, rootElement, param);
 		}
 
+		/// <summary>
+		/// Posts an object as JSON; a string is taken as JSON that is already serialized.
+		/// </summary>
+		static protected IRestRequest BuildPostRequest(object data, string urlresource)
+		{
+			var helper = Mvx.Resolve<IRestHelper>();
+			var json = data as string;
+			return json != null ? helper.BuildPostRequestJsonString(urlresource, "", json) : helper.BuildPostRequest(urlresource, "", data);
+		}
+
 		static protected IRestRequest BuildPostRequest(string url, string filename, string mimetype, byte[] imageData)
 		{
 			var helper = Mvx.Resolve<IRestHelper>();

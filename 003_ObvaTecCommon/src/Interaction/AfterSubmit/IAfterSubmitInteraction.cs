@@ -1,0 +1,7 @@
+namespace ObvaTec.Common.Interaction.AfterSubmit
+{
+    public interface IAfterSubmitInteraction : IInteractionEvent
+    {
+        void Raise();
+    }
+}

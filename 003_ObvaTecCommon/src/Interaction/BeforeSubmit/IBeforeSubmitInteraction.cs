@@ -1,0 +1,7 @@
+namespace ObvaTec.Common.Interaction.BeforeSubmit
+{
+    public interface IBeforeSubmitInteraction : IInteractionEvent
+    {
+        void Raise();
+    }
+}

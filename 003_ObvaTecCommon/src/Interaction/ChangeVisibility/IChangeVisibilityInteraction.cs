@@ -1,0 +1,7 @@
+namespace ObvaTec.Common.Interaction.ChangeVisibility
+{
+    public interface IChangeVisibilityInteraction : IInteractionEvent<ChangeVisibilityMessage>
+    {
+        void Raise(string[] fieldName, string anserName, bool visibilityState);
+    }
+}

@@ -1,0 +1,7 @@
+namespace ObvaTec.Common.Interaction.ManualInput
+{
+    public interface IManualInputInteraction : IInteractionEvent
+    {
+        void Raise();
+    }
+}

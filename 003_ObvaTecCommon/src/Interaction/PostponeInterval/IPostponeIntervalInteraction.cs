@@ -1,0 +1,9 @@
+using System;
+
+namespace ObvaTec.Common.Interaction.PostponeInterval
+{
+    public interface IPostponeIntervalInteraction : IInteractionEvent<IPostponeIntervalResult>
+    {
+        void Raise(Action<TimeSpan> success, Action cancelled = null);
+    }
+}

@@ -1,0 +1,7 @@
+namespace ObvaTec.Common.Interaction.ReminderNotification
+{
+    public interface IReminderNotificationInteraction : IInteractionEvent<ReminderNotificationMessage>
+    {
+        void Raise(int id);
+    }
+}

@@ -1,0 +1,7 @@
+namespace ObvaTec.Common.Interaction.ResetForm
+{
+    public interface IResetFormInteraction : IInteractionEvent
+    {
+        void Raise();
+    }
+}

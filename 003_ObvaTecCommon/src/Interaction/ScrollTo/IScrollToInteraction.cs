@@ -1,0 +1,7 @@
+namespace ObvaTec.Common.Interaction.ScrollTo
+{
+    public interface IScrollToInteraction : IInteractionEvent<ScrollToMessage>
+    {
+        void Raise(string elementName);
+    }
+}

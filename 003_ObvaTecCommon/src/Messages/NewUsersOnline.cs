@@ -1,0 +1,14 @@
+using Cirrious.MvvmCross.Plugins.Messenger;
+
+namespace ObvaTec.Common.Messages
+{
+    /// <summary>
+    /// Published when the list of online users has been refreshed.
+    /// </summary>
+    public class NewUsersOnline : MvxMessage
+    {
+        public NewUsersOnline(object sender) : base(sender)
+        {
+        }
+    }
+}
