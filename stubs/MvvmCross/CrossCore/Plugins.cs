@@ -92,4 +92,42 @@ namespace Cirrious.CrossCore.Plugins
 
 		private class Plugin<T> { }
 	}
+
+	/// <summary>A start-up step found by reflection in the app assembly and run by the setup.</summary>
+	public interface IMvxBootstrapAction
+	{
+		void Run();
+	}
+
+	/// <summary>Loads a plugin through the plugin manager (the app's bootstrap classes subclass this with an empty body).</summary>
+	public class MvxPluginBootstrapAction<TLoader> : IMvxBootstrapAction where TLoader : IMvxPluginLoader
+	{
+		public virtual void Run()
+		{
+			Mvx.Resolve<IMvxPluginManager>().EnsurePluginLoaded<TLoader>();
+		}
+	}
+
+	/// <summary>Names TPlugin as the platform part of TLoader, then loads the plugin.</summary>
+	public class MvxLoaderPluginBootstrapAction<TLoader, TPlugin> : MvxPluginBootstrapAction<TLoader>
+		where TLoader : IMvxPluginLoader
+		where TPlugin : IMvxPlugin
+	{
+		public override void Run()
+		{
+			Mvx.Resolve<IMvxPluginManager>().RegisterPlatformAdaption(typeof(TLoader), typeof(TPlugin));
+			base.Run();
+		}
+	}
+
+	public static class MvxPluginExtensions
+	{
+		/// <summary>Loads the platform part of a portable plugin when a plugin manager is registered.</summary>
+		public static void EnsurePlatformAdaptionLoaded<TLoader>(this TLoader loader) where TLoader : IMvxPluginLoader
+		{
+			IMvxPluginManager manager;
+			if (Mvx.TryResolve(out manager))
+				manager.EnsurePlatformAdaptionLoaded<TLoader>();
+		}
+	}
 }
