@@ -1,10 +1,297 @@
 // Stand-in for the care-site server: calendar, messages, measurements and citizens, answered from the in-memory state.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+
 namespace CareSite
 {
 	public partial class CareServer
 	{
+		static readonly string[] TriageColors = { "red", "yellow", "green" };
+		// Event members the app keeps for itself (no JSON name of their own in its model).
+		static readonly string[] LocalOnly = { "PostponeUsed", "NotifyTime", "AlarmAcknowledged", "Dirty", "IconParameters" };
+
 		void AddCareRoutes()
 		{
+			On("POST", "calendar/sync/getChanges", SignedIn(Sync));
+			On("GET", "acute/index/download", SignedIn(Download));
+			On("GET", "images", Image);
+			On("GET", "meeting", c => c.Html(200, Page("Meeting", "Meeting " + WebUtility.HtmlEncode(c.Query("join") ?? "") + ".")));
+			On(null, "DecisionTree/DecisionTree/trees", SignedIn(c => { lock (State) return c.Json(200, new { trees = State.Trees }); }));
+
+			// Messages and push registrations.
+			On("POST", "message/index", SignedIn(SendMessage));
+			On("POST", "message/index/read", SignedIn(c =>
+			{
+				int id;
+				int.TryParse(new string((c.Query("id") ?? "").TakeWhile(char.IsDigit).ToArray()), out id);
+				lock (State)
+				{
+					var m = State.Messages.FirstOrDefault(x => (int?)x["id"] == id && (int?)x["user_id"] == c.User.Id);
+					if (m == null) return c.Json(404, Errors("id", "No such message: " + id));
+					m["acknowledged"] = 1;
+					m["date_modified"] = Now();
+				}
+				return c.Json(200, new { ok = true, id });
+			}));
+			On("POST", "message/index/insertRegistrationId", SignedIn(async c =>
+			{
+				var form = (JObject)await c.Data();
+				var token = (string)form["registrationId"];
+				if (string.IsNullOrEmpty(token)) { await c.Json(400, Errors("registrationId", "Registration id is required")); return; }
+				lock (State) State.PushTokens[token] = (int?)form["userId"] ?? c.User.Id;
+				await c.Json(200, new { ok = true });
+			}));
+			On("POST", "message/index/deleteRegistrationId", SignedIn(async c =>
+			{
+				var token = (string)((JObject)await c.Data())["registrationId"] ?? "";
+				bool removed;
+				lock (State) removed = State.PushTokens.Remove(token);
+				await c.Json(200, new { ok = true, removed });
+			}));
+
+			// Measurements: device readings (JSON), COPD and pregnancy wizards (query string).
+			On("POST", "DeviceData/index/create", SignedIn(async c => await SaveReadings(c, new JArray(await c.Data()))));
+			On("POST", "DeviceData/index/createMany", SignedIn(async c => await SaveReadings(c, await c.Data() as JArray ?? new JArray())));
+			On("GET", "measurement/index/createCOPDMeasurement", SignedIn(c => SaveWizard(c, "COPDMeasurement")));
+			On("GET", "PregnancyMeasurement/index/CreatePregnancyMeasurement", SignedIn(c => SaveWizard(c, "PregnancyMeasurement")));
+
+			// Early-detection questionnaires (staff about a citizen, or a citizen about self).
+			foreach (var name in new[] { "saveBmi", "saveStoletest", "saveChange", "saveDepression", "saveNutrition", "savePainscale", "saveTobs", "saveEarlysigns" })
+				On("POST", "offline/index/" + name, SignedIn(c => SaveQuestionnaire(c, name)));
+			On("POST", "offline/offline/createFallRegistration", SignedIn(c => SaveQuestionnaire(c, "createFallRegistration")));
+
+			// Citizens (staff only).
+			On("POST", "offline/index/getUsers", Staff(c => c.Json(200, Citizens().Select(Baseline).ToList())));
+			On("POST", "offline/index/getUsersProfileImageDates", Staff(c => c.Json(200, Citizens().Select(u => new { id = u.Id, profile_image_modified = u.ProfileImageModified }).ToList())));
+			On("POST", "CitizenManagement/index/upload", Staff(UploadProfileImage));
+		}
+
+		static object Errors(string field, string message)
+		{
+			return new { errors = new Dictionary<string, string[]> { { field, new[] { message } } } };
+		}
+
+		static Func<Call, Task> SignedIn(Func<Call, Task> handler)
+		{
+			return c => c.User == null ? c.NotSignedIn() : handler(c);
+		}
+
+		static Func<Call, Task> Staff(Func<Call, Task> handler)
+		{
+			return c => c.User == null ? c.NotSignedIn() : !c.User.IsAdmin ? c.Json(403, Errors("user", "Staff only")) : handler(c);
+		}
+
+		List<CareUser> Citizens()
+		{
+			lock (State) return State.Users.Where(u => !u.IsAdmin && u.Baseline != null).ToList();
+		}
+
+		static int NextId(IEnumerable<JObject> items, string key)
+		{
+			return items.Select(x => (int?)x[key] ?? 0).DefaultIfEmpty(0).Max() + 1;
+		}
+
+		// Calendar sync: applies the app's changed events and to-do items, then answers what changed since server_sync_time.
+		async Task Sync(Call c)
+		{
+			var form = (JObject)await c.Data();
+			var since = (string)form["server_sync_time"] ?? "";
+			var data = ParseJson((string)form["data"] ?? "{}") as JObject ?? new JObject();
+			var user = c.User;
+			var now = Now();
+			State.Record("CalendarSync", c.Path, user, data);
+			JObject reply;
+			lock (State)
+			{
+				foreach (var e in (data["events"] as JArray ?? new JArray()).OfType<JObject>())
+				{
+					var stored = State.Events.FirstOrDefault(x => (int?)x["Id"] == (int?)e["Id"] && (int?)x["userid"] == user.Id);
+					if (stored == null)
+					{
+						stored = new JObject(e.Properties().Where(p => !LocalOnly.Contains(p.Name)));
+						if (((int?)e["Id"] ?? 0) <= 0) stored["Id"] = NextId(State.Events, "Id");
+						State.Events.Add(stored);
+					}
+					else
+						foreach (var p in e.Properties().Where(p => stored[p.Name] != null))
+							stored[p.Name] = p.Value;
+					stored["userid"] = user.Id;
+					stored["date_modified"] = now;
+				}
+				foreach (var i in (data["todolist_items"] as JArray ?? new JArray()).OfType<JObject>())
+				{
+					var stored = State.TodoListItems.FirstOrDefault(x => (int?)x["id"] == (int?)i["id"]);
+					if (stored == null) continue;
+					foreach (var p in i.Properties().Where(p => stored[p.Name] != null))
+						stored[p.Name] = p.Value;
+					stored["date_modified"] = now;
+				}
+
+				Func<JObject, bool> mine = x => x["user_id"] == null || (int?)x["user_id"] == user.Id;
+				Func<JObject, bool> changed = x => string.CompareOrdinal((string)x["date_modified"] ?? "", since) >= 0;
+				var eventIds = State.Events.Where(x => (int?)x["userid"] == user.Id).Select(x => (int)x["Id"]).ToList();
+				var relations = State.EventTodoLists.Where(x => eventIds.Contains((int?)x["event_id"] ?? 0)).ToList();
+				var listIds = relations.Select(x => (int?)x["todolist_id"] ?? 0).ToList();
+				reply = new JObject
+				{
+					["events"] = new JArray(State.Events.Where(x => (int?)x["userid"] == user.Id && changed(x)).Select(x => x.DeepClone())),
+					["calendar_relate_todolist"] = new JArray(relations.Select(x => x.DeepClone())),
+					["todolist"] = new JArray(State.TodoLists.Where(x => listIds.Contains((int?)x["id"] ?? 0) && changed(x)).Select(x => x.DeepClone())),
+					["todolist_items"] = new JArray(State.TodoListItems.Where(x => listIds.Contains((int?)x["todolist_id"] ?? 0) && changed(x)).Select(x => x.DeepClone())),
+					["deleted_events"] = new JArray(State.DeletedEvents.Where(x => (int?)x["userid"] == user.Id && changed(x)).Select(x => (int)x["Id"])),
+					["server_sync_time"] = now,
+					["anxiety_files"] = new JArray(State.AnxietyFiles.Where(mine).Select(f => new JObject(((JObject)f).Properties().Where(p => p.Name != "content_base64")))),
+					["messages"] = new JArray(State.Messages.Where(x => (int?)x["user_id"] == user.Id && changed(x)).Select(x => x.DeepClone())),
+					["wizards"] = ParseJson(new JArray(State.Wizards.Where(mine)).ToString().Replace("{base}", BaseUrl))
+				};
+			}
+			await c.Json(200, new { data = reply });
+		}
+
+		// acute/index/download/id/{id}/guid/{guid}: an audio/PDF file of the anxiety list.
+		Task Download(Call c)
+		{
+			var parts = c.Path.Split('/');
+			var guid = parts.Length > 6 ? parts[6] : "";
+			JObject file;
+			lock (State) file = State.AnxietyFiles.FirstOrDefault(f => (string)f["guid"] == guid);
+			if (file == null) return c.Json(404, Errors("guid", "No such file"));
+			var content = (string)file["content_base64"];
+			var bytes = content != null ? Convert.FromBase64String(content) : Encoding.UTF8.GetBytes("Stand-in file " + (string)file["filename"]);
+			return c.Send(200, ((string)file["filename"] ?? "").EndsWith(".pdf") ? "application/pdf" : "audio/mpeg", bytes);
+		}
+
+		// images/...: uploaded profile photos, else a 1x1 PNG (with Content-Length; fetched without cookies).
+		Task Image(Call c)
+		{
+			var parts = c.Path.Split('/');
+			int id;
+			if (parts.Length > 3 && parts[1] == "profile" && int.TryParse(Path.GetFileNameWithoutExtension(parts[3]), out id))
+			{
+				var photo = State.FindUser(id)?.ProfileImage;
+				if (photo != null) return c.Send(200, "image/jpeg", photo);
+			}
+			return c.Send(200, "image/png", Convert.FromBase64String(
+				"iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg=="));
+		}
+
+		// message/index: a reply/message (SentMessage) to each user id in "to"; they get it at their next sync.
+		async Task SendMessage(Call c)
+		{
+			var data = await c.Data() as JObject;
+			var to = (data?["to"] as JArray)?.Select(t => (int?)t ?? 0).ToList() ?? new List<int>();
+			if (string.IsNullOrEmpty((string)data?["message"]) || to.Count == 0 || to.Any(id => State.FindUser(id) == null))
+			{
+				await c.Json(400, Errors("to", "A message text and known recipients are required"));
+				return;
+			}
+			State.Record("Message", c.Path, c.User, data);
+			var ids = new List<int>();
+			lock (State)
+				foreach (var id in to)
+				{
+					var m = new JObject
+					{
+						["id"] = NextId(State.Messages, "id"), ["user_id"] = id, ["senttime"] = Now(), ["sender"] = FullName(c.User),
+						["sender_id"] = c.User.Id, ["message"] = (string)data["message"], ["acknowledged"] = 0, ["date_modified"] = Now()
+					};
+					State.Messages.Add(m);
+					ids.Add((int)m["id"]);
+				}
+			await c.Json(200, new { ok = true, ids });
+		}
+
+		async Task SaveReadings(Call c, JArray readings)
+		{
+			var bad = readings.FirstOrDefault(r => !(r is JObject) || string.IsNullOrEmpty((string)r["type"]) || r["value"] == null || r["value"].Type == JTokenType.Null);
+			if (bad != null || readings.Count == 0)
+			{
+				await c.Json(400, Errors("value", "Each reading needs a type and a value"));
+				return;
+			}
+			foreach (var r in readings)
+				State.Record("DeviceData", c.Path, c.User, r);
+			await c.Json(200, new { ok = true, saved = readings.Count });
+		}
+
+		async Task SaveWizard(Call c, string kind)
+		{
+			var data = (JObject)await c.Data();
+			var forUser = (string)data["for_user"];
+			int id;
+			if (!string.IsNullOrEmpty(forUser) && (!int.TryParse(forUser, out id) || State.FindUser(id) == null))
+			{
+				await c.Json(200, new { code = 1, message = "Unknown citizen: " + forUser });
+				return;
+			}
+			State.Record(kind, c.Path, c.User, data);
+			await c.Json(200, new { code = 0, message = "Saved for " + FullName(ForUser(c, data)) });
+		}
+
+		CareUser ForUser(Call c, JObject data)
+		{
+			int id;
+			return int.TryParse((string)data["for_user"], out id) ? State.FindUser(id) ?? c.User : c.User;
+		}
+
+		// The questionnaire comes back as sent, with the colour it gave and the messages the app shows.
+		async Task SaveQuestionnaire(Call c, string kind)
+		{
+			var data = await c.Data() as JObject;
+			if (data == null)
+			{
+				await c.Json(400, Errors("data", "A JSON object is required"));
+				return;
+			}
+			var citizen = ForUser(c, data);
+			State.Record(kind, c.Path, c.User, data);
+			if (kind == "saveChange" && citizen.Baseline != null)
+				lock (State)
+					foreach (var p in data.Properties().Where(p => p.Value.Type != JTokenType.Null && !new[] { "for_user", "messages", "color", "comment" }.Contains(p.Name)))
+						citizen.Baseline[p.Name] = p.Value.Type == JTokenType.Array ? p.Value : (JToken)p.Value.ToString();
+			var color = TriageColors.Contains((string)data["color"]) ? (string)data["color"] : "green";
+			var text = "Saved for " + FullName(citizen);
+			var reply = (JObject)data.DeepClone();
+			reply["color"] = color;
+			if (kind == "savePainscale")
+				reply["messages"] = new JArray(new JObject { ["color"] = color, ["name"] = FullName(citizen), ["message"] = text, ["customMessage"] = "" });
+			else if (kind == "createFallRegistration")
+				reply["message"] = text;
+			else
+				reply["messages"] = new JArray(text);
+			if (kind == "saveChange" && citizen.Baseline != null) lock (State) citizen.Baseline["state_color"] = color;
+			await c.Json(200, reply);
+		}
+
+		// CitizenManagement/index/upload/{userId}: multipart part "qqfile" becomes the citizen's profile photo.
+		async Task UploadProfileImage(Call c)
+		{
+			var parts = c.Path.Split('/');
+			int id;
+			var citizen = parts.Length > 3 && int.TryParse(parts[3], out id) ? State.FindUser(id) : null;
+			var file = c.Http.Request.HasFormContentType ? (await c.Http.Request.ReadFormAsync()).Files["qqfile"] : null;
+			if (citizen == null || file == null)
+			{
+				await c.Json(400, Errors("qqfile", "A known citizen and an image file are required"));
+				return;
+			}
+			using (var ms = new MemoryStream())
+			{
+				await file.CopyToAsync(ms);
+				lock (State)
+				{
+					citizen.ProfileImage = ms.ToArray();
+					citizen.ProfileImageModified = DateTime.Now;
+				}
+			}
+			State.Record("ProfileImage", c.Path, c.User, new JObject { ["user_id"] = citizen.Id, ["filename"] = file.FileName, ["length"] = file.Length });
+			await c.Json(200, new { success = true });
 		}
 	}
 }

@@ -53,6 +53,12 @@ namespace CareSite
 			BaseUrl = "http://127.0.0.1:" + Port + "/";
 		}
 
+		/// <summary>Blocks until the process is asked to stop (Ctrl+C or SIGTERM).</summary>
+		public void WaitForShutdown()
+		{
+			_app.Lifetime.ApplicationStopping.WaitHandle.WaitOne();
+		}
+
 		public void Dispose()
 		{
 			_app.StopAsync().GetAwaiter().GetResult();

@@ -88,6 +88,17 @@ namespace CareSite
 		public CareUser FindUser(int id) { lock (this) return Users.FirstOrDefault(u => u.Id == id); }
 		public List<Upload> UploadsOf(string kind) { lock (this) return Uploads.Where(u => u.Kind == kind).ToList(); }
 
+		/// <summary>Deletes an event on the site side; the owner's app drops it at its next sync (deleted_events).</summary>
+		public void DeleteEvent(int id)
+		{
+			lock (this)
+				foreach (var e in Events.Where(e => (int?)e["Id"] == id).ToList())
+				{
+					Events.Remove(e);
+					DeletedEvents.Add(new JObject { ["Id"] = id, ["userid"] = e["userid"], ["date_modified"] = CareServer.Now() });
+				}
+		}
+
 		public void Record(string kind, string path, CareUser user, JToken data)
 		{
 			lock (this) Uploads.Add(new Upload { Kind = kind, Path = path, UserId = user?.Id, Data = data, At = DateTime.Now });

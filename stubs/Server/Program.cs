@@ -1,6 +1,5 @@
 // Stand-in for the care-site server: the command that runs it for a person (dotnet run --project stubs/Server -- --urls http://127.0.0.1:5000).
 using System;
-using System.Threading;
 
 namespace CareSite
 {
@@ -28,9 +27,7 @@ namespace CareSite
 				foreach (var u in server.State.Users)
 					Console.WriteLine("  user " + u.UserName + " / " + u.Password + (u.IsAdmin ? " (staff)" : " (citizen)"));
 				Console.WriteLine("Ctrl+C to stop.");
-				var stop = new ManualResetEventSlim();
-				Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
-				stop.Wait();
+				server.WaitForShutdown();
 			}
 			return 0;
 		}
