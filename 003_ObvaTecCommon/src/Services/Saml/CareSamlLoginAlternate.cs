@@ -149,7 +149,7 @@ namespace ObvaTec.Common.Services.Saml
             {
                 CookieContainer = _cookieContainer,
             };
-            if (authHandler.SupportsAllowAutoRedirect())
+            if (authHandler.SupportsRedirectConfiguration)
             {
                 authHandler.AllowAutoRedirect = false;
             }
@@ -172,7 +172,7 @@ namespace ObvaTec.Common.Services.Saml
 					{
 						CookieContainer = _cookieContainer,
 					};
-					if (authHandler.SupportsAllowAutoRedirect())
+					if (authHandler.SupportsRedirectConfiguration)
 					{
 						authHandler.AllowAutoRedirect = false;
 					}

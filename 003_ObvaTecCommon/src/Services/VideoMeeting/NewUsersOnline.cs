@@ -1,6 +1,6 @@
 using Cirrious.MvvmCross.Plugins.Messenger;
 
-namespace ObvaTec.Common.Messages
+namespace ObvaTec.Common.Services.VideoMeeting
 {
     /// <summary>
     /// Published when the list of online users has been refreshed.
