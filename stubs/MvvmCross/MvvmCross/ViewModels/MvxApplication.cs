@@ -43,12 +43,12 @@ namespace Cirrious.MvvmCross.ViewModels
 		void Start(object hint = null);
 	}
 
-	/// <summary>Shows the first view model; calling Start again navigates there again.</summary>
+	/// <summary>Shows the first view model (the hint is not used); calling Start again navigates there again.</summary>
 	public class MvxAppStart<TViewModel> : MvxNavigatingObject, IMvxAppStart where TViewModel : IMvxViewModel
 	{
 		public void Start(object hint = null)
 		{
-			ShowViewModel<TViewModel>(hint);
+			ShowViewModel<TViewModel>();
 		}
 	}
 }
