@@ -21,7 +21,7 @@ namespace Cirrious.MvvmCross.ViewModels
 	{
 		public MvxRequestedBy RequestedBy { get; set; }
 
-		/// <summary>Calls every public Init overload whose parameter names all occur in the bundle, then InitFromBundle.</summary>
+		/// <summary>Calls every public Init overload, each parameter looked up by its exact name (a miss gives the default), then InitFromBundle.</summary>
 		void IMvxViewModel.Init(IMvxBundle parameters)
 		{
 			parameters = parameters ?? new MvxBundle();
@@ -30,9 +30,8 @@ namespace Cirrious.MvvmCross.ViewModels
 				.OrderBy(m => m.GetParameters().Length);
 			foreach (var init in inits)
 			{
-				var names = init.GetParameters();
-				if (names.All(p => parameters.Data.ContainsKey(p.Name)))
-					Invoke(init, names.Select(p => MvxStringToTypeParser.Parse(parameters.Data[p.Name], p.ParameterType, p.Name)).ToArray());
+				string text;
+				Invoke(init, init.GetParameters().Select(p => MvxStringToTypeParser.Parse(parameters.Data.TryGetValue(p.Name, out text) ? text : null, p.ParameterType, p.Name)).ToArray());
 			}
 			InitFromBundle(parameters);
 		}
