@@ -22,7 +22,24 @@ namespace CareSite
 			On("GET", "acute/index/download", SignedIn(Download));
 			On("GET", "images", Image);
 			On("GET", "meeting", c => c.Html(200, Page("Meeting", "Meeting " + WebUtility.HtmlEncode(c.Query("join") ?? "") + ".")));
-			On(null, "DecisionTree/DecisionTree/trees", SignedIn(c => { lock (State) return c.Json(200, new { trees = State.Trees }); }));
+			On(null, "DecisionTree/DecisionTree/trees", SignedIn(c =>
+			{
+				lock (State)
+					return c.Json(200, new { trees = State.Trees.Select(t => new JObject(t.Properties().Where(p => p.Name != "library"))
+						{ ["library"] = new JObject { ["zip"] = t["library"]?["zip"] } }) });
+			}));
+
+			// Log reports (the app's fixed issue-tracker host, pointed here by its setting): api/v3/projects/{id}/issues.
+			On("POST", "api/v3/projects", async c =>
+			{
+				var parts = c.Path.Split('/');
+				var issue = await c.Data() as JObject;
+				if (parts.Length < 5 || parts[4] != "issues") { await c.Json(404, new { message = "404 Not found" }); return; }
+				if (string.IsNullOrEmpty(c.Http.Request.Headers["PRIVATE-TOKEN"])) { await c.Json(401, new { message = "401 Unauthorized" }); return; }
+				if (string.IsNullOrEmpty((string)issue?["title"])) { await c.Json(400, new { message = "title is missing" }); return; }
+				State.Record("Issue", c.Path, c.User, issue);
+				await c.Json(201, new { id = State.UploadsOf("Issue").Count, project_id = parts[3], title = (string)issue["title"], state = "opened" });
+			});
 
 			// Messages and push registrations.
 			On("POST", "message/index", SignedIn(SendMessage));

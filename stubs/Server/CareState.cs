@@ -113,6 +113,19 @@ namespace CareSite
 			return (DateTime.Today.AddDays(days) + time).ToString("yyyy-MM-dd HH:mm:ss");
 		}
 
+		/// <summary>A decision tree's library as the app wants it: a base64 ZIP of the seed's {"file name": "text"}.</summary>
+		static string Zip(JObject files)
+		{
+			using (var ms = new MemoryStream())
+			{
+				using (var zip = new System.IO.Compression.ZipArchive(ms, System.IO.Compression.ZipArchiveMode.Create))
+					foreach (var f in files.Properties())
+						using (var w = new StreamWriter(zip.CreateEntry(f.Name).Open()))
+							w.Write((string)f.Value);
+				return Convert.ToBase64String(ms.ToArray());
+			}
+		}
+
 		/// <summary>Reads a seed file: {"site":{...}, "users":[...], "events":[...], "messages":[...], ...}.</summary>
 		public static CareState Load(string seedPath)
 		{
@@ -149,6 +162,8 @@ namespace CareSite
 			Fill("anxiety_files", state.AnxietyFiles);
 			Fill("wizards", state.Wizards);
 			Fill("trees", state.Trees);
+			foreach (var files in state.Trees.Select(t => t["library"]?["files"] as JObject).Where(f => f != null))
+				((JObject)files.Parent.Parent)["zip"] = Zip(files);
 			return state;
 		}
 	}
