@@ -9,7 +9,7 @@ using ObvaTec.Common.Interaction.Confirm;
 using ObvaTec.Common.ViewModels;
 using Cirrious.MvvmCross.Binding.BindingContext;
 using Cirrious.MvvmCross.Binding.Droid.Views;
-using ObvaTec.Droid.Services.Adapters;
+using ObvaTec.Common.Utils;
 using ObvaTec.Droid.Utils;
 
 namespace ObvaTec.Droid

@@ -6,6 +6,7 @@ using Android.App;
 using Android.OS;
 using Cirrious.CrossCore;
 using Cirrious.CrossCore.Core;
+using Cirrious.CrossCore.Droid;
 using Cirrious.CrossCore.Droid.Views;
 using Cirrious.MvvmCross.Droid.Views;
 using Cirrious.MvvmCross.ViewModels;

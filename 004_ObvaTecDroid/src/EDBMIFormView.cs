@@ -12,7 +12,7 @@ using ObvaTec.Common.Interaction.Error;
 using ObvaTec.Common.Services;
 using ObvaTec.Common.Utils;
 using ObvaTec.Droid.Controls;
-using ObvaTec.Droid.Services.Converters;
+using ObvaTec.Droid.UI.Utils;
 using ObvaTec.Droid.Utils;
 using System;
 using System.Globalization;

@@ -176,6 +176,11 @@ namespace ObvaTec.Droid
 			public const int wizard_question_color = 2131165217;
 			public const int yes_color = 2131165206;
 			public const int yes_color_pressed = 2131165207;
+			public const int c3 = 2131165244;
+			public const int custom_btn_dialog = 2131165245;
+			public const int gray = 2131165246;
+			public const int green = 2131165247;
+			public const int theme = 2131165248;
 			
 			static Color()
 			{
@@ -453,6 +458,25 @@ namespace ObvaTec.Droid
 			public const int work = 2130837765;
 			public const int workflow = 2130837766;
 			public const int yes_button = 2130837767;
+			public const int Arrow_down = 2130837768;
+			public const int Arrow_up = 2130837769;
+			public const int BgEditText = 2130837770;
+			public const int EditText = 2130837771;
+			public const int EditTextWithErrorStyle = 2130837772;
+			public const int MeasurementChoice = 2130837773;
+			public const int Pie = 2130837774;
+			public const int arrow = 2130837775;
+			public const int bag_alt = 2130837776;
+			public const int btnPause = 2130837777;
+			public const int btnPlay = 2130837778;
+			public const int default_actor = 2130837779;
+			public const int default_patient_icon = 2130837780;
+			public const int dialogo = 2130837781;
+			public const int dialogo_off = 2130837782;
+			public const int small_red_dot = 2130837783;
+			public const int text_edit = 2130837784;
+			public const int text_edit_error = 2130837785;
+			public const int userdefault = 2130837786;
 			
 			static Drawable()
 			{
@@ -834,6 +858,114 @@ namespace ObvaTec.Droid
 			public const int weight_summary = 2131296617;
 			public const int wheelControl = 2131296488;
 			public const int widget = 2131296621;
+			public const int LinearLayoutForm = 2131296624;
+			public const int RefreshLayout = 2131296625;
+			public const int Version = 2131296626;
+			public const int WebParseError = 2131296627;
+			public const int backbutton1 = 2131296628;
+			public const int beforeUseCommentBtn = 2131296629;
+			public const int beforeUseCommentInput = 2131296630;
+			public const int beforeUseCommentSend = 2131296631;
+			public const int browser = 2131296632;
+			public const int btnCancelPainPosition = 2131296633;
+			public const int btnCancelPainScaleDialog = 2131296634;
+			public const int btnChangeBody = 2131296635;
+			public const int btnConfirmPainPosition = 2131296636;
+			public const int btnDeletePain = 2131296637;
+			public const int btnLeave = 2131296638;
+			public const int btnMove = 2131296639;
+			public const int btnPlay = 2131296640;
+			public const int btnSave = 2131296641;
+			public const int btnSubmit = 2131296642;
+			public const int btnSubmitForm = 2131296643;
+			public const int btn_AppExit = 2131296644;
+			public const int btn_AppReset = 2131296645;
+			public const int btn_AppStart = 2131296646;
+			public const int btn_Submit = 2131296647;
+			public const int btn_awareness = 2131296648;
+			public const int btn_plus_start = 2131296649;
+			public const int buttonGoAcute = 2131296650;
+			public const int buttonGoInfo = 2131296651;
+			public const int buttonViewSeekBarMinusPain = 2131296652;
+			public const int buttonViewSeekBarPlusPain = 2131296653;
+			public const int closeButton = 2131296654;
+			public const int contentLayout = 2131296655;
+			public const int contentView = 2131296656;
+			public const int desc_web = 2131296657;
+			public const int detail = 2131296658;
+			public const int deviceBluetoothIDText = 2131296659;
+			public const int dialogButtonCancel = 2131296660;
+			public const int dialogButtonOK = 2131296661;
+			public const int editArea = 2131296662;
+			public const int editButtons = 2131296663;
+			public const int editTextManualInput = 2131296664;
+			public const int editTextPercentage = 2131296665;
+			public const int editTextPulse = 2131296666;
+			public const int formSharingContainer = 2131296667;
+			public const int help_document_text = 2131296668;
+			public const int imageBodyBoy1 = 2131296669;
+			public const int imageBodyBoy2 = 2131296670;
+			public const int imageBodyBoy3 = 2131296671;
+			public const int imageBodyBoy4 = 2131296672;
+			public const int imageBodyGirl1 = 2131296673;
+			public const int imageBodyGirl2 = 2131296674;
+			public const int imageBodyGirl3 = 2131296675;
+			public const int imageBodyGirl4 = 2131296676;
+			public const int imgInfo = 2131296677;
+			public const int imvLocator = 2131296678;
+			public const int lWheel = 2131296679;
+			public const int layoutBodyLocator = 2131296680;
+			public const int layout_decision_tree_buttons = 2131296681;
+			public const int layout_textinfo_decision_tree = 2131296682;
+			public const int lblMinuteValue = 2131296683;
+			public const int lblSecondValue = 2131296684;
+			public const int lblStopwatch = 2131296685;
+			public const int lbl_Counter = 2131296686;
+			public const int lbl_height = 2131296687;
+			public const int lbl_weight = 2131296688;
+			public const int listImageViewPatient = 2131296689;
+			public const int llItem = 2131296690;
+			public const int message_detail_read = 2131296691;
+			public const int myLinearLayoutImages = 2131296692;
+			public const int next_button = 2131296693;
+			public const int no_button = 2131296694;
+			public const int okButton = 2131296695;
+			public const int painCorrectPosition = 2131296696;
+			public const int painMove = 2131296697;
+			public const int pps_data_upper_ScrollView = 2131296698;
+			public const int rWheel = 2131296699;
+			public const int reminder_scroll_container = 2131296700;
+			public const int remindertime_edit_text = 2131296701;
+			public const int result_type_label = 2131296702;
+			public const int sbTemperature = 2131296703;
+			public const int textViewO2Label = 2131296704;
+			public const int textViewO2Units = 2131296705;
+			public const int textViewPulseLabel = 2131296706;
+			public const int textViewPulseUnits = 2131296707;
+			public const int textViewValueSeekBarPain = 2131296708;
+			public const int title = 2131296709;
+			public const int titleDialogTextView = 2131296710;
+			public const int title_bar_menu_iv_icon = 2131296711;
+			public const int tobsview_txt_bloodpressure_high = 2131296712;
+			public const int tobsview_txt_comment = 2131296713;
+			public const int tobsview_txt_pulse = 2131296714;
+			public const int tobsview_txt_respiration = 2131296715;
+			public const int tobsview_txt_temperature = 2131296716;
+			public const int treeList = 2131296717;
+			public const int txtActionCare = 2131296718;
+			public const int txtItem = 2131296719;
+			public const int txtLastActivity = 2131296720;
+			public const int txtMeasure2 = 2131296721;
+			public const int txtMeasurePatientDetails = 2131296722;
+			public const int txt_MinuteValue = 2131296723;
+			public const int txt_SecondValue = 2131296724;
+			public const int txt_awareness = 2131296725;
+			public const int videoFrame = 2131296726;
+			public const int wcMain = 2131296727;
+			public const int weightDialogEditText = 2131296728;
+			public const int weightDialogKeyboardView = 2131296729;
+			public const int weightDialogUnitsTextView = 2131296730;
+			public const int yes_button = 2131296731;
 			
 			static Id()
 			{
@@ -986,6 +1118,80 @@ namespace ObvaTec.Droid
 			public const int weightdialog = 2130903162;
 			public const int widget_with_badge = 2130903163;
 			public const int widget_with_no_badge = 2130903164;
+			public const int AttentionCitizenListView = 2130903165;
+			public const int AutoFormView = 2130903166;
+			public const int BloodPressure = 2130903167;
+			public const int CheckedBaseLineView = 2130903168;
+			public const int DecisionTreeDetailLayout = 2130903169;
+			public const int DecisionTreeInfoLayout = 2130903170;
+			public const int DecisionTreeListDetailLayout = 2130903171;
+			public const int DecisionTreeListLayout = 2130903172;
+			public const int DecisionTreeMainElementLayout = 2130903173;
+			public const int EDBMIFormView = 2130903174;
+			public const int EDChairTestView = 2130903175;
+			public const int EDDetailCitizen = 2130903176;
+			public const int EarlyDetectionDxHealthDialogWheelPhone = 2130903177;
+			public const int EarlyDetectionDxHealthDialogWheelTablet = 2130903178;
+			public const int ModuleMenuView = 2130903179;
+			public const int Timer = 2130903181;
+			public const int TimerView = 2130903182;
+			public const int TobsView = 2130903183;
+			public const int TypueWhActivity = 2130903184;
+			public const int VideoChatPhone = 2130903185;
+			public const int VideoChatTablet = 2130903186;
+			public const int VideoMeetingListModule = 2130903187;
+			public const int Web = 2130903188;
+			public const int Weight = 2130903189;
+			public const int WeightDialog = 2130903190;
+			public const int WheelItemPhone = 2130903191;
+			public const int WheelItemTablet = 2130903192;
+			public const int activity_measure_wizard = 2130903193;
+			public const int activity_measure_wizard_tablet = 2130903194;
+			public const int activity_splashscreen = 2130903195;
+			public const int audio_file_list = 2130903196;
+			public const int dialog_noninModal = 2130903197;
+			public const int fragment_healthdata_bloodpressure = 2130903198;
+			public const int fragment_healthdata_weight = 2130903199;
+			public const int help_detail_view = 2130903200;
+			public const int help_view = 2130903201;
+			public const int home_view = 2130903202;
+			public const int message_detail_view = 2130903203;
+			public const int message_list_view_phone = 2130903204;
+			public const int message_list_view_tablet = 2130903205;
+			public const int message_response_view = 2130903206;
+			public const int pain_scale_view = 2130903207;
+			public const int reminder_view = 2130903208;
+			public const int screen_measure_landscape = 2130903209;
+			public const int screen_measure_portrait = 2130903210;
+			public const int screen_mygluco = 2130903211;
+			public const int user_material_join_password = 2130903212;
+			public const int view_ask_language = 2130903213;
+			public const int view_breath_question = 2130903214;
+			public const int view_breath_question_tablet = 2130903215;
+			public const int view_cough_question = 2130903216;
+			public const int view_cough_question_tablet = 2130903217;
+			public const int view_feel_worse_question = 2130903218;
+			public const int view_feel_worse_question_tablet = 2130903219;
+			public const int view_headache_question = 2130903220;
+			public const int view_headache_question_tablet = 2130903221;
+			public const int view_measure_fev1 = 2130903222;
+			public const int view_measure_heartrate = 2130903223;
+			public const int view_measure_temperature = 2130903224;
+			public const int view_painSlider = 2130903225;
+			public const int view_pain_question = 2130903226;
+			public const int view_pain_question_tablet = 2130903227;
+			public const int view_setting = 2130903228;
+			public const int view_setting_detail = 2130903229;
+			public const int view_sight_question = 2130903230;
+			public const int view_sight_question_tablet = 2130903231;
+			public const int view_spit_question = 2130903232;
+			public const int view_spit_question_tablet = 2130903233;
+			public const int view_splash = 2130903234;
+			public const int view_wheels = 2130903235;
+			public const int widget_care = 2130903236;
+			public const int wizard_measure_pregnant = 2130903237;
+			public const int wizard_measure_pregnant_tablet = 2130903238;
+			public const int zephyr = 2130903239;
 			
 			static Layout()
 			{
@@ -1039,6 +1245,14 @@ namespace ObvaTec.Droid
 			public const int pull_to_refresh_refreshing_label = 2131099684;
 			public const int pull_to_refresh_release_label = 2131099683;
 			public const int pull_to_refresh_tap_label = 2131099685;
+			public const int Cancel = 2131099688;
+			public const int ManualBloodTextTitle = 2131099689;
+			public const int ManualWeightTextTitle = 2131099690;
+			public const int Next = 2131099691;
+			public const int NotValid = 2131099692;
+			public const int Ok = 2131099693;
+			public const int UrlNotRecognized = 2131099694;
+			public const int sendStr = 2131099695;
 			
 			static String()
 			{
@@ -1192,6 +1406,20 @@ namespace ObvaTec.Droid
 			public const int Wizard_YesNoButton_Tablet = 2131361920;
 			public const int YesButton_Phone = 2131361857;
 			public const int YesButton_Tablet = 2131361858;
+			public const int ApolloDialogTheme = 2131361932;
+			public const int AppTheme_Default_Main_Phone = 2131361933;
+			public const int AppTheme_Default_Main_Tablet = 2131361934;
+			public const int ColorScheme_Event_Default_NoActionBar = 2131361935;
+			public const int ColorScheme_Event_Default_NoActionBar_Fullscreen = 2131361936;
+			public const int DarkTheme = 2131361937;
+			public const int DarkTheme_Tablet = 2131361938;
+			public const int NoBorderDialogTheme = 2131361939;
+			public const int ObvaTecTheme = 2131361940;
+			public const int ObvaTecTheme_mq400 = 2131361941;
+			public const int ObvaTecTheme_mq600 = 2131361942;
+			public const int ObvaTecTheme_mq768 = 2131361943;
+			public const int Theme_ObvaTec_phone = 2131361944;
+			public const int Theme_ObvaTec_tablet = 2131361945;
 			
 			static Style()
 			{
@@ -1208,6 +1436,7 @@ namespace ObvaTec.Droid
 			public const int file_paths = 2131034112;
 			public const int keyboard2 = 2131034113;
 			public const int widget_care = 2131034114;
+			public const int ImperialWeightKeyboard = 2131034115;
 			
 			static Xml()
 			{
@@ -1220,7 +1449,6 @@ namespace ObvaTec.Droid
 		}
 	}
 	
-	[System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
 	public partial class Resource
 	{
 		

@@ -34,7 +34,7 @@ using ObvaTec.Droid.Utils;
 using ObvaTec.Droid.ValueConverters;
 using ObvaTec.Droid.VideoMeeting;
 using ObvaTec.Shared.Utils;
-using ObvaTec.Shared.Utils.RestHelper;
+using static ObvaTec.Shared.Utils.RestHelper;
 using Java.Lang;
 using Thread = System.Threading.Thread;
 

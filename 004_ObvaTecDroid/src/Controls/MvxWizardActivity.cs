@@ -10,6 +10,7 @@ using Cirrious.MvvmCross.Binding.Droid.Views;
 using Cirrious.MvvmCross.Droid.Views;
 using Cirrious.MvvmCross.ViewModels;
 using ObvaTec.Droid.UI.Measure.Base;
+using ObvaTec.Droid.UI.Measure;
 using ObvaTec.Droid.Utils;
 using Object = Java.Lang.Object;
 

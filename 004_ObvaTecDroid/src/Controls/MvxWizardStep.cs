@@ -9,6 +9,7 @@ using Cirrious.MvvmCross.Droid.Fragging.Fragments;
 using Cirrious.MvvmCross.Droid.Fragging.Fragments.EventSource;
 using Cirrious.MvvmCross.ViewModels;
 using ObvaTec.Droid.UI.Measure.Base;
+using ObvaTec.Droid.UI.Measure;
 using Object = Java.Lang.Object;
 
 namespace ObvaTec.Droid.Controls

@@ -313,7 +313,7 @@ namespace ObvaTec.Droid.Utils
             return string.Empty;
         }
 
-        public static bool IsGooglePlayInstalled(Context context)
+        public static bool IsGooglePlayInstalled(this Context context)
         {
             int result = GoogleApiAvailability.Instance.IsGooglePlayServicesAvailable(context);
             if (result == ConnectionResult.Success)
@@ -323,12 +323,12 @@ namespace ObvaTec.Droid.Utils
             return false;
         }
 
-        public static void InstallGooglePlay(Context context)
+        public static void InstallGooglePlay(this Context context)
         {
             context.StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse("market://details?id=com.google.android.gms")));
         }
 
-        public static Drawable GetDrawableByName(string name)
+        public static Drawable GetDrawableByName(this string name)
         {
             var context = Mvx.GetSingleton<IMvxAndroidGlobals>().ApplicationContext;
 

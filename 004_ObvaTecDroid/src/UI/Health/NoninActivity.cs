@@ -16,7 +16,7 @@ using ObvaTec.Common.Interaction.Error;
 using ObvaTec.Common.Services;
 using ObvaTec.Common.ViewModels;
 using ObvaTec.Common.ViewModels.Questions;
-using ObvaTec.Droid.ExtensionMethods;
+using ObvaTec.Droid.UI.Measure;
 using ObvaTec.Droid.UI.Health;
 using Object = Java.Lang.Object;
 

@@ -48,7 +48,7 @@ namespace ObvaTec.Droid.UI.Main
                 // Hi\nBye becomes two lines, and any HTML tags in such text are shown as they are.
                 if (this.MessageDetailViewModel.Message.MessageText.Contains("\\n"))
                 {
-                    detailText.Text = this.MessageDetailViewModel.Message.MessageText.Replace("\\n", Environment.NewLine);
+                    detailText.Text = this.MessageDetailViewModel.Message.MessageText.Replace("\\n", System.Environment.NewLine);
                 }
                 else
                 {

@@ -103,7 +103,7 @@ namespace ObvaTec.Droid.UI.Main
             this.RunOnUiThread(
                 () =>
                 {
-                    UI.Utils.AlertView.ShowConfirm(e.Value.Title);
+                    UI.Utils.AlertView.ShowConfirm(e.Value.Title, e.Value.Contents, null, e.Value.OnConfirmAction);
                 });
         }
 

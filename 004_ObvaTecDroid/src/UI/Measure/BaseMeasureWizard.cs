@@ -9,6 +9,7 @@ using ObvaTec.Common.Interaction;
 using ObvaTec.Common.Interaction.Confirm;
 using ObvaTec.Common.Interaction.Error;
 using ObvaTec.Common.ViewModels.Questions;
+using ObvaTec.Droid.Controls;
 using ObvaTec.Droid.Listeners;
 using ObvaTec.Droid.UI.Utils;
 using ObvaTec.Common.Services;
@@ -30,7 +31,7 @@ namespace ObvaTec.Droid.UI.Measure
                 this.SetTheme(Resource.Style.ColorScheme_Event_Default_NoActionBar_Fullscreen);
             }
             base.OnCreate (bundle);
-			RegisterWithPresenter();
+			this.RegisterWithPresenter();
             SetContentView (_layoutId);
             CreateWizard (bundle);
 

@@ -8,6 +8,7 @@ using ObvaTec.Common.Interaction.Error;
 using ObvaTec.Common.ViewModels;
 using ObvaTec.Common.ViewModels.Questions;
 using ObvaTec.Droid.UI.Utils;
+using ObvaTec.Droid.Controls;
 using Cirrious.MvvmCross.Binding.Droid.BindingContext;
 using ObvaTec.Common.Settings;
 using ObvaTec.Common.Services;

@@ -46,7 +46,7 @@ namespace ObvaTec.Droid.UI.MyGlucoHealth
                 this.SetTheme(Resource.Style.ColorScheme_Event_Default_NoActionBar_Fullscreen);
             }
             base.OnCreate(bundle);
-            RegisterWithPresenter();
+            this.RegisterWithPresenter();
             SetContentView(Resource.Layout.screen_mygluco);
 
             _manualInputInteractionSubscription = MainViewModel.ManualInputInteraction.WeakSubscribe(ShowManualMyGlucoHealthInputView);

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Newtonsoft.Json;
 using RestSharp.Serializers;
+using JsonSerializer = Newtonsoft.Json.JsonSerializer;
 
 namespace ObvaTec.Shared.Utils
 {

@@ -1,0 +1,10 @@
+/*
+ * The items a wheel shows.
+ */
+namespace Android.Widget.Wheel.Adapters
+{
+	public interface IWheelViewAdapter
+	{
+		int GetItemsCount();
+	}
+}

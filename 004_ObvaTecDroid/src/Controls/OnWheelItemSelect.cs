@@ -1,0 +1,4 @@
+namespace ObvaTec.Droid.Controls
+{
+    public delegate void OnWheelItemSelect(object sender, OnWheelItemSelectEventArgs e);
+}
