@@ -60,7 +60,7 @@ namespace ObvaTec.Common.Utils
 		public static async void CheckHotFixVersion(Action<string, string> callback)
 		{
 			IMvxReachability reachability = Cirrious.CrossCore.Mvx.Resolve<IMvxReachability>();
-			string url = "https://care.example/forcedUpdates.json";
+			string url = AppStart.Host("https://care.example") + "/forcedUpdates.json";
 			if (reachability.IsHostReachable (url)) {
 				var request = (System.Net.HttpWebRequest)System.Net.HttpWebRequest.Create (url);
 				try{

@@ -112,7 +112,7 @@ namespace ObvaTec.Common.ViewModels
 
         private void GetDomainList()
         {
-            if (!CheckReachability("domains.example"))
+            if (!CheckReachability(AppStart.Host("domains.example")))
             {
                 IsFailed = true;
                 base.RaiseError("", "problem fetching the domains list,internet".Local(), null);

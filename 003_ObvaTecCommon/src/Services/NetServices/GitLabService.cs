@@ -13,7 +13,7 @@ namespace ObvaTec.Common.Services.NetServices
         {
             var request = BuildPostRequest(string.Empty, string.Empty, issue);
             request.AddHeader("PRIVATE-TOKEN", API_KEY);
-            var url = string.Format("https://gitlab.example/api/v3/projects/{0}/issues", issue.ProjectId);
+            var url = string.Format(AppStart.Host("https://gitlab.example") + "/api/v3/projects/{0}/issues", issue.ProjectId);
             var client = BuildClient(url);
             client.ExecuteAsync(request,
                 response =>

@@ -16,7 +16,7 @@ namespace ObvaTec.Common.Portable.Services.NetServices
         public void GetDomains(Action<bool, System.Collections.Generic.List<Domain>> callback)
         {
             var request = BuildRequest("sites.json");
-            _client = BuildClient("https://care.carehost.example");
+            _client = BuildClient(AppStart.Host("https://care.carehost.example"));
 
             _client.ExecuteAsync(request, response =>
             {
