@@ -1,0 +1,28 @@
+using Cirrious.CrossCore;
+using ObvaTec.Common.Model;
+using ObvaTec.Common.Services.Analytics;
+using ObvaTec.Common.Services.Repository;
+using Xunit;
+
+namespace ObvaTec.Tests.Common
+{
+	public class RepositoryTests
+	{
+		[Fact]
+		public void TableNumbersNewRowsRefusesDuplicateKeysAndHandsOutSafeCopies()
+		{
+			CommonKit.Boot();
+			var alarms = new DbList<Alarm>();
+			alarms.Insert(new Alarm(), false);
+			alarms.Insert(new Alarm(), false);
+			alarms.Insert(new Alarm { Id = 2 }, false);
+
+			Assert.Equal(new[] { 1, 2 }, alarms.ToList(secure: false).ConvertAll(a => a.Id));
+			Assert.Single(Fake.Of(Mvx.Resolve<IInsightsService>()).Calls);
+			var copy = alarms.ToList(secure: true);
+			copy[0].Id = 9;
+			Assert.Equal(1, alarms[0].Id);
+			Assert.Same(alarms[0], alarms.ToList()[0]);
+		}
+	}
+}
