@@ -19,6 +19,7 @@ namespace CareSite
 		void AddCareRoutes()
 		{
 			On("POST", "calendar/sync/getChanges", SignedIn(Sync));
+			On(null, "socket.io", EngineIo);
 			On("GET", "acute/index/download", SignedIn(Download));
 			On("GET", "images", Image);
 			On("GET", "meeting", c => c.Html(200, Page("Meeting", "Meeting " + WebUtility.HtmlEncode(c.Query("join") ?? "") + ".")));

@@ -47,6 +47,7 @@ namespace CareSite
 			builder.WebHost.UseKestrel(k => k.Listen(IPAddress.Loopback, port));
 			_app = builder.Build();
 			AddRoutes();
+			_app.UseWebSockets();
 			_app.Run(Dispatch);
 			_app.StartAsync().GetAwaiter().GetResult();
 			Port = new Uri(_app.Urls.First()).Port;
@@ -173,13 +174,26 @@ namespace CareSite
 					}
 					return result;
 				}
-				string body;
-				using (var reader = new StreamReader(req.Body, Encoding.UTF8))
-					body = await reader.ReadToEndAsync();
+				var body = await Text();
 				if (string.IsNullOrWhiteSpace(body))
 					return result;
 				try { return ParseJson(body); }
 				catch (JsonReaderException) { return new JValue(body); }
+			}
+
+			public async Task<string> Text()
+			{
+				using (var reader = new StreamReader(Http.Request.Body, Encoding.UTF8))
+					return await reader.ReadToEndAsync();
+			}
+
+			public async Task<byte[]> Bytes()
+			{
+				using (var ms = new MemoryStream())
+				{
+					await Http.Request.Body.CopyToAsync(ms);
+					return ms.ToArray();
+				}
 			}
 
 			public Task Send(int status, string contentType, byte[] body)
