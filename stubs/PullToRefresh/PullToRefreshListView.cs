@@ -1,0 +1,88 @@
+// Stand-in for the pull-to-refresh Java library's list (com.dranerel.pulltorefresh.library.PullToRefreshListView, as bound):
+// a list under a header; a drag down of PullDistance or more that is let go raises Refresh and shows the refreshing label
+// until OnRefreshComplete. The header is the list's first row, so item positions run one ahead of the adapter.
+using System;
+using Android.Content;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+
+namespace Com.Dranerel.Pulltorefresh.Library
+{
+	public class PullToRefreshListView : LinearLayout
+	{
+		public const float PullDistance = 100;
+		private readonly ListView _list;
+		private readonly TextView _header;
+		private string _pullLabel = "Pull to refresh...", _releaseLabel = "Release to refresh...", _refreshingLabel = "Loading...";
+		private float? _downY;
+
+		public PullToRefreshListView(Context context) : this(context, null) { }
+
+		public PullToRefreshListView(Context context, IAttributeSet attrs) : base(context, attrs)
+		{
+			Orientation = Orientation.Vertical;
+			_list = new ListView(context);
+			_header = new TextView(context) { Text = _pullLabel, Visibility = ViewStates.Gone };
+			_list.AddHeaderView(_header);
+			AddView(_list);
+		}
+
+		public event EventHandler Refresh;
+
+		public View RefreshableView => _list;
+
+		public bool Refreshing { get; private set; }
+
+		public void SetPullLabel(string label) => SetLabels(ref _pullLabel, label);
+		public void SetReleaseLabel(string label) => SetLabels(ref _releaseLabel, label);
+		public void SetRefreshingLabel(string label) => SetLabels(ref _refreshingLabel, label);
+
+		private void SetLabels(ref string field, string label)
+		{
+			var shown = _header.Text == field;
+			field = label;
+			if (shown)
+				_header.Text = label;
+		}
+
+		public void OnRefreshComplete()
+		{
+			Refreshing = false;
+			_header.Text = _pullLabel;
+			_header.Visibility = ViewStates.Gone;
+		}
+
+		// A drag down from the top of the list: the header shows the pull label, then the release label past PullDistance.
+		public override bool DispatchTouchEvent(MotionEvent e)
+		{
+			if (Refreshing || !Enabled)
+				return base.DispatchTouchEvent(e);
+			switch (e.Action)
+			{
+				case MotionEventActions.Down:
+					_downY = e.GetY();
+					break;
+				case MotionEventActions.Move when _downY != null && e.GetY() > _downY:
+					_header.Visibility = ViewStates.Visible;
+					_header.Text = e.GetY() - _downY >= PullDistance ? _releaseLabel : _pullLabel;
+					return true;
+				case MotionEventActions.Up when _downY != null && e.GetY() - _downY >= PullDistance:
+					_downY = null;
+					Refreshing = true;
+					_header.Text = _refreshingLabel;
+					Refresh?.Invoke(this, EventArgs.Empty);
+					return true;
+				case MotionEventActions.Up:
+				case MotionEventActions.Cancel:
+					var pulled = _header.Visibility == ViewStates.Visible;
+					_downY = null;
+					_header.Visibility = ViewStates.Gone;
+					if (pulled)
+						return true;
+					break;
+			}
+			return base.DispatchTouchEvent(e);
+		}
+	}
+}
