@@ -85,9 +85,21 @@ namespace CareSite
 			On("POST", "offline/offline/createFallRegistration", SignedIn(c => SaveQuestionnaire(c, "createFallRegistration")));
 
 			// Citizens (staff only).
-			On("POST", "offline/index/getUsers", Staff(c => c.Json(200, Citizens().Select(Baseline).ToList())));
+			On("POST", "offline/index/getUsers", Staff(c => c.Json(200, Citizens().Select(CitizenRow).ToList())));
 			On("POST", "offline/index/getUsersProfileImageDates", Staff(c => c.Json(200, Citizens().Select(u => new { id = u.Id, profile_image_modified = u.ProfileImageModified }).ToList())));
 			On("POST", "CitizenManagement/index/upload", Staff(UploadProfileImage));
+		}
+
+		static readonly string[] CanDo = { "flowers", "bed_linens", "waste", "dish", "toilet_bath", "post", "nothing" };
+
+		// A citizen as the site lists them: what_citizen_can_do as the CSV of 1-based indices the app translates.
+		JObject CitizenRow(CareUser u)
+		{
+			var b = Baseline(u);
+			var can = b["what_citizen_can_do"] as JArray;
+			if (can != null)
+				b["what_citizen_can_do"] = can.Count == 0 ? null : string.Join(",", can.Select(x => Array.IndexOf(CanDo, (string)x) + 1));
+			return b;
 		}
 
 		static object Errors(string field, string message)
