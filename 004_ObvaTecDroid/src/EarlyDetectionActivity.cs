@@ -8,7 +8,6 @@ using ObvaTec.Common.Interaction;
 using ObvaTec.Common.Interaction.Error;
 using ObvaTec.Common.Utils;
 using ObvaTec.Common.ViewModels;
-using ObvaTec.Droid.Services.Adapters;
 using Android.Views;
 using ObvaTec.Droid.Utils;
 using Android.Widget;

@@ -16,8 +16,6 @@ using ObvaTec.Common.Services.Modules;
 using ObvaTec.Common.Utils;
 using ObvaTec.Common.ViewModels;
 using ObvaTec.Droid.Services;
-using ObvaTec.Droid.Services.Adapters;
-using ObvaTec.Droid.Services.Converters;
 using ObvaTec.Droid.Utils;
 using ObvaTec.Droid.VideoMeeting;
 using ObvaTec.Droid.UI.Utils;

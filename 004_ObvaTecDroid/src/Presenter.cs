@@ -6,7 +6,6 @@ using Cirrious.CrossCore.Droid.Views;
 using Cirrious.MvvmCross.Droid.Platform;
 using Cirrious.MvvmCross.Droid.Views;
 using Cirrious.MvvmCross.ViewModels;
-using ObvaTec.Common.Model.Messages;
 using ObvaTec.Common.Utils;
 using ObvaTec.Common.ViewModels;
 using ObvaTec.Droid.UI.Utils;

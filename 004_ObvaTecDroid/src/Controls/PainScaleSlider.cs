@@ -5,7 +5,6 @@ using Android.Views;
 using Android.Widget;
 using ObvaTec.Common.Model;
 using ObvaTec.Common.Services;
-using ObvaTec.Droid.Activities;
 using ObvaTec.Droid.Utils;
 
 namespace ObvaTec.Droid.Controls

@@ -16,7 +16,6 @@ using Cirrious.CrossCore.Core;
 using ObvaTec.Droid;  
 using ObvaTec.Common.Interaction.Confirm;
 using ObvaTec.Common.Utils;
-using ObvaTec.Droid.Data.Extensions;
 using ObvaTec.Common.Services;
 using ObvaTec.Common.Interaction;
 using Android.Util;

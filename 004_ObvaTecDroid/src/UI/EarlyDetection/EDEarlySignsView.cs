@@ -8,7 +8,6 @@ using Cirrious.MvvmCross.Droid.Views;
 using ObvaTec.Common.Interaction;
 using ObvaTec.Common.Interaction.ChangeVisibility;
 using ObvaTec.Common.Interaction.Confirm;
-using ObvaTec.Droid.UI.Forms;
 
 namespace ObvaTec.Droid.UI.EarlyDetection
 {

@@ -11,7 +11,6 @@ using ObvaTec.Common.Interaction;
 using ObvaTec.Common.Interaction.ChangeVisibility;
 using ObvaTec.Common.Interaction.Confirm;
 using ObvaTec.Common.ViewModels;
-using ObvaTec.Droid.UI.Forms;
 using Java.Lang;
 
 namespace ObvaTec.Droid.UI.EarlyDetection

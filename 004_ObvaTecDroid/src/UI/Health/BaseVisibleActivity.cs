@@ -11,10 +11,7 @@ namespace ObvaTec.Droid.UI.Health
 
     using Cirrious.MvvmCross.ViewModels;
 
-    using ObvaTec.Common.PresentationLayer;
-    using ObvaTec.Common.Resources;
     using ObvaTec.Common.Services;
-    using ObvaTec.Common.Mobile.Android;
     using ObvaTec.Common.ViewModels.Questions;
 
     public abstract class BaseVisibleActivity : BaseActivity

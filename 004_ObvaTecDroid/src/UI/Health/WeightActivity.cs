@@ -7,7 +7,6 @@ using Cirrious.MvvmCross.ViewModels;
 using ObvaTec.Common.Interaction;
 using ObvaTec.Common.Interaction.Error;
 using ObvaTec.Common.Model;
-using ObvaTec.Common.Resource;
 using ObvaTec.Common.Services;
 using ObvaTec.Common.ViewModels;
 using ObvaTec.Common.ViewModels.Health;

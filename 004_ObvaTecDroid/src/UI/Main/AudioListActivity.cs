@@ -12,7 +12,6 @@ using Cirrious.CrossCore.Core;
 using Java.IO;
 using Cirrious.MvvmCross.Binding.BindingContext;
 using Cirrious.MvvmCross.ViewModels;
-using ObvaTec.Common.Presentation;
 using ObvaTec.Common.Services.MP3;
 using ObvaTec.Common.ViewModels;
 using Android.Content;

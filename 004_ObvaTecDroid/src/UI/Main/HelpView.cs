@@ -15,8 +15,6 @@ namespace ObvaTec.Droid.UI.Main
 	using Cirrious.MvvmCross.Binding.Droid.BindingContext;
 	using Cirrious.MvvmCross.Droid.Views;
 
-	using ObvaTec.Common.PresentationLayer;
-	using ObvaTec.Common.Resources;
 	using ObvaTec.Common.Services;
 	using ObvaTec.Common.ViewModels;
 	using ObvaTec.Common.Utils;

@@ -28,14 +28,8 @@ namespace ObvaTec.Droid.UI.Main
 
 	using ObvaTec.Common.Interaction.Error;
 	using ObvaTec.Common.Interaction;
-	using ObvaTec.Common.PresentationLayer;
-	using ObvaTec.Common.Resources;
 	using ObvaTec.Common.Services;
-	using ObvaTec.Common.Mobile.Android;
 	using ObvaTec.Common.ViewModels;
-	using ObvaTec.Common.Scripting;
-	using ObvaTec.Common.DataSources;
-	using ObvaTec.Common.Health;
 	using ObvaTec.Common.Interaction.Progress;
 	using ObvaTec.Common.Interaction.Confirm;
 	using ObvaTec.Common.Utils;

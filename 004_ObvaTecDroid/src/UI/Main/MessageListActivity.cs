@@ -24,10 +24,7 @@ namespace ObvaTec.Droid.UI.Main
     using Cirrious.MvvmCross.ViewModels;
 
     using ObvaTec.Common.Interaction;
-    using ObvaTec.Common.PresentationLayer;
-    using ObvaTec.Common.Resources;
     using ObvaTec.Common.Services;
-    using ObvaTec.Common.Mobile.Android;
     using ObvaTec.Common.ViewModels;
     using ObvaTec.Common.Interaction.Error;
     using ObvaTec.Common.Interaction.Progress;

@@ -28,10 +28,8 @@ namespace ObvaTec.Droid.UI.Main
     using ObvaTec.Common.Interaction;
     using ObvaTec.Common.Interaction.PostponeInterval;
 
-    using ObvaTec.Common.PresentationLayer;
     using ObvaTec.Common.Services;
     using ObvaTec.Common.ViewModels;
-    using ObvaTec.Common.Mobile.Android;
     using ObvaTec.Common.Interaction.ReminderNotification;
     using Android.Runtime;
     using ObvaTec.Common.Interaction.Confirm;

@@ -10,7 +10,6 @@ using ObvaTec.Common.Interaction.Confirm;
 using ObvaTec.Common.Interaction.Error;
 using ObvaTec.Common.ViewModels.Questions;
 using ObvaTec.Droid.Controls;
-using ObvaTec.Droid.Listeners;
 using ObvaTec.Droid.UI.Utils;
 using ObvaTec.Common.Services;
 

@@ -10,7 +10,6 @@ using ObvaTec.Common.ViewModels.Questions;
 using ObvaTec.Droid.UI.Utils;
 using ObvaTec.Droid.Controls;
 using Cirrious.MvvmCross.Binding.Droid.BindingContext;
-using ObvaTec.Common.Settings;
 using ObvaTec.Common.Services;
 
 namespace ObvaTec.Droid.UI.Measure

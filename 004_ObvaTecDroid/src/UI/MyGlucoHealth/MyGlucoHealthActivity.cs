@@ -11,7 +11,6 @@ using ObvaTec.Common;
 using ObvaTec.Common.Interaction;
 using ObvaTec.Common.Interaction.Confirm;
 using ObvaTec.Common.Interaction.Error;
-using ObvaTec.Common.Services.Bluetooth;
 using ObvaTec.Common.ViewModels;
 using ObvaTec.Common.ViewModels.MyGlucoHealth;
 using ObvaTec.Common.ViewModels.Questions;
@@ -21,8 +20,6 @@ using ObvaTec.Droid.UI.Measure;
 using ObvaTec.Droid.UI.Utils;
 using System.Resources;
 using ObvaTec.Common.Services;
-using ObvaTec.Common.Settings;
-using ObvaTec.Droid.Listeners;
 using Newtonsoft.Json.Linq;
 
 namespace ObvaTec.Droid.UI.MyGlucoHealth

@@ -17,7 +17,6 @@ using ObvaTec.Common.Interaction.Error;
 using ObvaTec.Common.ViewModels;
 using ObvaTec.Common.Utils;
 using ObvaTec.Droid.UI.Utils;
-using ObvaTec.Droid.Views;
 using Android.Widget.Wheel;
 using Android.Widget.Wheel.Adapters;
 using System.Timers;

@@ -9,7 +9,6 @@ using Android.Widget;
 using Cirrious.MvvmCross.Binding.BindingContext;
 using Cirrious.MvvmCross.ViewModels;
 using ObvaTec.Common.Interaction.Confirm;
-using ObvaTec.Common.Resource;
 using ObvaTec.Common.Services;
 using ObvaTec.Common.Utils;
 using ObvaTec.Common.ViewModels;

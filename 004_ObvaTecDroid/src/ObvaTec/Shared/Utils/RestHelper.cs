@@ -5,7 +5,6 @@ using System.Text;
 using Cirrious.CrossCore;
 using ObvaTec.Common.Model;
 using ObvaTec.Common.Portable;
-using ObvaTec.Common.Portable.Services.Database;
 using ObvaTec.Common.Portable.Services.NetServices;
 using RestSharp;
 using System.Net;

@@ -4,7 +4,6 @@ using System.Security.Cryptography;
 using System.Text;
 using Cirrious.CrossCore;
 using ObvaTec.Common.Model;
-using ObvaTec.Common.Portable.Services.Logging;
 using ObvaTec.Common.Portable.Services.NetServices;
 using ObvaTec.Common.Services.Security;
 using ObvaTec.Common.Utils;
