@@ -12,7 +12,7 @@ using Xunit;
 
 namespace ObvaTec.Tests.Common
 {
-	public class BaselineAndTreeTests
+	public class BaselineAndTreeTests : CommonTest
 	{
 		[Fact]
 		public void BaselineScoresBecomeFormAnswersAndEmptyOrInvalidOnesStayUnanswered()

@@ -70,12 +70,28 @@ namespace ObvaTec.Tests.Common
 		public bool Close(IMvxViewModel viewModel) { return true; }
 	}
 
+	/// <summary>Each test leaves the texts' cache empty, so the next test's ISimpleText is used.</summary>
+	public abstract class CommonTest : IDisposable
+	{
+		public void Dispose()
+		{
+			CommonKit.ForgetTexts();
+		}
+	}
+
 	public static class CommonKit
 	{
+		/// <summary>LanguageExtensions keeps the first ISimpleText it resolves.</summary>
+		public static void ForgetTexts()
+		{
+			typeof(LanguageExtensions).GetField("_simpleText", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		}
+
 		/// <summary>A fresh IoC with what every view model's base needs; returns the recorder of navigation requests.</summary>
 		public static ViewRecorder Boot()
 		{
 			MvxSimpleIoCContainer.Reset();
+			ForgetTexts();
 			var views = new ViewRecorder();
 			Mvx.RegisterSingleton<IMvxMessenger>(new MvxMessengerHub());
 			Mvx.RegisterSingleton<ISimpleText>(new KeyText());

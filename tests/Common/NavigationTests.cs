@@ -10,7 +10,7 @@ using Xunit;
 
 namespace ObvaTec.Tests.Common
 {
-	public class NavigationTests
+	public class NavigationTests : CommonTest
 	{
 		[Fact]
 		public void CitizenModulesOpenTheirScreensWithTheCitizensId()

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ObvaTec.Tests.Common
 {
-	public class RepositoryTests
+	public class RepositoryTests : CommonTest
 	{
 		[Fact]
 		public void TableNumbersNewRowsRefusesDuplicateKeysAndHandsOutSafeCopies()

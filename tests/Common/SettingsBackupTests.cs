@@ -12,7 +12,7 @@ using Xunit;
 
 namespace ObvaTec.Tests.Common
 {
-	public class SettingsBackupTests
+	public class SettingsBackupTests : CommonTest
 	{
 		private static IStorage MemoryStorage()
 		{

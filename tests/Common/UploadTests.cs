@@ -8,7 +8,7 @@ using Xunit;
 
 namespace ObvaTec.Tests.Common
 {
-	public class UploadTests
+	public class UploadTests : CommonTest
 	{
 		private class Response : IRestResponse
 		{

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace ObvaTec.Tests.Common
 {
-	public class ValidationTests
+	public class ValidationTests : CommonTest
 	{
 		[Fact]
 		public void TobsIsSentOnlyWhenTheVitalSignsAreInRange()
