@@ -3,6 +3,7 @@
 // until OnRefreshComplete. The header is the list's first row, so item positions run one ahead of the adapter.
 using System;
 using Android.Content;
+using Android.Database;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
@@ -22,9 +23,8 @@ namespace Com.Dranerel.Pulltorefresh.Library
 		public PullToRefreshListView(Context context, IAttributeSet attrs) : base(context, attrs)
 		{
 			Orientation = Orientation.Vertical;
-			_list = new ListView(context);
 			_header = new TextView(context) { Text = _pullLabel, Visibility = ViewStates.Gone };
-			_list.AddHeaderView(_header);
+			_list = new HeaderListView(context, _header);
 			AddView(_list);
 		}
 
@@ -83,6 +83,65 @@ namespace Com.Dranerel.Pulltorefresh.Library
 					break;
 			}
 			return base.DispatchTouchEvent(e);
+		}
+	}
+
+	// The list with the header as its first row, as Android's ListView shows a header view. Adapter is the adapter set.
+	internal sealed class HeaderListView : ListView
+	{
+		private readonly View _header;
+		private HeaderAdapter _adapter;
+
+		public HeaderListView(Context context, View header) : base(context)
+		{
+			_header = header;
+			base.Adapter = _adapter = new HeaderAdapter(header, null);
+		}
+
+		public override int HeaderViewsCount => 1;
+
+		public override IListAdapter Adapter
+		{
+			get => _adapter.Inner;
+			set
+			{
+				_adapter.Detach();
+				base.Adapter = _adapter = new HeaderAdapter(_header, value);
+			}
+		}
+	}
+
+	internal sealed class HeaderAdapter : BaseAdapter
+	{
+		private readonly View _header;
+		private readonly Forward _forward;
+		internal readonly IListAdapter Inner;
+
+		public HeaderAdapter(View header, IListAdapter inner)
+		{
+			_header = header;
+			Inner = inner;
+			_forward = new Forward(this);
+			inner?.RegisterDataSetObserver(_forward);
+		}
+
+		internal void Detach() => Inner?.UnregisterDataSetObserver(_forward);
+
+		public override int Count => 1 + (Inner?.Count ?? 0);
+		public override Java.Lang.Object GetItem(int position) => position == 0 ? null : Inner.GetItem(position - 1);
+		public override long GetItemId(int position) => position == 0 ? -1 : Inner.GetItemId(position - 1);
+		public override View GetView(int position, View convertView, ViewGroup parent) =>
+			position == 0 ? _header : Inner.GetView(position - 1, convertView, parent);
+		public override int GetItemViewType(int position) => position == 0 ? -2 : Inner.GetItemViewType(position - 1);
+		public override int ViewTypeCount => Inner?.ViewTypeCount ?? 1;
+		public override bool IsEnabled(int position) => position != 0 && Inner.IsEnabled(position - 1);
+
+		private sealed class Forward : DataSetObserver
+		{
+			private readonly HeaderAdapter _owner;
+			public Forward(HeaderAdapter owner) { _owner = owner; }
+			public override void OnChanged() => _owner.NotifyDataSetChanged();
+			public override void OnInvalidated() => _owner.NotifyDataSetInvalidated();
 		}
 	}
 }

@@ -25,9 +25,10 @@ namespace ObvaTec.Tests.BluetoothPlugin
 		{
 			MvxSimpleIoCContainer.Reset();
 			Mvx.RegisterSingleton<IMvxPluginManager>(new MvxPluginManager());
-			Mvx.RegisterSingleton<IBluetoothDeviceFinderFactory>(new NoDevicesFinderFactory());
 
 			PluginLoader.Instance.EnsureLoaded();
+			// the platform part registered its own finder factory; the finders are made later, with this one
+			Mvx.RegisterSingleton<IBluetoothDeviceFinderFactory>(new NoDevicesFinderFactory());
 
 			Assert.IsType<NoninDeviceFinder>(Mvx.Resolve<IDeviceFinder<INoninDevice>>());
 			Assert.Same(Mvx.Resolve<IDeviceFinder<INoninDevice>>(), Mvx.Resolve<IDeviceFinder<INoninDevice>>());

@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using Android.App;
 using Android.Bluetooth;
 using Android.OS;
 using Cirrious.CrossCore;
@@ -38,7 +39,7 @@ namespace ObvaTec.BluetoothPlugin.Droid.Health
         {
             _adapter = adapter;
             _service = service;
-            if (_adapter == null || !_adapter.GetProfileProxy(null, this, ProfileType.Health))
+            if (_adapter == null || !_adapter.GetProfileProxy(Application.Context, this, ProfileType.Health))
             {
                 Mvx.Trace("health profile not available");
             }
