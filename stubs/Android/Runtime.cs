@@ -167,7 +167,7 @@ namespace Android.Runtime
 		}
 
 		// kind is the nested class in lower case as in "@kind/name": layout, id, string, drawable, color, style, attribute ...
-		public static string GetName(int id) { lock (gate) { Load(); return names.TryGetValue(id, out var v) ? v.name : null; } }
+		public static string GetName(int id) { lock (gate) { Load(); return names.TryGetValue(id, out var v) ? v.name : PlatformName(id); } }
 		public static string GetKind(int id) { lock (gate) { Load(); return names.TryGetValue(id, out var v) ? v.kind : null; } }
 
 		public static int GetId(string kind, string name, bool create = false)
@@ -199,6 +199,10 @@ namespace Android.Runtime
 			if (colon >= 0) kind = kind.Substring(colon + 1);
 			return GetId(kind, name, create || reference.StartsWith("@+"));
 		}
+
+		// Android's own ids (Android.Resource.Id.Content -> "content").
+		static string PlatformName(int id)
+			=> (id >> 24) != 1 ? null : typeof(Android.Resource).GetNestedTypes().SelectMany(t => t.GetFields()).FirstOrDefault(f => f.FieldType == typeof(int) && (int)f.GetRawConstantValue() == id)?.Name.ToLowerInvariant();
 
 		// "@android:kind/name" -> Android.Resource.Kind.Name (names match ignoring case and underscores).
 		static int PlatformId(string kind, string name)

@@ -535,6 +535,8 @@ namespace Android.Widget
 		protected AdapterView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { observer = new Observer(this); }
 
 		public IAdapter RawAdapter => adapter;
+		// The adapter whatever its kind (for hosts walking any list).
+		public IAdapter Adapter => adapter;
 		protected void SetRawAdapter(IAdapter value)
 		{
 			adapter?.UnregisterDataSetObserver(observer);
@@ -634,7 +636,7 @@ namespace Android.Widget
 		protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		protected AdapterView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs) { }
 		protected AdapterView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-		public abstract T Adapter { get; set; }
+		public new abstract T Adapter { get; set; }
 	}
 
 	public enum ChoiceMode { None = 0, Single = 1, Multiple = 2, MultipleModal = 3 }
