@@ -80,6 +80,18 @@ namespace Cirrious.MvvmCross.Binding.Droid.BindingContext
 		}
 	}
 
+	public static class MvxAndroidBindingContextOwnerExtensions
+	{
+		/// <summary>Inflates a layout with bindings in the owner's Android binding context (activities, fragments, item views).</summary>
+		public static View BindingInflate(this IMvxBindingContextOwner owner, int resourceId, ViewGroup viewGroup)
+		{
+			var context = owner.BindingContext as IMvxAndroidBindingContext;
+			if (context == null)
+				throw new InvalidOperationException("BindingInflate needs an Android binding context on " + owner.GetType().Name + " (a fragment gets it when its view is created)");
+			return context.BindingInflate(resourceId, viewGroup);
+		}
+	}
+
 	/// <summary>Makes each view of the layout as the inflater would, then binds it from its attributes.</summary>
 	public class MvxBindingLayoutInflaterFactory : Java.Lang.Object, LayoutInflater.IFactory
 	{

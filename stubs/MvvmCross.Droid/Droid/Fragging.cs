@@ -213,14 +213,6 @@ namespace Cirrious.MvvmCross.Droid.Fragging.Fragments
 			if (fragment.BindingContext == null)
 				fragment.BindingContext = new MvxAndroidBindingContext(((SupportFragment)fragment).Activity, fragment, fragment.DataContext);
 		}
-
-		public static View BindingInflate(this IMvxFragmentView fragment, int resourceId, ViewGroup viewGroup)
-		{
-			var context = fragment.BindingContext as IMvxAndroidBindingContext;
-			if (context == null)
-				throw new InvalidOperationException("BindingInflate needs the binding context of " + fragment.GetType().Name + "; it is made when the view is created");
-			return context.BindingInflate(resourceId, viewGroup);
-		}
 	}
 
 	/// <summary>A support fragment that is an Mvx view; its view model is given to it.</summary>

@@ -369,14 +369,6 @@ namespace Cirrious.MvvmCross.Droid.Views
 			if (Mvx.TryResolve(out listener))
 				call(listener);
 		}
-
-		public static View BindingInflate(this IMvxAndroidView view, int resourceId, ViewGroup viewGroup)
-		{
-			var context = view.BindingContext as IMvxAndroidBindingContext;
-			if (context == null)
-				throw new InvalidOperationException("BindingInflate needs an Android binding context on " + view.GetType().Name);
-			return context.BindingInflate(resourceId, viewGroup);
-		}
 	}
 
 	/// <summary>

@@ -178,3 +178,25 @@ namespace Cirrious.MvvmCross.Plugins.Color.Droid
 		}
 	}
 }
+
+namespace Cirrious.MvvmCross.Plugins.Location.Droid
+{
+	/// <summary>
+	/// Watches the provider the accuracy asks for (GPS for Fine, network for Coarse) through the LocationManager: a
+	/// disabled or missing provider is reported as ServiceUnavailable.
+	/// </summary>
+	public class MvxAndroidLocationWatcher : MvxLocationWatcher
+	{
+		protected override void PlatformSpecificStart(MvxLocationOptions options)
+		{
+			var manager = Mvx.Resolve<IMvxAndroidGlobals>().ApplicationContext.GetSystemService(Context.LocationService) as Android.Locations.LocationManager;
+			var provider = options.Accuracy == MvxLocationAccuracy.Fine ? Android.Locations.LocationManager.GpsProvider : Android.Locations.LocationManager.NetworkProvider;
+			if (manager == null || !manager.IsProviderEnabled(provider))
+				SendError(MvxLocationErrorCode.ServiceUnavailable);
+		}
+
+		protected override void PlatformSpecificStop()
+		{
+		}
+	}
+}
