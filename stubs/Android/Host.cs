@@ -16,7 +16,8 @@ namespace Android.App
 {
 	public static class ActivityHost
 	{
-		static readonly object gate = new object();
+		// data guards the lists (held briefly, any thread); step runs host steps one at a time on the UI thread.
+		static readonly object data = new object(), step = new object();
 
 		// ---- settings ----
 		static string prefsFolder, packageName;
@@ -45,7 +46,7 @@ namespace Android.App
 		{
 			get
 			{
-				lock (gate)
+				lock (data)
 				{
 					if (application != null) return application;
 					application = new Application();
@@ -53,7 +54,7 @@ namespace Android.App
 				application.OnCreate();
 				return application;
 			}
-			set { lock (gate) application = value; }
+			set { lock (data) application = value; }
 		}
 
 		// The activity marked [Activity(MainLauncher = true)].
@@ -94,7 +95,7 @@ namespace Android.App
 		// Forgets everything the device holds (stack, dialogs, alarms, notifications, receivers, services, queue) and makes the calling thread the UI thread.
 		public static void Reset()
 		{
-			lock (gate)
+			lock (data)
 			{
 				stack.Clear(); dialogs.Clear(); alarms.Clear(); notifications.Clear(); receivers.Clear(); services.Clear();
 				ops.Clear(); toasts.Clear(); externalIntents.Clear(); downloads.Clear(); systemServices.Clear(); broadcasts.Clear();
@@ -125,14 +126,15 @@ namespace Android.App
 
 		internal static void Enqueue(Action op)
 		{
-			lock (gate)
+			if (!IsUiThread) { Post(() => Enqueue(op), 0, null); return; }
+			lock (step)
 			{
 				ops.Enqueue(op);
 				if (processing) return;
 				processing = true;
 				try
 				{
-					while (ops.Count > 0) ops.Dequeue()();
+					InUiContext(() => { while (ops.Count > 0) ops.Dequeue()(); });
 				}
 				catch
 				{
@@ -148,8 +150,8 @@ namespace Android.App
 		static readonly List<Activity> stack = new List<Activity>();
 
 		// Bottom to top.
-		public static IReadOnlyList<Activity> Activities { get { lock (gate) return stack.ToList(); } }
-		public static Activity Top { get { lock (gate) return stack.LastOrDefault(); } }
+		public static IReadOnlyList<Activity> Activities { get { lock (data) return stack.ToList(); } }
+		public static Activity Top { get { lock (data) return stack.LastOrDefault(); } }
 		public static bool ProcessKilled { get; private set; }
 
 		public class ExternalStart
@@ -160,14 +162,14 @@ namespace Android.App
 		}
 		static readonly List<ExternalStart> externalIntents = new List<ExternalStart>();
 		// Intents for activities the app does not hold (a browser, the dialer, a picker ...); complete one with DeliverResult.
-		public static IReadOnlyList<ExternalStart> ExternalIntents { get { lock (gate) return externalIntents.ToList(); } }
+		public static IReadOnlyList<ExternalStart> ExternalIntents { get { lock (data) return externalIntents.ToList(); } }
 
 		internal static void StartActivity(Context from, Intent intent, int requestCode)
 		{
 			var type = intent.Component?.ResolveType();
 			if (type == null || !typeof(Activity).IsAssignableFrom(type))
 			{
-				lock (gate) externalIntents.Add(new ExternalStart { From = from, Intent = intent, RequestCode = requestCode });
+				lock (data) externalIntents.Add(new ExternalStart { From = from, Intent = intent, RequestCode = requestCode });
 				return;
 			}
 			Enqueue(() => DoStart(requestCode >= 0 ? from as Activity : null, intent, requestCode, type));
@@ -205,7 +207,7 @@ namespace Android.App
 			if (previous != null && previous.State == ActivityState.Resumed) previous.PerformPause();
 			var activity = (Activity)Activator.CreateInstance(type, true);
 			activity.Attach(intent, caller, requestCode);
-			stack.Add(activity);
+			lock (data) stack.Add(activity);
 			activity.PerformCreate(null);
 			if (!activity.IsFinishing) activity.PerformStart();
 			if (!activity.IsFinishing) activity.PerformResume();
@@ -235,10 +237,10 @@ namespace Android.App
 		static void Remove(Activity a)
 		{
 			if (a.State == ActivityState.Resumed) a.PerformPause();
-			stack.Remove(a);
+			lock (data) stack.Remove(a);
 			if (a.State == ActivityState.Started || a.State == ActivityState.Paused) a.PerformStop();
 			if (a.State != ActivityState.Destroyed) a.PerformDestroy();
-			foreach (var d in dialogs.Where(d => d.Context == a).ToList()) d.Dismiss();
+			foreach (var d in Dialogs.Where(d => d.Context == a)) d.Dismiss();
 		}
 
 		internal static void Finish(Activity a) => Enqueue(() => DoFinish(a));
@@ -248,7 +250,7 @@ namespace Android.App
 			if (!stack.Contains(a)) return;
 			var wasTop = stack[stack.Count - 1] == a;
 			if (a.State == ActivityState.Resumed) a.PerformPause();
-			stack.Remove(a);
+			lock (data) stack.Remove(a);
 			var next = stack.LastOrDefault();
 			if (wasTop && next != null)
 			{
@@ -257,7 +259,7 @@ namespace Android.App
 			}
 			if (a.Caller != null && a.RequestCode >= 0 && stack.Contains(a.Caller)) a.Caller.PerformActivityResult(a.RequestCode, a.ResultCode, a.ResultData);
 			if (wasTop && next != null && next.State != ActivityState.Resumed) next.PerformResume();
-			stack.Add(a);
+			lock (data) stack.Add(a);
 			Remove(a);
 		}
 
@@ -278,7 +280,7 @@ namespace Android.App
 		// The process ends without callbacks, as Process.KillProcess does.
 		internal static void KillProcess()
 		{
-			lock (gate)
+			lock (data)
 			{
 				stack.Clear(); dialogs.Clear(); services.Clear(); receivers.Clear(); ops.Clear();
 				lock (posted) posted.Clear();
@@ -298,14 +300,41 @@ namespace Android.App
 			else Post(action, 0, null);
 		}
 
-		internal static void Post(Action action, long delayMillis, object owner)
+		internal static void Post(Action action, long delayMillis, object owner, bool queue = false)
 		{
-			if (delayMillis <= 0 && IsUiThread) { action(); return; }
+			if (delayMillis <= 0 && IsUiThread && !queue) { action(); return; }
 			lock (posted)
 			{
 				posted.Add(new Posted { Due = Stopwatch.GetTimestamp() / (Stopwatch.Frequency / 1000) + Math.Max(0, delayMillis), Seq = ++seq, Action = action, Owner = owner });
 				Monitor.PulseAll(posted);
 			}
+		}
+
+		// App code run by the host (steps, queued work, taps) sees the UI thread's synchronization context, as on Android:
+		// an await in it continues on the UI queue.
+		sealed class UiContext : SynchronizationContext
+		{
+			public override void Post(SendOrPostCallback d, object state) => ActivityHost.Post(() => d(state), 0, this, true);
+			public override void Send(SendOrPostCallback d, object state)
+			{
+				if (IsUiThread) { d(state); return; }
+				using (var done = new ManualResetEventSlim())
+				{
+					ActivityHost.Post(() => { try { d(state); } finally { done.Set(); } }, 0, this, true);
+					done.Wait();
+				}
+			}
+			public override SynchronizationContext CreateCopy() => this;
+		}
+		static readonly UiContext uiContext = new UiContext();
+
+		internal static void InUiContext(Action action)
+		{
+			var old = SynchronizationContext.Current;
+			if (UiThread == null || old == uiContext || !IsUiThread) { action(); return; }
+			SynchronizationContext.SetSynchronizationContext(uiContext);
+			try { action(); }
+			finally { SynchronizationContext.SetSynchronizationContext(old); }
 		}
 
 		internal static void RemovePosted(object owner, Action action)
@@ -333,7 +362,7 @@ namespace Android.App
 					posted.Remove(next);
 				}
 				ran++;
-				lock (gate) next.Action();
+				lock (step) InUiContext(next.Action);
 			}
 			return ran;
 		}
@@ -353,15 +382,15 @@ namespace Android.App
 
 		// ---- dialogs and toasts ----
 		static readonly List<Dialog> dialogs = new List<Dialog>();
-		public static IReadOnlyList<Dialog> Dialogs { get { lock (gate) return dialogs.ToList(); } }
-		public static Dialog TopDialog { get { lock (gate) return dialogs.LastOrDefault(); } }
-		internal static void AddDialog(Dialog d) { lock (gate) if (!dialogs.Contains(d)) dialogs.Add(d); }
-		internal static void RemoveDialog(Dialog d) { lock (gate) dialogs.Remove(d); }
+		public static IReadOnlyList<Dialog> Dialogs { get { lock (data) return dialogs.ToList(); } }
+		public static Dialog TopDialog { get { lock (data) return dialogs.LastOrDefault(); } }
+		internal static void AddDialog(Dialog d) { lock (data) if (!dialogs.Contains(d)) dialogs.Add(d); }
+		internal static void RemoveDialog(Dialog d) { lock (data) dialogs.Remove(d); }
 
 		static readonly List<string> toasts = new List<string>();
-		public static IReadOnlyList<string> Toasts { get { lock (gate) return toasts.ToList(); } }
-		public static string LastToast { get { lock (gate) return toasts.LastOrDefault(); } }
-		internal static void AddToast(string text) { lock (gate) toasts.Add(text); }
+		public static IReadOnlyList<string> Toasts { get { lock (data) return toasts.ToList(); } }
+		public static string LastToast { get { lock (data) return toasts.LastOrDefault(); } }
+		internal static void AddToast(string text) { lock (data) toasts.Add(text); }
 
 		// ---- system services ----
 		static readonly Dictionary<string, Java.Lang.Object> systemServices = new Dictionary<string, Java.Lang.Object>();
@@ -382,7 +411,7 @@ namespace Android.App
 		internal static Java.Lang.Object GetSystemService(Context context, string name)
 		{
 			if (name == Context.LayoutInflaterService) return LayoutInflater.From(context);
-			lock (gate)
+			lock (data)
 			{
 				if (systemServices.TryGetValue(name, out var s)) return s;
 				if (!ServiceFactories.TryGetValue(name, out var make)) return null;
@@ -393,23 +422,23 @@ namespace Android.App
 		// ---- services ----
 		static readonly List<Service> services = new List<Service>();
 		static int startId;
-		public static IReadOnlyList<Service> Services { get { lock (gate) return services.ToList(); } }
+		public static IReadOnlyList<Service> Services { get { lock (data) return services.ToList(); } }
 
 		internal static ComponentName StartService(Context from, Intent intent)
 		{
 			var type = intent.Component?.ResolveType();
 			if (type == null || !typeof(Service).IsAssignableFrom(type))
 			{
-				lock (gate) externalIntents.Add(new ExternalStart { From = from, Intent = intent, RequestCode = -1 });
+				lock (data) externalIntents.Add(new ExternalStart { From = from, Intent = intent, RequestCode = -1 });
 				return null;
 			}
 			Enqueue(() =>
 			{
-				var service = services.FirstOrDefault(s => s.GetType() == type);
+				var service = Services.FirstOrDefault(s => s.GetType() == type);
 				if (service == null)
 				{
 					service = (Service)Activator.CreateInstance(type, true);
-					services.Add(service);
+					lock (data) services.Add(service);
 					service.OnCreate();
 				}
 				service.OnStartCommand(intent, 0, ++startId);
@@ -427,7 +456,7 @@ namespace Android.App
 
 		internal static void StopService(Service s)
 		{
-			lock (gate) if (!services.Remove(s)) return;
+			lock (data) if (!services.Remove(s)) return;
 			s.OnDestroy();
 		}
 
@@ -435,18 +464,18 @@ namespace Android.App
 		static readonly List<(BroadcastReceiver receiver, IntentFilter filter)> receivers = new List<(BroadcastReceiver, IntentFilter)>();
 		static readonly List<Intent> broadcasts = new List<Intent>();
 		// Every intent broadcast so far.
-		public static IReadOnlyList<Intent> Broadcasts { get { lock (gate) return broadcasts.ToList(); } }
+		public static IReadOnlyList<Intent> Broadcasts { get { lock (data) return broadcasts.ToList(); } }
 
-		internal static Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) { lock (gate) receivers.Add((receiver, filter)); return null; }
+		internal static Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) { lock (data) receivers.Add((receiver, filter)); return null; }
 		internal static void UnregisterReceiver(BroadcastReceiver receiver)
 		{
-			lock (gate) if (receivers.RemoveAll(r => r.receiver == receiver) == 0) throw new Java.Lang.IllegalArgumentException("Receiver not registered: " + receiver);
+			lock (data) if (receivers.RemoveAll(r => r.receiver == receiver) == 0) throw new Java.Lang.IllegalArgumentException("Receiver not registered: " + receiver);
 		}
 
 		// Delivers to the receiver class the intent names, else to registered receivers and manifest receivers ([IntentFilter]) for its action.
 		internal static void SendBroadcast(Context from, Intent intent)
 		{
-			lock (gate) broadcasts.Add(intent);
+			lock (data) broadcasts.Add(intent);
 			Enqueue(() =>
 			{
 				var context = (Context)Application;
@@ -457,7 +486,9 @@ namespace Android.App
 					return;
 				}
 				if (intent.Action == null) return;
-				foreach (var r in receivers.Where(r => r.filter.HasAction(intent.Action)).ToList()) r.receiver.OnReceive(from ?? context, intent);
+				List<(BroadcastReceiver receiver, IntentFilter filter)> registered;
+				lock (data) registered = receivers.Where(r => r.filter.HasAction(intent.Action)).ToList();
+				foreach (var r in registered) r.receiver.OnReceive(from ?? context, intent);
 				foreach (var t in AppTypes().Where(t => typeof(BroadcastReceiver).IsAssignableFrom(t) && !t.IsAbstract
 					&& t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action))))
 					((BroadcastReceiver)Activator.CreateInstance(t, true)).OnReceive(context, intent);
@@ -477,22 +508,22 @@ namespace Android.App
 			public override string ToString() => Type + " at " + TriggerAt.ToLocalTime() + " -> " + Operation?.Intent;
 		}
 		static readonly List<Alarm> alarms = new List<Alarm>();
-		public static IReadOnlyList<Alarm> Alarms { get { lock (gate) return alarms.ToList(); } }
+		public static IReadOnlyList<Alarm> Alarms { get { lock (data) return alarms.ToList(); } }
 
 		internal static void SetAlarm(AlarmType type, long triggerAtMillis, long interval, PendingIntent operation)
 		{
-			lock (gate)
+			lock (data)
 			{
 				alarms.RemoveAll(a => a.Operation == operation);
 				alarms.Add(new Alarm { Type = type, TriggerAtMillis = triggerAtMillis, IntervalMillis = interval, Operation = operation });
 			}
 		}
-		internal static void CancelAlarm(PendingIntent operation) { lock (gate) alarms.RemoveAll(a => a.Operation == operation); }
+		internal static void CancelAlarm(PendingIntent operation) { lock (data) alarms.RemoveAll(a => a.Operation == operation); }
 
 		// Fires an alarm: its pending intent is sent (a broadcast reaches the receiver class it names). A repeating alarm moves on by its interval.
 		public static void FireAlarm(Alarm alarm)
 		{
-			lock (gate)
+			lock (data)
 			{
 				if (alarm.IntervalMillis > 0) alarm.TriggerAtMillis += alarm.IntervalMillis;
 				else alarms.Remove(alarm);
@@ -511,22 +542,22 @@ namespace Android.App
 
 		// ---- notifications ----
 		static readonly SortedDictionary<int, Notification> notifications = new SortedDictionary<int, Notification>();
-		public static IReadOnlyDictionary<int, Notification> Notifications { get { lock (gate) return new Dictionary<int, Notification>(notifications); } }
-		internal static void Notify(int id, Notification n) { lock (gate) notifications[id] = n; }
-		internal static void CancelNotification(int? id) { lock (gate) { if (id == null) notifications.Clear(); else notifications.Remove(id.Value); } }
+		public static IReadOnlyDictionary<int, Notification> Notifications { get { lock (data) return new Dictionary<int, Notification>(notifications); } }
+		internal static void Notify(int id, Notification n) { lock (data) notifications[id] = n; }
+		internal static void CancelNotification(int? id) { lock (data) { if (id == null) notifications.Clear(); else notifications.Remove(id.Value); } }
 
 		// Taps a notification: its content intent is sent, and an auto-cancel notification goes away.
 		public static void TapNotification(int id)
 		{
 			Notification n;
-			lock (gate) if (!notifications.TryGetValue(id, out n)) throw new ArgumentException("No notification " + id);
+			lock (data) if (!notifications.TryGetValue(id, out n)) throw new ArgumentException("No notification " + id);
 			if ((n.Flags & NotificationFlags.AutoCancel) != 0) CancelNotification(id);
 			n.ContentIntent?.Send();
 		}
 
 		// ---- downloads ----
 		static readonly List<DownloadManager.Request> downloads = new List<DownloadManager.Request>();
-		public static IReadOnlyList<DownloadManager.Request> Downloads { get { lock (gate) return downloads.ToList(); } }
-		internal static long AddDownload(DownloadManager.Request r) { lock (gate) { downloads.Add(r); return downloads.Count; } }
+		public static IReadOnlyList<DownloadManager.Request> Downloads { get { lock (data) return downloads.ToList(); } }
+		internal static long AddDownload(DownloadManager.Request r) { lock (data) { downloads.Add(r); return downloads.Count; } }
 	}
 }

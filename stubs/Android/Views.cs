@@ -135,8 +135,7 @@ namespace Android.Views
 		public virtual bool PerformClick()
 		{
 			var had = HasOnClickListeners;
-			clickListener?.OnClick(this);
-			Click?.Invoke(this, EventArgs.Empty);
+			App.ActivityHost.InUiContext(() => { clickListener?.OnClick(this); Click?.Invoke(this, EventArgs.Empty); });
 			return had;
 		}
 		public virtual bool CallOnClick() => PerformClick();

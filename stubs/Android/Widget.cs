@@ -603,8 +603,7 @@ namespace Android.Widget
 		public virtual bool PerformItemClick(View view, int position, long id)
 		{
 			var had = ItemClick != null || OnItemClickListener != null;
-			OnItemClickListener?.OnItemClick(this, view, position, id);
-			ItemClick?.Invoke(this, new ItemClickEventArgs(this, view, position, id));
+			ActivityHost.InUiContext(() => { OnItemClickListener?.OnItemClick(this, view, position, id); ItemClick?.Invoke(this, new ItemClickEventArgs(this, view, position, id)); });
 			return had;
 		}
 		public bool PerformItemClick(int position) => PerformItemClick(GetChildAt(position), position, GetItemIdAtPosition(position));
