@@ -248,7 +248,7 @@ namespace ObvaTec.Droid.UI.Measure.Base
                 return this;
             }
 
-            public Builder AddStep(WizardStep step, Android.OS.Parcelable model)
+            public Builder AddStep(WizardStep step, Android.OS.IParcelable model)
             {
                 return AddStep(step.SaveModel(model));
             }
@@ -307,7 +307,7 @@ namespace ObvaTec.Droid.UI.Measure.Base
             return this;
         }
 
-        public WizardStep SaveModel(Android.OS.Parcelable parcelable)
+        public WizardStep SaveModel(Android.OS.IParcelable parcelable)
         {
             var bundle = new Bundle();
             bundle.PutParcelable(key, (Android.OS.IParcelable)parcelable);
