@@ -40,6 +40,7 @@ namespace Android.Content
 		public virtual void SetTheme(int resid) { Theme = resid; }
 		public int Theme { get; private set; }
 		public virtual void SendBroadcast(Intent intent) => ActivityHost.SendBroadcast(this, intent);
+		public virtual void SendStickyBroadcast(Intent intent) => ActivityHost.SendStickyBroadcast(this, intent);
 		public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) => ActivityHost.RegisterReceiver(receiver, filter);
 		public virtual void UnregisterReceiver(BroadcastReceiver receiver) => ActivityHost.UnregisterReceiver(receiver);
 		public virtual PM.Permission CheckSelfPermission(string permission) => PM.Permission.Granted;

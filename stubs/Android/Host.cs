@@ -36,8 +36,9 @@ namespace Android.App
 		public static string VersionName { get; set; } = "1.0";
 		public static int VersionCode { get; set; } = 1;
 		public static Bundle MetaData { get; set; } = new Bundle();
-		// Other packages the device has installed.
-		public static List<string> InstalledPackages { get; } = new List<string>();
+		// Other packages the device has installed (Chrome and Play services on a fresh device).
+		static readonly string[] DefaultPackages = { "com.android.chrome", "com.google.android.gms" };
+		public static List<string> InstalledPackages { get; } = new List<string>(DefaultPackages);
 		// The thread that counts as Android's main thread: set by Launch/Reset; when unset every thread is.
 		public static Thread UiThread { get; set; }
 		public static bool IsUiThread => UiThread == null || UiThread == Thread.CurrentThread;
@@ -98,7 +99,9 @@ namespace Android.App
 			lock (data)
 			{
 				stack.Clear(); dialogs.Clear(); alarms.Clear(); notifications.Clear(); receivers.Clear(); services.Clear();
-				ops.Clear(); toasts.Clear(); externalIntents.Clear(); downloads.Clear(); systemServices.Clear(); broadcasts.Clear();
+				ops.Clear(); toasts.Clear(); externalIntents.Clear(); downloads.Clear(); systemServices.Clear(); broadcasts.Clear(); StickyBroadcasts.Clear();
+				DefaultSticky();
+				InstalledPackages.Clear(); InstalledPackages.AddRange(DefaultPackages);
 				lock (posted) posted.Clear();
 				processing = false;
 				application = null;
@@ -463,10 +466,24 @@ namespace Android.App
 		// ---- broadcasts ----
 		static readonly List<(BroadcastReceiver receiver, IntentFilter filter)> receivers = new List<(BroadcastReceiver, IntentFilter)>();
 		static readonly List<Intent> broadcasts = new List<Intent>();
+		static ActivityHost() => DefaultSticky();
 		// Every intent broadcast so far.
 		public static IReadOnlyList<Intent> Broadcasts { get { lock (data) return broadcasts.ToList(); } }
 
-		internal static Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) { lock (data) receivers.Add((receiver, filter)); return null; }
+		// Sticky broadcasts by action (the last one sent stays); the battery reports 80 of 100 until the host changes it.
+		public static readonly Dictionary<string, Intent> StickyBroadcasts = new Dictionary<string, Intent>();
+		static void DefaultSticky() => StickyBroadcasts[Intent.ActionBatteryChanged] = new Intent(Intent.ActionBatteryChanged).PutExtra("level", 80).PutExtra("scale", 100).PutExtra("plugged", 0);
+
+		// Registers the receiver (none: only asks for the sticky intent) and returns the sticky intent its filter matches.
+		internal static Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
+		{
+			lock (data)
+			{
+				if (receiver != null) receivers.Add((receiver, filter));
+				return StickyBroadcasts.Where(kv => filter.HasAction(kv.Key)).Select(kv => new Intent(kv.Value)).FirstOrDefault();
+			}
+		}
+		internal static void SendStickyBroadcast(Context from, Intent intent) { lock (data) StickyBroadcasts[intent.Action] = new Intent(intent); SendBroadcast(from, intent); }
 		internal static void UnregisterReceiver(BroadcastReceiver receiver)
 		{
 			lock (data) if (receivers.RemoveAll(r => r.receiver == receiver) == 0) throw new Java.Lang.IllegalArgumentException("Receiver not registered: " + receiver);

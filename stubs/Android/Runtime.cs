@@ -122,7 +122,7 @@ namespace Android.Runtime
 	public class JavaDictionary<K, V> : Dictionary<K, V> { }
 
 	// The app's generated Resource class (Layout/Id/String/... int fields), found by reflection:
-	// the host sets ResourceType, or the first type named "Resource" with a nested Layout class is taken.
+	// the host sets ResourceType, or the type named "Resource" with the most Layout fields is taken.
 	public static class ResourceIdManager
 	{
 		static Type resourceType;
@@ -140,7 +140,8 @@ namespace Android.Runtime
 				if (resourceType == null)
 					resourceType = AppDomain.CurrentDomain.GetAssemblies().Where(a => a != typeof(ResourceIdManager).Assembly)
 						.SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
-						.FirstOrDefault(t => t.Name == "Resource" && t.GetNestedType("Layout") != null);
+						.Where(t => t.Name == "Resource" && t.GetNestedType("Layout") != null)
+						.OrderByDescending(t => t.GetNestedType("Layout").GetFields().Length).FirstOrDefault();
 				return resourceType;
 			}
 			set { lock (gate) { resourceType = value; names = null; ids = null; } }
@@ -172,7 +173,7 @@ namespace Android.Runtime
 
 		public static int GetId(string kind, string name, bool create = false)
 		{
-			kind = kind == "attr" ? "attribute" : kind;
+			kind = kind == "attr" ? "attribute" : kind == "dimen" ? "dimension" : kind == "anim" ? "animation" : kind == "bool" ? "boolean" : kind;
 			lock (gate)
 			{
 				Load();
