@@ -1,0 +1,189 @@
+// The host's part: starts the app's launcher activity on the Android stand-in and takes typed input as a person's touches,
+// printing the top activity's views and any dialog that is showing after each step.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Android.App;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+
+namespace ObvaTec.Example
+{
+	public static class Program
+	{
+		const string Help =
+			"Commands: tap <id> | type <id> <text> | pick <id> <index> | back | show | quit\n" +
+			"  tap: touch the view with that id name; type: put text into that field; pick: touch row <index> (from 0) of that list.";
+
+		/// <summary>Arguments: [--fresh] (forget what the device holds: settings, files). OBVATEC_SERVER gives the server (default http://127.0.0.1:5000).</summary>
+		public static int Main(string[] args)
+		{
+			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("OBVATEC_SERVER")))
+				Environment.SetEnvironmentVariable("OBVATEC_SERVER", "http://127.0.0.1:5000");
+			ActivityHost.AppFolder = AppContext.BaseDirectory;
+			ActivityHost.DataFolder = Path.Combine(AppContext.BaseDirectory, "device");
+			if (args.Contains("--fresh") && Directory.Exists(ActivityHost.DataFolder))
+				Directory.Delete(ActivityHost.DataFolder, true);
+			ActivityHost.ResourceType = typeof(ObvaTec.Droid.Resource);
+			ActivityHost.Reset();
+			ActivityHost.ServiceFactories.TryAdd(Android.Content.Context.ConnectivityService, c => new Android.Net.ConnectivityManager());
+
+			Console.WriteLine("Server: " + Environment.GetEnvironmentVariable("OBVATEC_SERVER"));
+			Console.WriteLine(Help);
+			Step(() => ActivityHost.Launch(typeof(ObvaTec.Droid.SplashScreen)));
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				var parts = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+				if (parts.Length == 0) continue;
+				var command = parts[0].ToLowerInvariant();
+				if (command == "quit" || command == "exit") break;
+				try
+				{
+					switch (command)
+					{
+						case "tap" when parts.Length == 2: Step(() => Tap(Find(parts[1]))); break;
+						case "type" when parts.Length >= 2: Step(() => Type(Find(parts[1]), parts.Length == 3 ? parts[2] : "")); break;
+						case "pick" when parts.Length == 3: Step(() => Pick(Find(parts[1]), int.Parse(parts[2]))); break;
+						case "back": Step(ActivityHost.Back); break;
+						case "show": Step(() => { }); break;
+						default: Console.WriteLine(Help); break;
+					}
+				}
+				catch (Exception e) when (e is InvalidOperationException || e is FormatException)
+				{
+					Console.WriteLine("! " + e.Message);
+				}
+			}
+			return 0;
+		}
+
+		/// <summary>Does one step, lets the app's queued and background work settle, then prints the screen.</summary>
+		static void Step(Action action)
+		{
+			action();
+			var last = Screen();
+			var stableSince = DateTime.UtcNow;
+			var until = DateTime.UtcNow.AddSeconds(15);
+			while (DateTime.UtcNow < until && DateTime.UtcNow - stableSince < TimeSpan.FromMilliseconds(800))
+			{
+				ActivityHost.WaitFor(() => false, 100);
+				var now = Screen();
+				if (now != last) { last = now; stableSince = DateTime.UtcNow; }
+			}
+			Console.Write(last);
+			if (ActivityHost.ProcessKilled) Console.WriteLine("(the app has ended)");
+		}
+
+		/// <summary>The window a touch reaches: the top dialog that is showing, else the top activity.</summary>
+		static View TopWindow()
+		{
+			var dialog = ActivityHost.Dialogs.LastOrDefault(d => d.IsShowing);
+			return dialog != null ? dialog.Window.DecorView : ActivityHost.Top?.Window.DecorView;
+		}
+
+		static View Find(string idName)
+		{
+			var root = TopWindow() ?? throw new InvalidOperationException("no screen is showing");
+			return Views(root).FirstOrDefault(v => IdName(v.Id) == idName && Shown(v))
+				?? throw new InvalidOperationException("no view '" + idName + "' is showing");
+		}
+
+		static void Tap(View view)
+		{
+			if (!view.Enabled) throw new InvalidOperationException(IdName(view.Id) + " is not enabled");
+			view.PerformClick();
+		}
+
+		static void Type(View view, string text)
+		{
+			var field = view as EditText ?? throw new InvalidOperationException(IdName(view.Id) + " is not a text field");
+			if (!field.Enabled) throw new InvalidOperationException(IdName(view.Id) + " is not enabled");
+			field.RequestFocus();
+			field.Text = text;
+		}
+
+		/// <summary>Touches a row of a list: the clickable view in the row gets the touch, else the list's item click.</summary>
+		static void Pick(View view, int index)
+		{
+			var list = view as AdapterView ?? throw new InvalidOperationException(IdName(view.Id) + " is not a list");
+			var adapter = list.Adapter;
+			if (adapter == null || index < 0 || index >= adapter.Count) throw new InvalidOperationException("no row " + index + " in " + IdName(view.Id));
+			var row = Rows(list).ElementAtOrDefault(index) ?? adapter.GetView(index, null, list);
+			var target = Views(row).FirstOrDefault(v => v.Clickable && v.Enabled && Shown(v));
+			if (target != null) target.PerformClick();
+			else list.PerformItemClick(row, index, adapter.GetItemId(index));
+		}
+
+		static IEnumerable<View> Rows(AdapterView list)
+		{
+			for (var i = 0; i < list.ChildCount; i++)
+				yield return list.GetChildAt(i);
+		}
+
+		static IEnumerable<View> Views(View view)
+		{
+			yield return view;
+			if (view is ViewGroup group)
+				for (var i = 0; i < group.ChildCount; i++)
+					foreach (var child in Views(group.GetChildAt(i)))
+						yield return child;
+		}
+
+		static bool Shown(View view)
+		{
+			for (var v = view; v != null; v = v.Parent as View)
+				if (v.Visibility != ViewStates.Visible) return false;
+			return true;
+		}
+
+		static readonly Dictionary<int, string> androidIds = typeof(Android.Resource.Id).GetFields(BindingFlags.Public | BindingFlags.Static)
+			.Where(f => f.FieldType == typeof(int)).GroupBy(f => (int)f.GetValue(null)).ToDictionary(g => g.Key, g => g.First().Name.ToLowerInvariant());
+
+		static string IdName(int id)
+		{
+			if (id == View.NoId) return null;
+			string name;
+			return androidIds.TryGetValue(id, out name) ? name : ResourceIdManager.GetName(id);
+		}
+
+		/// <summary>The top activity and its views (id name, type, text, visibility), then any dialog that is showing.</summary>
+		static string Screen()
+		{
+			var text = new System.Text.StringBuilder();
+			var top = ActivityHost.Top;
+			text.AppendLine("== " + (top == null ? "(no activity)" : top.GetType().Name + (string.IsNullOrEmpty(top.Title) ? "" : " \"" + top.Title + "\"")));
+			if (top != null) Describe(top.Window.DecorView, 1, text);
+			foreach (var dialog in ActivityHost.Dialogs.Where(d => d.IsShowing))
+			{
+				text.AppendLine("  [dialog " + dialog + "]");
+				Describe(dialog.Window.DecorView, 2, text);
+			}
+			return text.ToString();
+		}
+
+		static void Describe(View view, int depth, System.Text.StringBuilder text)
+		{
+			var id = IdName(view.Id);
+			var label = view is TextView t ? t.Text : null;
+			var shown = id != null && id != "content" || !string.IsNullOrEmpty(label);
+			if (shown)
+			{
+				text.Append(new string(' ', depth * 2)).Append(id ?? "-").Append(" : ").Append(view.GetType().Name);
+				if (label != null) text.Append(" \"").Append(label).Append('"');
+				if (view is CompoundButton c) text.Append(c.Checked ? " [x]" : " [ ]");
+				if (view.Visibility != ViewStates.Visible) text.Append(" (").Append(view.Visibility.ToString().ToLowerInvariant()).Append(')');
+				if (!view.Enabled) text.Append(" (disabled)");
+				if (view is AdapterView list && list.Adapter != null) text.Append(" (" + list.Adapter.Count + " rows)");
+				text.AppendLine();
+			}
+			if (view.Visibility == ViewStates.Gone) return;
+			if (view is ViewGroup group)
+				for (var i = 0; i < group.ChildCount; i++)
+					Describe(group.GetChildAt(i), shown ? depth + 1 : depth, text);
+		}
+	}
+}
