@@ -391,8 +391,13 @@ namespace Cirrious.MvvmCross.Binding.Bindings.Target.Construction
 			if (positionProperty == null)
 				return null;
 			var position = (int)positionProperty.GetValue(args);
-			var adapter = sender.GetType().GetProperty("Adapter", BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly) ?? sender.GetType().GetProperty("Adapter");
-			var adapterValue = adapter == null ? null : adapter.GetValue(sender);
+			object adapterValue = null;
+			for (var type = sender.GetType(); type != null && adapterValue == null; type = type.BaseType)
+			{
+				var adapter = type.GetProperty("Adapter", BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+				if (adapter != null)
+					adapterValue = adapter.GetValue(sender);
+			}
 			var raw = adapterValue == null ? null : adapterValue.GetType().GetMethod("GetRawItem", new[] { typeof(int) });
 			return raw == null ? (object)position : raw.Invoke(adapterValue, new object[] { position });
 		}
@@ -534,7 +539,7 @@ namespace Cirrious.MvvmCross.Binding.Bindings.Source
 				}
 				return false;
 			}
-			var property = source.GetType().GetProperty(part, BindingFlags.Public | BindingFlags.Instance);
+			var property = Property(source.GetType(), part);
 			if (property == null || !property.CanRead)
 			{
 				Mvx.Warning("Binding: no source property '{0}' on {1}", part, source.GetType().Name);
@@ -542,6 +547,18 @@ namespace Cirrious.MvvmCross.Binding.Bindings.Source
 			}
 			value = property.GetValue(source);
 			return true;
+		}
+
+		/// <summary>The most derived public property of that name (a property hidden with 'new' is not ambiguous).</summary>
+		private static PropertyInfo Property(Type type, string name)
+		{
+			for (var t = type; t != null; t = t.BaseType)
+			{
+				var property = t.GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+				if (property != null && property.GetIndexParameters().Length == 0)
+					return property;
+			}
+			return null;
 		}
 
 		public bool TryGetValue(out object value)
@@ -563,7 +580,7 @@ namespace Cirrious.MvvmCross.Binding.Bindings.Source
 			{
 				if (!_resolved || _leafOwner == null || _leafPart.StartsWith("["))
 					return typeof(object);
-				var property = _leafOwner.GetType().GetProperty(_leafPart, BindingFlags.Public | BindingFlags.Instance);
+				var property = Property(_leafOwner.GetType(), _leafPart);
 				return property == null ? typeof(object) : property.PropertyType;
 			}
 		}
@@ -580,7 +597,7 @@ namespace Cirrious.MvvmCross.Binding.Bindings.Source
 					list[index] = value;
 				return;
 			}
-			var property = _leafOwner.GetType().GetProperty(_leafPart, BindingFlags.Public | BindingFlags.Instance);
+			var property = Property(_leafOwner.GetType(), _leafPart);
 			if (property != null && property.CanWrite)
 				property.SetValue(_leafOwner, Cirrious.MvvmCross.Binding.MvxValueTypeConverter.ConvertTo(value, property.PropertyType));
 		}
@@ -638,19 +655,17 @@ namespace Cirrious.MvvmCross.Binding.Bindings
 			if (_updatingSource || _source == null)
 				return;
 			object value;
-			if (!_source.TryGetValue(out value))
-				value = _description.FallbackValue;
-			else if (_description.Converter != null)
+			try
 			{
-				try
-				{
-					value = _description.Converter.Convert(value, _target.TargetType, _description.ConverterParameter, CultureInfo.CurrentUICulture);
-				}
-				catch (Exception e)
-				{
-					Mvx.Warning("Binding: converter failed for {0}: {1}", _description.SourcePath, e.Message);
+				if (!_source.TryGetValue(out value))
 					value = _description.FallbackValue;
-				}
+				else if (_description.Converter != null)
+					value = _description.Converter.Convert(value, _target.TargetType, _description.ConverterParameter, CultureInfo.CurrentUICulture);
+			}
+			catch (Exception e)
+			{
+				Mvx.Warning("Binding: reading {0} failed: {1}", _description.SourcePath, (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e).Message);
+				value = _description.FallbackValue;
 			}
 			try
 			{
