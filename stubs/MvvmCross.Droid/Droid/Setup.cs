@@ -69,7 +69,7 @@ namespace Cirrious.MvvmCross.Droid.Platform
 			Mvx.RegisterSingleton(presenter);
 			Mvx.RegisterSingleton<IMvxViewDispatcher>(new MvxAndroidViewDispatcher(presenter));
 			var converters = new MvxValueConverterRegistry();
-			converters.Fill(ValueConverterAssemblies.Concat(new[] { app.GetType().Assembly, ExecutableAssembly }).Distinct().ToArray());
+			converters.Fill(new[] { app.GetType().Assembly, ExecutableAssembly }.Distinct().ToArray());
 			converters.AddOrOverwrite("Language", new MvxLanguageConverter());
 			Mvx.RegisterSingleton<IMvxValueConverterLookup>(converters);
 			var targets = new MvxTargetBindingFactoryRegistry();
@@ -77,11 +77,6 @@ namespace Cirrious.MvvmCross.Droid.Platform
 			Mvx.RegisterSingleton<IMvxTargetBindingFactoryRegistry>(targets);
 			MvxBindingSingletonCache.Initialize();
 			InitializeLastChance();
-		}
-
-		protected virtual IEnumerable<Assembly> ValueConverterAssemblies
-		{
-			get { return new[] { typeof(MvxAndroidSetup).Assembly }; }
 		}
 
 		protected virtual void InitializeFirstChance()
