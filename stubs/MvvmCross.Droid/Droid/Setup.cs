@@ -152,12 +152,15 @@ namespace Cirrious.MvvmCross.Droid.Platform
 		}
 	}
 
-	/// <summary>Runs actions inline on the UI thread; from other threads posts them to the main looper.</summary>
+	/// <summary>
+	/// Runs actions inline on the UI thread; from other threads posts them to the main looper. Once the IoC is reset (no
+	/// setup registered, as in a new process), actions run inline as with no dispatcher.
+	/// </summary>
 	public class MvxAndroidMainThreadDispatcher : IMvxMainThreadDispatcher
 	{
 		public bool RequestMainThreadAction(Action action)
 		{
-			if (Looper.MyLooper() == Looper.MainLooper)
+			if (Looper.MyLooper() == Looper.MainLooper || !Mvx.CanResolve<MvxAndroidSetup>())
 				action();
 			else
 				new Handler(Looper.MainLooper).Post(action);
