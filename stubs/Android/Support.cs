@@ -63,7 +63,7 @@ namespace Android.Support.V4.App
 	}
 
 	// Fragments follow their activity: OnAttach, OnCreate, OnCreateView (the view goes into the container), OnViewCreated, OnActivityCreated,
-	// then OnStart/OnResume as far as the activity is; removal runs the way back. Commits run when the current host step is done.
+	// then OnStart/OnResume as far as the activity is; removal runs the way back.
 	public class FragmentManager : Java.Lang.Object
 	{
 		readonly FragmentActivity activity;
@@ -77,11 +77,21 @@ namespace Android.Support.V4.App
 		public virtual FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
 		public virtual Fragment FindFragmentById(int id) => added.LastOrDefault(f => f.Id == id);
 		public virtual Fragment FindFragmentByTag(string tag) => added.LastOrDefault(f => f.Tag == tag);
-		public virtual bool ExecutePendingTransactions() => true;
-		public virtual void PopBackStack() => ActivityHost.Enqueue(() => PopBackStackImmediate());
+		// Commits wait here until the activity starts, the current host step ends, or the code executes them.
+		readonly List<Action> pending = new List<Action>();
+		internal void Schedule(Action transaction) { pending.Add(transaction); ActivityHost.Enqueue(() => ExecutePendingTransactions()); }
+		public virtual bool ExecutePendingTransactions()
+		{
+			if (activity.State == ActivityState.New || activity.IsDestroyed) return false;
+			var ran = pending.Count > 0;
+			while (pending.Count > 0) { var t = pending[0]; pending.RemoveAt(0); t(); }
+			return ran;
+		}
+		public virtual void PopBackStack() => Schedule(() => PopBackStackImmediate());
 		public virtual void PopBackStack(string name, int flags) => PopBackStack();
 		public virtual bool PopBackStackImmediate()
 		{
+			ExecutePendingTransactions();
 			if (backStack.Count == 0) return false;
 			var record = backStack[backStack.Count - 1];
 			backStack.RemoveAt(backStack.Count - 1);
@@ -96,9 +106,10 @@ namespace Android.Support.V4.App
 
 		internal void Run(List<Op> ops, bool toBackStack, string name)
 		{
+			if (toBackStack) backStack.Add(new BackStackRecord { Name = name, Ops = ops });
 			foreach (var op in ops)
 				if (op.Add) Add(op.Fragment, op.ContainerId, op.Tag); else Remove(op.Fragment);
-			if (toBackStack) { backStack.Add(new BackStackRecord { Name = name, Ops = ops }); BackStackChanged?.Invoke(this, EventArgs.Empty); }
+			if (toBackStack) BackStackChanged?.Invoke(this, EventArgs.Empty);
 		}
 
 		internal void Add(Fragment f, int containerId, string tag)
@@ -202,7 +213,7 @@ namespace Android.Support.V4.App
 		{
 			if (committed) throw new Java.Lang.IllegalStateException("commit already called");
 			committed = true;
-			ActivityHost.Enqueue(() =>
+			manager.Schedule(() =>
 			{
 				var resolved = new List<FragmentManager.Op>();
 				foreach (var op in ops)
@@ -254,7 +265,7 @@ namespace Android.Support.V4.App
 		protected FragmentActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 		public virtual FragmentManager SupportFragmentManager => fragments ?? (fragments = new FragmentManager(this));
 		internal void StartActivityFromFragment(Fragment fragment, Intent intent, int requestCode) { resultFragments[requestCode] = fragment; StartActivityForResult(intent, requestCode); }
-		protected override void OnStart() { base.OnStart(); fragments?.DispatchActivityState(); }
+		protected override void OnStart() { base.OnStart(); fragments?.ExecutePendingTransactions(); fragments?.DispatchActivityState(); }
 		protected override void OnResume() { base.OnResume(); }
 		protected override void OnPostResume() { base.OnPostResume(); fragments?.DispatchActivityState(); }
 		protected override void OnPause() { base.OnPause(); fragments?.DispatchActivityState(); }
