@@ -28,7 +28,12 @@ namespace Android.App
 		public Activity() { }
 		protected Activity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-		internal void Attach(Intent intent, Activity caller, int requestCode) { Intent = intent; Caller = caller; RequestCode = requestCode; }
+		// The title starts as the activity's label, as Android sets it.
+		internal void Attach(Intent intent, Activity caller, int requestCode)
+		{
+			Intent = intent; Caller = caller; RequestCode = requestCode;
+			title = Content.Res.Resources.ResolveText(((ActivityAttribute)Attribute.GetCustomAttribute(GetType(), typeof(ActivityAttribute)))?.Label);
+		}
 		internal void PerformCreate(Bundle state) { State = ActivityState.Created; OnCreate(state); if (!IsFinishing) OnPostCreate(state); }
 		internal void PerformStart() { State = ActivityState.Started; OnStart(); }
 		internal void PerformRestart() { OnRestart(); PerformStart(); }
