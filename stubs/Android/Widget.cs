@@ -528,6 +528,7 @@ namespace Android.Widget
 		IAdapter adapter;
 		readonly Observer observer;
 		int selected = -1;
+		int[] viewTypes = new int[0];
 
 		protected AdapterView(Context context) : base(context) { observer = new Observer(this); }
 		protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { observer = new Observer(this); }
@@ -555,12 +556,15 @@ namespace Android.Widget
 		internal virtual void Refresh()
 		{
 			var old = Children.ToList();
+			var oldTypes = viewTypes;
 			RemoveAllViewsInternal();
 			var count = adapter?.Count ?? 0;
+			viewTypes = new int[count];
 			if (selected >= count) selected = count - 1;
 			for (var i = 0; i < count; i++)
 			{
-				var convert = i < old.Count && adapter.GetItemViewType(i) >= 0 ? old[i] : null;
+				viewTypes[i] = adapter.GetItemViewType(i);
+				var convert = i < old.Count && i < oldTypes.Length && oldTypes[i] == viewTypes[i] ? old[i] : null;
 				var v = adapter.GetView(i, convert, this);
 				if (v != null) { if (v.Parent is ViewGroup p) p.RemoveView(v); base.AddView(v, -1, v.LayoutParameters ?? GenerateDefaultLayoutParams()); }
 			}
@@ -584,10 +588,10 @@ namespace Android.Widget
 		public virtual Java.Lang.Object GetItemAtPosition(int position) => position >= 0 && position < Count ? adapter.GetItem(position) : null;
 		public virtual long GetItemIdAtPosition(int position) => position >= 0 && position < Count ? adapter.GetItemId(position) : long.MinValue;
 		public virtual int GetPositionForView(View view) { for (var v = view; v != null; v = v.Parent as View) if (v.Parent == this) return IndexOfChild(v); return -1; }
-		// Selecting a position raises ItemSelected when it changes.
+		// Selecting a position in a spinner raises ItemSelected when it changes (in a list it only scrolls).
 		public virtual void SetSelection(int position)
 		{
-			if (position == selected || position >= Count) return;
+			if (position == selected || position >= Count || !(this is AbsSpinner)) return;
 			selected = position;
 			if (position >= 0) ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, GetChildAt(position), position, GetItemIdAtPosition(position)));
 			else NothingSelected?.Invoke(this, new NothingSelectedEventArgs(this));
@@ -727,7 +731,7 @@ namespace Android.Widget
 	}
 	public enum StretchMode { NoStretch = 0, StretchSpacing = 1, StretchColumnWidth = 2, StretchSpacingUniform = 3 }
 
-	// A spinner shows its selected item only; picking another goes through SetSelection.
+	// A spinner's items are made as a list's are; picking one (SetSelection, or a tap on its row) raises ItemSelected.
 	public abstract class AbsSpinner : AdapterView<ISpinnerAdapter>
 	{
 		protected AbsSpinner(Context context) : base(context) { }
