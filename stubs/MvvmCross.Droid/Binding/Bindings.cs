@@ -212,10 +212,10 @@ namespace Cirrious.MvvmCross.Binding.Bindings.Target
 	{
 		private readonly EventInfo _event;
 		private readonly Delegate _handler;
-		private readonly Func<object, EventArgs, object> _parameter;
+		private readonly Func<object, object, object> _parameter;
 		private ICommand _command;
 
-		public MvxEventCommandTargetBinding(object target, EventInfo eventInfo, Func<object, EventArgs, object> parameter = null) : base(target)
+		public MvxEventCommandTargetBinding(object target, EventInfo eventInfo, Func<object, object, object> parameter = null) : base(target)
 		{
 			_event = eventInfo;
 			_parameter = parameter;
@@ -224,7 +224,7 @@ namespace Cirrious.MvvmCross.Binding.Bindings.Target
 			var call = System.Linq.Expressions.Expression.Call(System.Linq.Expressions.Expression.Constant(this),
 				typeof(MvxEventCommandTargetBinding).GetMethod("OnEvent", BindingFlags.NonPublic | BindingFlags.Instance),
 				System.Linq.Expressions.Expression.Convert(parameters[0], typeof(object)),
-				System.Linq.Expressions.Expression.Convert(parameters[1], typeof(EventArgs)));
+				System.Linq.Expressions.Expression.Convert(parameters[1], typeof(object)));
 			_handler = System.Linq.Expressions.Expression.Lambda(eventInfo.EventHandlerType, call, parameters).Compile();
 			_event.AddEventHandler(target, _handler);
 		}
@@ -239,7 +239,7 @@ namespace Cirrious.MvvmCross.Binding.Bindings.Target
 			_command = value as ICommand;
 		}
 
-		private void OnEvent(object sender, EventArgs args)
+		private void OnEvent(object sender, object args)
 		{
 			var command = _command;
 			if (command == null)
@@ -385,9 +385,9 @@ namespace Cirrious.MvvmCross.Binding.Bindings.Target.Construction
 		}
 
 		/// <summary>Item events carry a Position; the command then gets the adapter's item at that position.</summary>
-		private static object ItemParameter(object sender, EventArgs args)
+		private static object ItemParameter(object sender, object args)
 		{
-			var positionProperty = args.GetType().GetProperty("Position");
+			var positionProperty = args == null ? null : args.GetType().GetProperty("Position");
 			if (positionProperty == null)
 				return null;
 			var position = (int)positionProperty.GetValue(args);
