@@ -10,23 +10,19 @@ using Cirrious.CrossCore.IoC;
 using ObvaTec.Common.Services;
 using ObvaTec.Common.Services.Notifications;
 using ObvaTec.Droid;
+using ObvaTec.Tests.Common;
 using ObvaTec.Droid.Utils;
 using Xunit;
 
 namespace ObvaTec.Tests.Droid
 {
-	public class AlarmReceiverTests
+	public class AlarmReceiverTests : CommonTest
 	{
 		private class Globals : IMvxAndroidGlobals
 		{
 			public Context ApplicationContext => ActivityHost.Application;
 			public string ExecutableNamespace => "ObvaTec.Droid";
 			public Assembly ExecutableAssembly => typeof(CarePresenter).Assembly;
-		}
-
-		private class Keys : ISimpleText
-		{
-			public string GetText(string key, params object[] args) => key;
 		}
 
 		private readonly CareAndroidLifetimeMonitor _monitor = new CareAndroidLifetimeMonitor();
@@ -36,9 +32,10 @@ namespace ObvaTec.Tests.Droid
 		public AlarmReceiverTests()
 		{
 			MvxSimpleIoCContainer.Reset();
+			CommonKit.ForgetTexts();
 			ActivityHost.Reset();
 			Mvx.RegisterSingleton<IMvxAndroidGlobals>(new Globals());
-			Mvx.RegisterSingleton<ISimpleText>(new Keys());
+			Mvx.RegisterSingleton<ISimpleText>(new KeyText());
 			// wired as in Setup.InitializePlatformServices; NotificationDisplayer listens on NotificationArrived
 			Mvx.RegisterSingleton<INotificationRouter>(_monitor);
 			_monitor.NotificationArrived += (s, e) => _shown.Add(e.Value);

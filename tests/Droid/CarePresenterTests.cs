@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using Android.App;
 using Android.Content;
@@ -11,6 +12,7 @@ using ObvaTec.Common.Services;
 using ObvaTec.Common.Services.NetServices;
 using ObvaTec.Common.ViewModels;
 using ObvaTec.Droid;
+using ObvaTec.Tests.Common;
 using Xunit;
 
 namespace ObvaTec.Tests.Droid
@@ -29,7 +31,7 @@ namespace ObvaTec.Tests.Droid
 			public Intent IntentFor(Type viewModel) => CreateIntentForRequest(new MvxViewModelRequest(viewModel, null, null, null));
 		}
 
-		private static CallRecorder Boot()
+		private static Fake Boot()
 		{
 			MvxSimpleIoCContainer.Reset();
 			ActivityHost.Reset();
@@ -37,11 +39,11 @@ namespace ObvaTec.Tests.Droid
 			var views = new MvxAndroidViewsContainer();
 			views.Fill(new[] { typeof(CarePresenter).Assembly }, new[] { typeof(ModuleMenuViewModel).Assembly });
 			Mvx.RegisterSingleton(views);
-			CallRecorder sounds;
-			Mvx.RegisterSingleton(CallRecorder.Create<IApplicationService>(out sounds));
-			CallRecorder sync;
-			Mvx.RegisterSingleton(CallRecorder.Create<ISyncDataService>(out sync));
-			return sync;
+			Mvx.RegisterSingleton(Fake.Of<IApplicationService>());
+			var sync = Fake.Of<ISyncDataService>();
+			Mvx.RegisterSingleton(sync);
+			Fake.Of(sync).Returns["CanSyncData"] = true;
+			return Fake.Of(sync);
 		}
 
 		[Fact]
@@ -52,12 +54,12 @@ namespace ObvaTec.Tests.Droid
 
 			presenter.ChangePresentation(new ShowMainPageHint());
 			presenter.ChangePresentation(new UpdateEventFromWeb(true));
-			Assert.DoesNotContain("SyncData", sync.Calls);
+			Assert.Empty(sync.Calls);
 
 			presenter.ChangePresentation(new CloseToAppHint());
 			presenter.ChangePresentation(new ShowCloseCallHint());
-			Assert.Equal(new[] { "CanSyncData", "SyncData", "CanSyncData", "SyncData" }, sync.Calls);
-			Assert.Contains("StopSounds", ((CallRecorder)(object)Mvx.Resolve<IApplicationService>()).Calls);
+			Assert.Equal(new[] { "CanSyncData", "SyncData", "CanSyncData", "SyncData" }, sync.Calls.Select(c => c.Key));
+			Assert.Single(Fake.Of(Mvx.Resolve<IApplicationService>()).Calls, c => c.Key == "StopSounds");
 		}
 
 		[Fact]
