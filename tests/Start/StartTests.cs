@@ -1,0 +1,126 @@
+using System.Linq;
+using Android.App;
+using ObvaTec.Droid;
+using ObvaTec.Droid.UI.Setting;
+using Xunit;
+
+namespace ObvaTec.Tests.Start
+{
+	/// <summary>From the launcher to the module menu on the Android stand-in, against the server replacement.</summary>
+	public class StartTests
+	{
+		static void PickLanguage(int row)
+		{
+			Device.Pick("languageSpinner", row);
+			Device.Tap("btn_AppStart");
+			Device.Wait<ChooseDomainActivity>();
+		}
+
+		static void SignedIn(Device device, string user, string password)
+		{
+			device.Start();
+			PickLanguage(0);
+			Device.SignIn(user, password);
+			Device.Wait<ModuleMenuActivity>();
+		}
+
+		[Fact]
+		public void J1_FirstRunAsksForTheLanguageAndTheNextScreensComeInIt()
+		{
+			using (var device = new Device())
+			{
+				Assert.IsType<PickLanguageActivity>(device.Start());
+				Assert.Equal(new[] { "English", "Dansk" }, Device.Rows("languageSpinner"));
+				Assert.Equal("Vælg dit sprog", Device.Text("textViewTitle"));
+
+				PickLanguage(0);
+				Assert.Equal("en", device.Settings.Language);
+				Assert.True(device.Settings.LanguageSet);
+				Assert.Equal("Choose your care site", Device.Text("textViewTitle"));
+
+				// Back on the site screen clears the choices and starts over at the language.
+				ActivityHost.Back();
+				Device.Wait<PickLanguageActivity>();
+				Assert.False(device.Settings.LanguageSet);
+				PickLanguage(1);
+				Assert.Equal("da", device.Settings.Language);
+				Assert.Equal("Vælg dit plejested", Device.Text("textViewTitle"));
+			}
+		}
+
+		[Fact]
+		public void J2_SignInOnTheListedSiteStoresUserAndSiteAndOpensTheMenu_AWrongPasswordShowsTheError()
+		{
+			using (var device = new Device())
+			{
+				device.Start();
+				PickLanguage(0);
+				Assert.Equal(device.Server.State.SiteName, Device.Rows("subdomainsListView")[0]);
+
+				Device.SignIn("anna", "wrong");
+				Assert.Equal("Wrong user name or password", Device.Text("dialogMessage"));
+				Device.Tap("no_button");
+				Assert.Equal("", device.Settings.DomainUrl);
+				Assert.False(device.Settings.DomainSet);
+
+				Device.SignIn("anna", "anna123");
+				Device.Wait<ModuleMenuActivity>();
+				Assert.Equal("anna", device.Settings.UserName);
+				Assert.Equal(101, device.Settings.UserId);
+				Assert.Equal(device.Server.BaseUrl, device.Settings.DomainUrl);
+				Assert.Contains("SimpleSAMLAuthToken=", device.Settings.CookieHeader);
+				Assert.True(device.Settings.DomainSet);
+			}
+		}
+
+		[Fact]
+		public void SecondStartGoesStraightToTheModuleMenu()
+		{
+			using (var device = new Device())
+			{
+				SignedIn(device, "anna", "anna123");
+				Assert.IsType<ModuleMenuActivity>(device.Start());
+			}
+		}
+
+		[Fact]
+		public void J3_TheMenuListsTheUsersModulesInTheOrderForCitizenAndStaff()
+		{
+			using (var device = new Device())
+			{
+				SignedIn(device, "anna", "anna123");
+				Assert.Equal(new[]
+				{
+					"Web portal", "My activities", "Calendar", "Results", "Messages", "Audio",
+					"Blood pressure", "Blood sugar", "COPD measurement", "Decision trees", "Pregnancy check",
+					"Pulse and oxygen", "Spirometry", "Weight", "Video call centre"
+				}, Device.Rows("modulemenuList"));
+
+			}
+			using (var device = new Device())
+			{
+				SignedIn(device, "nurse", "nurse123");
+				Assert.Equal(new[]
+				{
+					"Web portal", "Calendar", "Messages", "Decision trees", "Citizens"
+				}, Device.Rows("modulemenuList"));
+			}
+		}
+
+		[Fact]
+		public void J15_ANewerBuildOnTheSiteShowsTheUpdatePromptInsteadOfTheMenu()
+		{
+			using (var device = new Device())
+			{
+				device.Server.State.AppBuild = ActivityHost.VersionCode + 1;
+				device.Start();
+				PickLanguage(0);
+				Device.SignIn("anna", "anna123");
+				Device.Settle(() => ActivityHost.Dialogs.Any(d => d.IsShowing && d is ObvaTec.Droid.Controls.ApolloConfirmDialog));
+				Assert.Equal("A new version of the app is ready. Install it now.", Device.Text("dialogMessage"));
+				Assert.IsType<ChooseDomainActivity>(ActivityHost.Top);
+				Assert.False(device.Settings.DomainSet);
+			}
+		}
+	}
+}
