@@ -47,18 +47,37 @@ namespace ObvaTec.Example
 					{
 						case "tap" when parts.Length == 2: Step(() => Tap(Find(parts[1]))); break;
 						case "type" when parts.Length >= 2: Step(() => Type(Find(parts[1]), parts.Length == 3 ? parts[2] : "")); break;
-						case "pick" when parts.Length == 3: Step(() => Pick(Find(parts[1]), int.Parse(parts[2]))); break;
+						case "pick" when parts.Length == 3: Step(() => Pick(Find(parts[1]), Index(parts[2]))); break;
 						case "back": Step(ActivityHost.Back); break;
 						case "show": Step(() => { }); break;
 						default: Console.WriteLine(Help); break;
 					}
 				}
-				catch (Exception e) when (e is InvalidOperationException || e is FormatException)
+				catch (InputError e)
 				{
 					Console.WriteLine("! " + e.Message);
 				}
+				catch (Exception e)
+				{
+					// As on a device: an exception the app does not catch stops it.
+					Console.WriteLine("! the app has stopped: " + e.GetType().Name + ": " + e.Message);
+					return 1;
+				}
 			}
 			return 0;
+		}
+
+		/// <summary>A step a person can't take (no such view, not a list ...): said, and nothing happens.</summary>
+		class InputError : Exception
+		{
+			public InputError(string message) : base(message) { }
+		}
+
+		static int Index(string text)
+		{
+			int index;
+			if (!int.TryParse(text, out index)) throw new InputError("'" + text + "' is not a row number");
+			return index;
 		}
 
 		/// <summary>Does one step, lets the app's queued and background work settle, then prints the screen.</summary>
@@ -87,21 +106,21 @@ namespace ObvaTec.Example
 
 		static View Find(string idName)
 		{
-			var root = TopWindow() ?? throw new InvalidOperationException("no screen is showing");
+			var root = TopWindow() ?? throw new InputError("no screen is showing");
 			return Views(root).FirstOrDefault(v => IdName(v.Id) == idName && Shown(v))
-				?? throw new InvalidOperationException("no view '" + idName + "' is showing");
+				?? throw new InputError("no view '" + idName + "' is showing");
 		}
 
 		static void Tap(View view)
 		{
-			if (!view.Enabled) throw new InvalidOperationException(IdName(view.Id) + " is not enabled");
+			if (!view.Enabled) throw new InputError(IdName(view.Id) + " is not enabled");
 			view.PerformClick();
 		}
 
 		static void Type(View view, string text)
 		{
-			var field = view as EditText ?? throw new InvalidOperationException(IdName(view.Id) + " is not a text field");
-			if (!field.Enabled) throw new InvalidOperationException(IdName(view.Id) + " is not enabled");
+			var field = view as EditText ?? throw new InputError(IdName(view.Id) + " is not a text field");
+			if (!field.Enabled) throw new InputError(IdName(view.Id) + " is not enabled");
 			field.RequestFocus();
 			field.Text = text;
 		}
@@ -109,9 +128,9 @@ namespace ObvaTec.Example
 		/// <summary>Touches a row of a list: the clickable view in the row gets the touch, else the list's item click.</summary>
 		static void Pick(View view, int index)
 		{
-			var list = view as AdapterView ?? throw new InvalidOperationException(IdName(view.Id) + " is not a list");
+			var list = view as AdapterView ?? throw new InputError(IdName(view.Id) + " is not a list");
 			var adapter = list.Adapter;
-			if (adapter == null || index < 0 || index >= adapter.Count) throw new InvalidOperationException("no row " + index + " in " + IdName(view.Id));
+			if (adapter == null || index < 0 || index >= adapter.Count) throw new InputError("no row " + index + " in " + IdName(view.Id));
 			var row = Rows(list).ElementAtOrDefault(index) ?? adapter.GetView(index, null, list);
 			var target = Views(row).FirstOrDefault(v => v.Clickable && v.Enabled && Shown(v));
 			if (target != null) target.PerformClick();
