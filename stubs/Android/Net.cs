@@ -153,7 +153,14 @@ namespace Java.Text
 	{
 		readonly string pattern;
 		public SimpleDateFormat(string pattern) { this.pattern = pattern; }
-		public string Format(DateTime date) => date.ToString(pattern.Replace("a", "tt").Replace("E", "ddd"), System.Globalization.CultureInfo.InvariantCulture);
+		// Java's letters as .NET's: EEEE day name, E/EE/EEE short day name, a AM/PM, S fraction; the others (y M d H h m s) are alike.
+		public string Format(DateTime date)
+		{
+			var p = System.Text.RegularExpressions.Regex.Replace(pattern, "E{4,}", "dddd");
+			p = System.Text.RegularExpressions.Regex.Replace(p, "E{1,3}", "ddd");
+			p = System.Text.RegularExpressions.Regex.Replace(p, "a+", "tt").Replace('S', 'f');
+			return date.ToString(p, System.Globalization.CultureInfo.InvariantCulture);
+		}
 	}
 }
 
