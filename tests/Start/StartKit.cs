@@ -37,7 +37,7 @@ namespace ObvaTec.Tests.Start
 		{
 			NewProcess();
 			ActivityHost.Launch(typeof(ObvaTec.Droid.SplashScreen));
-			return Settle();
+			return Settle(() => !(ActivityHost.Top is ObvaTec.Droid.SplashScreen));
 		}
 
 		/// <summary>The app's process state goes with the process: IoC, the host, and the text cache of "key".Local().</summary>

@@ -14,6 +14,7 @@ namespace ObvaTec.Tests.Start
 			Device.Pick("languageSpinner", row);
 			Device.Tap("btn_AppStart");
 			Device.Wait<ChooseDomainActivity>();
+			Device.Settle(() => Device.View<Android.Widget.AdapterView>("subdomainsListView").Adapter.Count > 0);
 		}
 
 		static void SignedIn(Device device, string user, string password)
@@ -58,6 +59,7 @@ namespace ObvaTec.Tests.Start
 				Assert.Equal(device.Server.State.SiteName, Device.Rows("subdomainsListView")[0]);
 
 				Device.SignIn("anna", "wrong");
+				Device.Settle(() => !Device.Text("dialogMessage").StartsWith("http"));
 				Assert.Equal("Wrong user name or password", Device.Text("dialogMessage"));
 				Device.Tap("no_button");
 				Assert.Equal("", device.Settings.DomainUrl);
