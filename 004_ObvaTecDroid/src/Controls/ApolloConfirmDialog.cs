@@ -3,6 +3,7 @@ using Android.App;
 using Android.Content;
 using Android.Widget;
 using Cirrious.CrossCore.UI;
+using ObvaTec.Common.Services;
 using ObvaTec.Droid.Utils;
 
 namespace ObvaTec.Droid.Controls
@@ -29,7 +30,7 @@ namespace ObvaTec.Droid.Controls
                 messageView.SetBackgroundColor(color.ToAndroidColor());
 
             var confirmButton = FindViewById<Button>(Resource.Id.yes_button);
-            confirmButton.Text = buttonText;
+            confirmButton.Text = buttonText ?? "Close".Local();
             confirmButton.Click += (s, e) =>
             {
                 Dismiss();
