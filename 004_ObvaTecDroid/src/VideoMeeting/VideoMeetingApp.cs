@@ -70,6 +70,8 @@ namespace ObvaTec.Droid.VideoMeeting
         {
             if (!_signallingStarted)
                 return;
+            // the next start reads the signed-in user and site again
+            _signallingStarted = false;
             try
             {
                 Signalling.Stop(callback);
