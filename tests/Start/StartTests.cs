@@ -1,6 +1,7 @@
 using System.Linq;
 using Android.App;
 using ObvaTec.Droid;
+using ObvaTec.Droid.UI.Main;
 using ObvaTec.Droid.UI.Setting;
 using Xunit;
 
@@ -98,6 +99,9 @@ namespace ObvaTec.Tests.Start
 					"Pulse and oxygen", "Spirometry", "Weight", "Video call centre"
 				}, Device.Rows("modulemenuList"));
 
+				Device.Pick("modulemenuList", 4);
+				Device.Wait<MessageListActivity>();
+				Assert.Equal(new[] { "Peter Hansen" }, Device.Rows("messageView"));
 			}
 			using (var device = new Device())
 			{
