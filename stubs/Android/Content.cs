@@ -288,8 +288,9 @@ namespace Android.Content
 			readonly Dictionary<string, object> changes = new Dictionary<string, object>();
 			bool clear;
 			public Editor(SharedPreferences owner) { this.owner = owner; }
-			ISharedPreferencesEditor Put(string key, object value) { changes[key] = value; return this; }
-			public ISharedPreferencesEditor Clear() { clear = true; return this; }
+			// one editor may be shared by threads, as Android's editor is synchronised
+			ISharedPreferencesEditor Put(string key, object value) { lock (owner.values) changes[key] = value; return this; }
+			public ISharedPreferencesEditor Clear() { lock (owner.values) clear = true; return this; }
 			public ISharedPreferencesEditor PutBoolean(string key, bool value) => Put(key, value);
 			public ISharedPreferencesEditor PutFloat(string key, float value) => Put(key, value);
 			public ISharedPreferencesEditor PutInt(string key, int value) => Put(key, value);

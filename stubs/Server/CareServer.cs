@@ -62,6 +62,14 @@ namespace CareSite
 
 		public void Dispose()
 		{
+			List<EioClient> clients;
+			lock (_eio) clients = _eio.Values.ToList();
+			foreach (var client in clients)
+			{
+				// socket.io connections end now: a poll or a websocket would otherwise hold the stop for its whole wait
+				Close(client);
+				client.Ws?.Abort();
+			}
 			_app.StopAsync().GetAwaiter().GetResult();
 			((IDisposable)_app).Dispose();
 		}
