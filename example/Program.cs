@@ -15,8 +15,9 @@ namespace ObvaTec.Example
 	public static class Program
 	{
 		const string Help =
-			"Commands: tap <id> | type <id> <text> | pick <id> <index> | back | show | quit\n" +
-			"  tap: touch the view with that id name; type: put text into that field; pick: touch row <index> (from 0) of that list.";
+			"Commands: tap <id> | type <id> <text> | pick <id> <index> | back | start <activity> [name=value ...] | show | quit\n" +
+			"  tap: touch the view with that id name; type: put text into that field; pick: touch row <index> (from 0) of that list;\n" +
+			"  start: start the app's activity of that class name, with those intent extras, as Android's activity manager does.";
 
 		/// <summary>Arguments: [--fresh] (forget what the device holds: settings, files). OBVATEC_SERVER gives the server (default http://127.0.0.1:5000).</summary>
 		public static int Main(string[] args)
@@ -49,6 +50,7 @@ namespace ObvaTec.Example
 						case "type" when parts.Length >= 2: Step(() => Type(Find(parts[1]), parts.Length == 3 ? parts[2] : "")); break;
 						case "pick" when parts.Length == 3: Step(() => Pick(Find(parts[1]), Index(parts[2]))); break;
 						case "back": Step(ActivityHost.Back); break;
+						case "start" when parts.Length >= 2: Step(() => Start(parts[1], parts.Length == 3 ? parts[2] : "")); break;
 						case "show": Step(() => { }); break;
 						default: Console.WriteLine(Help); break;
 					}
@@ -71,6 +73,22 @@ namespace ObvaTec.Example
 		class InputError : Exception
 		{
 			public InputError(string message) : base(message) { }
+		}
+
+		/// <summary>Starts an activity of the app by its class name (as "am start -n" does), with string extras "name=value".</summary>
+		static void Start(string className, string extras)
+		{
+			var type = typeof(ObvaTec.Droid.Resource).Assembly.GetTypes()
+				.FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t) && !t.IsAbstract && (t.Name == className || t.FullName == className))
+				?? throw new InputError("the app has no activity '" + className + "'");
+			var intent = new Android.Content.Intent(ActivityHost.Application, type);
+			foreach (var extra in extras.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				var pair = extra.Split(new[] { '=' }, 2);
+				if (pair.Length != 2) throw new InputError("'" + extra + "' is not name=value");
+				intent.PutExtra(pair[0], pair[1]);
+			}
+			ActivityHost.Launch(type, intent);
 		}
 
 		static int Index(string text)
