@@ -9,6 +9,9 @@ using Android.App;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
+using Cirrious.CrossCore;
+using Cirrious.MvvmCross.Droid.Views;
+using Cirrious.MvvmCross.ViewModels;
 
 namespace ObvaTec.Example
 {
@@ -17,7 +20,8 @@ namespace ObvaTec.Example
 		const string Help =
 			"Commands: tap <id> | type <id> <text> | pick <id> <index> | back | start <activity> [name=value ...] | show | quit\n" +
 			"  tap: touch the view with that id name; type: put text into that field; pick: touch row <index> (from 0) of that list;\n" +
-			"  start: start the app's activity of that class name, with those intent extras, as Android's activity manager does.";
+			"  start: start the app's activity of that class name, with those intent extras (its view model's Init parameters),\n" +
+			"  as Android's activity manager does.";
 
 		/// <summary>Arguments: [--fresh] (forget what the device holds: settings, files). OBVATEC_SERVER gives the server (default http://127.0.0.1:5000).</summary>
 		public static int Main(string[] args)
@@ -82,12 +86,20 @@ namespace ObvaTec.Example
 				.FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t) && !t.IsAbstract && (t.Name == className || t.FullName == className))
 				?? throw new InputError("the app has no activity '" + className + "'");
 			var intent = new Android.Content.Intent(ActivityHost.Application, type);
+			var values = new Dictionary<string, string>();
 			foreach (var extra in extras.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
 			{
 				var pair = extra.Split(new[] { '=' }, 2);
 				if (pair.Length != 2) throw new InputError("'" + extra + "' is not name=value");
 				intent.PutExtra(pair[0], pair[1]);
+				values[pair[0]] = pair[1];
 			}
+			// An MvvmCross view reads its view model's Init parameters from the request the intent carries.
+			MvxAndroidViewsContainer views;
+			var viewModelType = values.Count > 0 && Mvx.TryResolve(out views) ? views.GetViewModelType(type) : null;
+			if (viewModelType != null)
+				intent.PutExtra(MvxAndroidViewModelRequests.ExtraName, MvxAndroidViewModelRequests.Serialize(
+					new MvxViewModelRequest(viewModelType, new MvxBundle(values), null, MvxRequestedBy.Unknown)));
 			ActivityHost.Launch(type, intent);
 		}
 
