@@ -113,6 +113,7 @@ namespace ObvaTec.Example
 		/// <summary>Does one step, lets the app's queued and background work settle, then prints the screen.</summary>
 		static void Step(Action action)
 		{
+			var outside = ActivityHost.ExternalIntents.Count;
 			action();
 			var last = Screen();
 			var stableSince = DateTime.UtcNow;
@@ -124,6 +125,9 @@ namespace ObvaTec.Example
 				if (now != last) { last = now; stableSince = DateTime.UtcNow; }
 			}
 			Console.Write(last);
+			// What the app handed to other apps (browser, installer, dialer ...): the host's part, shown as it happens.
+			foreach (var start in ActivityHost.ExternalIntents.Skip(outside))
+				Console.WriteLine("  [started outside the app: " + start.Intent + "]");
 			if (ActivityHost.ProcessKilled) Console.WriteLine("(the app has ended)");
 		}
 
@@ -224,6 +228,7 @@ namespace ObvaTec.Example
 				text.Append(new string(' ', depth * 2)).Append(id ?? "-").Append(" : ").Append(view.GetType().Name);
 				if (label != null) text.Append(" \"").Append(label).Append('"');
 				if (view is CompoundButton c) text.Append(c.Checked ? " [x]" : " [ ]");
+				if (view is ProgressBar p && !p.Indeterminate) text.Append(" " + p.Progress + "/" + p.Max);
 				if (view.Visibility != ViewStates.Visible) text.Append(" (").Append(view.Visibility.ToString().ToLowerInvariant()).Append(')');
 				if (!view.Enabled) text.Append(" (disabled)");
 				if (view is AdapterView list && list.Adapter != null) text.Append(" (" + list.Adapter.Count + " rows)");

@@ -148,7 +148,7 @@ namespace Android.Content
 			=> other != null && other.Action == Action && Equals(other.Data?.ToString(), Data?.ToString()) && other.Type == Type && other.Package == Package
 				&& other.Component?.ClassName == Component?.ClassName && other.categories.OrderBy(c => c).SequenceEqual(categories.OrderBy(c => c));
 
-		public override string ToString() => "Intent { " + (Action != null ? "act=" + Action + " " : "") + (Data != null ? "dat=" + Data + " " : "") + (Component != null ? "cmp=" + Component.ClassName + " " : "") + "}";
+		public override string ToString() => "Intent { " + (Action != null ? "act=" + Action + " " : "") + (Data != null ? "dat=" + Data + " " : "") + (Type != null ? "typ=" + Type + " " : "") + (Component != null ? "cmp=" + Component.ClassName + " " : "") + "}";
 	}
 
 	public class IntentFilter : Java.Lang.Object

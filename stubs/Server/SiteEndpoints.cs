@@ -45,6 +45,16 @@ namespace CareSite
 			On(null, "version.txt", c => c.Json(200, new { branch = State.Branch, SHA = State.Sha, revision_commit_time = State.RevisionCommitTime }));
 			On(null, "apps/version.json", c => c.Json(200, new { build = State.AppBuild, version = State.AppVersion }));
 			On(null, "forcedUpdates.json", c => c.Json(200, State.ForcedUpdates));
+			// The package of each published version (the site's app_version, each forced update's 3.0.{updateTo}):
+			// a blank placeholder of the size a small package has, so a download shows its progress.
+			On("GET", "apps", c =>
+			{
+				var name = c.Path.Split('/').Last();
+				var published = State.ForcedUpdates.Select(f => "3.0." + (string)f["updateTo"]).Append(State.AppVersion);
+				return name.EndsWith(".apk") && published.Contains(name.Substring(0, name.Length - 4))
+					? c.Send(200, "application/vnd.android.package-archive", new byte[256 * 1024])
+					: c.Json(404, new { errors = new { path = new[] { "No such package: " + name } } });
+			});
 			On("POST", "site/InsertMobileAppVersion", async c =>
 			{
 				if (c.User == null) { await c.NotSignedIn(); return; }

@@ -114,7 +114,7 @@ namespace ObvaTec.Tests.Start
 		}
 
 		[Fact]
-		public void J15_ANewerBuildOnTheSiteShowsTheUpdatePromptInsteadOfTheMenu()
+		public void J15_ANewerBuildOnTheSiteShowsTheUpdatePromptInsteadOfTheMenu_InstallDownloadsItAndStartsTheInstaller()
 		{
 			using (var device = new Device())
 			{
@@ -126,6 +126,13 @@ namespace ObvaTec.Tests.Start
 				Assert.Equal("A new version of the app is ready. Install it now.", Device.Text("dialogMessage"));
 				Assert.IsType<ChooseDomainActivity>(ActivityHost.Top);
 				Assert.False(device.Settings.DomainSet);
+
+				Device.Tap("yes_button");
+				Device.Settle(() => ActivityHost.ExternalIntents.Any());
+				var installer = ActivityHost.ExternalIntents.Single().Intent;
+				Assert.Equal("application/vnd.android.package-archive", installer.Type);
+				Assert.Equal(256 * 1024, new System.IO.FileInfo(installer.Data.Path).Length);
+				Assert.Equal("Installing the new version", Device.Text("title"));
 			}
 		}
 	}

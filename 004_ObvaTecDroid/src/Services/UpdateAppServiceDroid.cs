@@ -5,6 +5,7 @@ using System.Threading;
 using Android.Content;
 using Cirrious.CrossCore;
 using Cirrious.CrossCore.Droid;
+using ObvaTec.Common;
 using ObvaTec.Common.Services;
 using ObvaTec.Common.Utils;
 
@@ -41,11 +42,15 @@ namespace ObvaTec.Droid.Services
 
         /// <summary>
         /// Downloads {site}apps/{versionCode}.apk to external storage, reporting percent, then opens the installer.
+        /// Before a site is chosen (the hot fix on the language screen) the site is the host of the forced-update list.
         /// </summary>
         public async void DoUpdate(string versionCode, Action<int> showPercentage, Action finishWithErrors)
         {
             var cancellation = _cancellation = new CancellationTokenSource();
-            var url = string.Format("{0}apps/{1}.apk", Mvx.GetSingleton<IAppSettings>().DomainUrl, versionCode);
+            var site = Mvx.GetSingleton<IAppSettings>().DomainUrl;
+            if (string.IsNullOrEmpty(site))
+                site = AppStart.Host("https://care.example") + "/";
+            var url = string.Format("{0}apps/{1}.apk", site, versionCode);
             var path = Path.Combine(global::Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, "update.apk");
             try
             {
