@@ -18,14 +18,17 @@ namespace ObvaTec.Example
 	public static class Program
 	{
 		const string Help =
-			"Commands: tap <id> | type <id> <text> | pick <id> <index> | back | start <activity> [name=value ...] | show | quit\n" +
+			"Commands: tap <id> | type <id> <text> | pick <id> <index> | back | start <activity> [name=value ...] | push <text> | show | quit\n" +
 			"  tap: touch the view with that id name; type: put text into that field; pick: touch row <index> (from 0) of that list;\n" +
 			"  start: start the app's activity of that class name, with those intent extras (its view model's Init parameters),\n" +
-			"  as Android's activity manager does.";
+			"  as Android's activity manager does.\n" +
+			"  push <text>: a push message with that text arrives, as Play services hand it to the app's listener service.";
 
 		/// <summary>Arguments: [--fresh] (forget what the device holds: settings, files). OBVATEC_SERVER gives the server (default http://127.0.0.1:5000).</summary>
 		public static int Main(string[] args)
 		{
+			// The app blocks pool threads while it waits on the network, as it may on a device: enough threads start at once (as in tests/TestSetup.cs).
+			System.Threading.ThreadPool.SetMinThreads(64, 64);
 			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("OBVATEC_SERVER")))
 				Environment.SetEnvironmentVariable("OBVATEC_SERVER", "http://127.0.0.1:5000");
 			ActivityHost.AppFolder = AppContext.BaseDirectory;
@@ -55,6 +58,7 @@ namespace ObvaTec.Example
 						case "pick" when parts.Length == 3: Step(() => Pick(Find(parts[1]), Index(parts[2]))); break;
 						case "back": Step(ActivityHost.Back); break;
 						case "start" when parts.Length >= 2: Step(() => Start(parts[1], parts.Length == 3 ? parts[2] : "")); break;
+						case "push" when parts.Length >= 2: Step(() => Push(string.Join(" ", parts.Skip(1)))); break;
 						case "show": Step(() => { }); break;
 						default: Console.WriteLine(Help); break;
 					}
@@ -101,6 +105,20 @@ namespace ObvaTec.Example
 				intent.PutExtra(MvxAndroidViewModelRequests.ExtraName, MvxAndroidViewModelRequests.Serialize(
 					new MvxViewModelRequest(viewModelType, new MvxBundle(values), null, MvxRequestedBy.Unknown)));
 			ActivityHost.Launch(type, intent);
+		}
+
+		/// <summary>Hands a push message ("message" = text) to the app's service that takes the GCM RECEIVE intent, as Play services do.</summary>
+		static void Push(string text)
+		{
+			var service = typeof(ObvaTec.Droid.Resource).Assembly.GetTypes().FirstOrDefault(t => t.GetCustomAttributes<IntentFilterAttribute>()
+				.Any(f => f.Actions.Contains(Android.Gms.Gcm.GcmListenerService.ActionReceive))) ?? throw new InputError("the app takes no push messages");
+			var data = new Android.OS.Bundle();
+			data.PutString("message", text);
+			var shown = ActivityHost.Notifications.Values.ToList();
+			Android.Gms.Gcm.GcmListenerService.Deliver(service, "/topics/global", data);
+			ActivityHost.WaitFor(() => ActivityHost.Notifications.Values.Except(shown).Any(), 1000);
+			foreach (var n in ActivityHost.Notifications.Values.Except(shown))
+				Console.WriteLine("(notification: " + n.ContentTitle + ")");
 		}
 
 		static int Index(string text)

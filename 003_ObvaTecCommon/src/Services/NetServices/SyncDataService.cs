@@ -741,7 +741,7 @@ namespace ObvaTec.Common.Services.NetServices
 		{
 			if (CanSyncData())
 			{
-				_messageService.MarkRead(string.Format("{0}/message/index/read?id={1}", _appSettings.DomainUrl, message.Id), message, (success, result) =>
+				_messageService.MarkRead(_appSettings.DomainUrl, message, (success, result) =>
 				{
 					if (callback != null)
 						callback(success, result);
