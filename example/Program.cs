@@ -18,8 +18,9 @@ namespace ObvaTec.Example
 	public static class Program
 	{
 		const string Help =
-			"Commands: tap <id> | type <id> <text> | pick <id> <index> | back | start <activity> [name=value ...] | push <text> | show | quit\n" +
+			"Commands: tap <id> | type <id> <text> | pick <id> <index> | pull <id> | back | start <activity> [name=value ...] | push <text> | show | quit\n" +
 			"  tap: touch the view with that id name; type: put text into that field; pick: touch row <index> (from 0) of that list;\n" +
+			"  pull: drag that list (or its refresh layout) down from the top and let go;\n" +
 			"  start: start the app's activity of that class name, with those intent extras (its view model's Init parameters),\n" +
 			"  as Android's activity manager does.\n" +
 			"  push <text>: a push message with that text arrives, as Play services hand it to the app's listener service.";
@@ -57,6 +58,7 @@ namespace ObvaTec.Example
 						case "type" when parts.Length >= 2: Step(() => Type(Find(parts[1]), parts.Length == 3 ? parts[2] : "")); break;
 						case "pick" when parts.Length == 3: Step(() => Pick(Find(parts[1]), Index(parts[2]))); break;
 						case "back": Step(ActivityHost.Back); break;
+						case "pull" when parts.Length == 2: Step(() => Pull(Find(parts[1]))); break;
 						case "start" when parts.Length >= 2: Step(() => Start(parts[1], parts.Length == 3 ? parts[2] : "")); break;
 						case "push" when parts.Length >= 2: Step(() => Push(string.Join(" ", parts.Skip(1)))); break;
 						case "show": Step(() => { }); break;
@@ -187,6 +189,15 @@ namespace ObvaTec.Example
 			var target = Views(row).FirstOrDefault(v => v.Clickable && v.Enabled && Shown(v));
 			if (target != null) target.PerformClick();
 			else list.PerformItemClick(row, index, adapter.GetItemId(index));
+		}
+
+		/// <summary>A drag down from the top and a release: a refresh layout around the view refreshes, else the view takes the touches.</summary>
+		static void Pull(View view)
+		{
+			for (var v = view; v != null; v = v.Parent as View)
+				if (v is Android.Support.V4.Widget.SwipeRefreshLayout refresh) { refresh.PullToRefresh(); return; }
+			foreach (var (action, y) in new[] { (MotionEventActions.Down, 0f), (MotionEventActions.Move, 200f), (MotionEventActions.Up, 200f) })
+				view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, 0, y, 0));
 		}
 
 		static IEnumerable<View> Rows(AdapterView list)
