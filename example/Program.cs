@@ -18,8 +18,9 @@ namespace ObvaTec.Example
 	public static class Program
 	{
 		const string Help =
-			"Commands: tap <id> | type <id> <text> | pick <id> <index> | back | start <activity> [name=value ...] | show | quit\n" +
+			"Commands: tap <id> | type <id> <text> | pick <id> <index> | pull <id> | link <id> <href> | back | start <activity> [name=value ...] | show | quit\n" +
 			"  tap: touch the view with that id name; type: put text into that field; pick: touch row <index> (from 0) of that list;\n" +
+			"  pull: drag that view down and let go; link: follow a link of the page in that web view;\n" +
 			"  start: start the app's activity of that class name, with those intent extras (its view model's Init parameters),\n" +
 			"  as Android's activity manager does.";
 
@@ -53,6 +54,8 @@ namespace ObvaTec.Example
 						case "tap" when parts.Length == 2: Step(() => Tap(Find(parts[1]))); break;
 						case "type" when parts.Length >= 2: Step(() => Type(Find(parts[1]), parts.Length == 3 ? parts[2] : "")); break;
 						case "pick" when parts.Length == 3: Step(() => Pick(Find(parts[1]), Index(parts[2]))); break;
+						case "pull" when parts.Length == 2: Step(() => Pull(Find(parts[1]))); break;
+						case "link" when parts.Length == 3: Step(() => Link(Find(parts[1]), parts[2])); break;
 						case "back": Step(ActivityHost.Back); break;
 						case "start" when parts.Length >= 2: Step(() => Start(parts[1], parts.Length == 3 ? parts[2] : "")); break;
 						case "show": Step(() => { }); break;
@@ -158,13 +161,31 @@ namespace ObvaTec.Example
 		/// <summary>Touches a row of a list: the clickable view in the row gets the touch, else the list's item click.</summary>
 		static void Pick(View view, int index)
 		{
-			var list = view as AdapterView ?? throw new InputError(IdName(view.Id) + " is not a list");
+			// A list view may hold its list inside (a pull-to-refresh list): the touch reaches that list.
+			var list = Views(view).OfType<AdapterView>().FirstOrDefault() ?? throw new InputError(IdName(view.Id) + " is not a list");
 			var adapter = list.Adapter;
 			if (adapter == null || index < 0 || index >= adapter.Count) throw new InputError("no row " + index + " in " + IdName(view.Id));
 			var row = Rows(list).ElementAtOrDefault(index) ?? adapter.GetView(index, null, list);
 			var target = Views(row).FirstOrDefault(v => v.Clickable && v.Enabled && Shown(v));
 			if (target != null) target.PerformClick();
 			else list.PerformItemClick(row, index, adapter.GetItemId(index));
+		}
+
+		/// <summary>A drag down from the top of the view, let go past a pull's length.</summary>
+		static void Pull(View view)
+		{
+			foreach (var (action, y) in new[] { (MotionEventActions.Down, 0f), (MotionEventActions.Move, 150f), (MotionEventActions.Up, 150f) })
+				view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, 10, y, 0));
+		}
+
+		/// <summary>Follows a link that the page in the web view holds (href="..."), relative to the page's address.</summary>
+		static void Link(View view, string href)
+		{
+			var web = view as Android.Webkit.WebView ?? throw new InputError(IdName(view.Id) + " is not a web view");
+			var file = web.Url != null && web.Url.StartsWith("file:") ? "/" + web.Url.Substring(5).TrimStart('/') : null;
+			var page = file != null ? (File.Exists(file) ? File.ReadAllText(file) : null) : web.Data;
+			if (page == null || !page.Contains("href=\"" + href + "\"")) throw new InputError("the page has no link to '" + href + "'");
+			web.Navigate(file != null && !href.Contains(":") ? "file://" + Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), href)) : href);
 		}
 
 		static IEnumerable<View> Rows(AdapterView list)
@@ -224,6 +245,7 @@ namespace ObvaTec.Example
 				text.Append(new string(' ', depth * 2)).Append(id ?? "-").Append(" : ").Append(view.GetType().Name);
 				if (label != null) text.Append(" \"").Append(label).Append('"');
 				if (view is CompoundButton c) text.Append(c.Checked ? " [x]" : " [ ]");
+				if (view is Android.Webkit.WebView web && web.Url != null) text.Append(" <").Append(web.Url).Append('>');
 				if (view.Visibility != ViewStates.Visible) text.Append(" (").Append(view.Visibility.ToString().ToLowerInvariant()).Append(')');
 				if (!view.Enabled) text.Append(" (disabled)");
 				if (view is AdapterView list && list.Adapter != null) text.Append(" (" + list.Adapter.Count + " rows)");

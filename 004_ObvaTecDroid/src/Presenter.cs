@@ -39,8 +39,8 @@ namespace ObvaTec.Droid
 			base.OnCreate(bundle);
 			this.RegisterWithPresenter();
 			SetContentView(Resource.Layout.DecisionTreeMainElementLayout);
-            FindViewById<Android.Widget.ImageButton>(Resource.Id.buttonGoInfo).Click += (sender, e) => { DecisionTreeMainElementViewModel.GoAkutCommand.Execute(null);};
-            FindViewById<Android.Widget.ImageButton>(Resource.Id.buttonGoAcute).Click += (sender, e) => { DecisionTreeMainElementViewModel.GoInfoCommand.Execute(null);};
+            FindViewById<Android.Widget.ImageButton>(Resource.Id.buttonGoInfo).Click += (sender, e) => { DecisionTreeMainElementViewModel.GoInfoCommand.Execute(null);};
+            FindViewById<Android.Widget.ImageButton>(Resource.Id.buttonGoAcute).Click += (sender, e) => { DecisionTreeMainElementViewModel.GoAkutCommand.Execute(null);};
 		}
 
 		protected override void OnResume()

@@ -1042,6 +1042,7 @@ namespace ObvaTec.Droid
 			public const int HelpDetailView = 2130903086;
 			public const int HelpView = 2130903087;
 			public const int item_custom_measurement = 2130903088;
+			public const int item_decisiontree = 2130903264;
 			public const int item_decisiontree_detail = 2130903089;
 			public const int item_decisiontreelist_detail = 2130903090;
 			public const int item_help_list = 2130903091;

@@ -27,7 +27,7 @@ namespace CareSite
 			{
 				lock (State)
 					return c.Json(200, new { trees = State.Trees.Select(t => new JObject(t.Properties().Where(p => p.Name != "library"))
-						{ ["library"] = new JObject { ["zip"] = t["library"]?["zip"] } }) });
+						{ ["library"] = t["library"]?["zip"] == null ? new JObject() : new JObject { ["zip"] = t["library"]["zip"] } }) });
 			}));
 
 			// Log reports (the app's fixed issue-tracker host, pointed here by its setting): api/v3/projects/{id}/issues.
