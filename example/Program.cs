@@ -18,14 +18,18 @@ namespace ObvaTec.Example
 	public static class Program
 	{
 		const string Help =
-			"Commands: tap <id> | type <id> <text> | pick <id> <index> | back | start <activity> [name=value ...] | show | quit\n" +
+			"Commands: tap <id> | type <id> <text> | pick <id> <index> | back | start <activity> [name=value ...] | party <user> <action> [to] | show | quit\n" +
 			"  tap: touch the view with that id name; type: put text into that field; pick: touch row <index> (from 0) of that list;\n" +
 			"  start: start the app's activity of that class name, with those intent extras (its view model's Init parameters),\n" +
-			"  as Android's activity manager does.";
+			"  as Android's activity manager does.\n" +
+			"  party <user> <action> [to]: the server plays that seeded user's device for a video call: online, offline,\n" +
+			"  call <to>, answer, hangup, leave, form (open/show the shared form), hideform.";
 
 		/// <summary>Arguments: [--fresh] (forget what the device holds: settings, files). OBVATEC_SERVER gives the server (default http://127.0.0.1:5000).</summary>
 		public static int Main(string[] args)
 		{
+			// The app blocks pool threads while it waits on the network (as the tests allow for): enough threads start at once.
+			System.Threading.ThreadPool.SetMinThreads(64, 64);
 			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("OBVATEC_SERVER")))
 				Environment.SetEnvironmentVariable("OBVATEC_SERVER", "http://127.0.0.1:5000");
 			ActivityHost.AppFolder = AppContext.BaseDirectory;
@@ -56,6 +60,7 @@ namespace ObvaTec.Example
 						case "back": Step(ActivityHost.Back); break;
 						case "start" when parts.Length >= 2: Step(() => Start(parts[1], parts.Length == 3 ? parts[2] : "")); break;
 						case "show": Step(() => { }); break;
+						case "party" when parts.Length == 3: Step(() => Party(parts[1], parts[2])); break;
 						default: Console.WriteLine(Help); break;
 					}
 				}
@@ -101,6 +106,16 @@ namespace ObvaTec.Example
 				intent.PutExtra(MvxAndroidViewModelRequests.ExtraName, MvxAndroidViewModelRequests.Serialize(
 					new MvxViewModelRequest(viewModelType, new MvxBundle(values), null, MvxRequestedBy.Unknown)));
 			ActivityHost.Launch(type, intent);
+		}
+
+		/// <summary>Asks the server replacement to act as another user's device (the second party of a video call).</summary>
+		static void Party(string user, string rest)
+		{
+			var words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			var url = Environment.GetEnvironmentVariable("OBVATEC_SERVER").TrimEnd('/') + "/video/party?user=" + Uri.EscapeDataString(user) +
+				"&action=" + Uri.EscapeDataString(words[0]) + (words.Length > 1 ? "&to=" + Uri.EscapeDataString(words[1]) : "");
+			using (var http = new System.Net.Http.HttpClient())
+				Console.WriteLine("party: " + http.PostAsync(url, null).Result.Content.ReadAsStringAsync().Result);
 		}
 
 		static int Index(string text)
@@ -158,7 +173,8 @@ namespace ObvaTec.Example
 		/// <summary>Touches a row of a list: the clickable view in the row gets the touch, else the list's item click.</summary>
 		static void Pick(View view, int index)
 		{
-			var list = view as AdapterView ?? throw new InputError(IdName(view.Id) + " is not a list");
+			// a list may sit inside its view, as a pull-to-refresh list's does (its row 0 is the pull header)
+			var list = view as AdapterView ?? Views(view).OfType<AdapterView>().FirstOrDefault() ?? throw new InputError(IdName(view.Id) + " is not a list");
 			var adapter = list.Adapter;
 			if (adapter == null || index < 0 || index >= adapter.Count) throw new InputError("no row " + index + " in " + IdName(view.Id));
 			var row = Rows(list).ElementAtOrDefault(index) ?? adapter.GetView(index, null, list);

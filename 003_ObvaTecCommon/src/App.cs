@@ -75,6 +75,7 @@ namespace ObvaTec.Common
 			Mvx.LazyConstructAndRegisterSingleton<IPictureService, PictureService>();
 			Mvx.LazyConstructAndRegisterSingleton<IAuthHelper, AuthHelper>();
 			Mvx.LazyConstructAndRegisterSingleton<IApplicationGeneralServices, ApplicationGeneralServices>();
+			Mvx.LazyConstructAndRegisterSingleton<ICallCenterService, CallCenterService>();
 
 			RegisterAppStart(new AppStart());
 		}

@@ -88,6 +88,7 @@ namespace CareSite
 			On("POST", "offline/index/getUsers", Staff(c => c.Json(200, Citizens().Select(CitizenRow).ToList())));
 			On("POST", "offline/index/getUsersProfileImageDates", Staff(c => c.Json(200, Citizens().Select(u => new { id = u.Id, profile_image_modified = u.ProfileImageModified }).ToList())));
 			On("POST", "CitizenManagement/index/upload", Staff(UploadProfileImage));
+			AddVideoRoutes();
 		}
 
 		static readonly string[] CanDo = { "flowers", "bed_linens", "waste", "dish", "toilet_bath", "post", "nothing" };

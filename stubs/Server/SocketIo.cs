@@ -146,7 +146,21 @@ namespace CareSite
 					if (r.MessageType == WebSocketMessageType.Close) break;
 					var packet = text.ToString();
 					if (packet == "2probe")
+					{
 						await ws.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes("3probe")), WebSocketMessageType.Text, true, CancellationToken.None);
+						// as engine.io does while a client upgrades: noops end its polls, so it can pause polling and upgrade now
+						// rather than after a poll's whole wait
+						var probed = client;
+						_ = Task.Run(async () =>
+						{
+							for (int i = 0; i < 100 && !probed.Upgraded && !probed.Closed; i++, await Task.Delay(100))
+							{
+								bool idle;
+								lock (probed.Out) idle = probed.Out.Count == 0;
+								if (idle) Send(probed, "6");
+							}
+						});
+					}
 					else if (packet == "5")
 					{
 						client.Upgraded = true;

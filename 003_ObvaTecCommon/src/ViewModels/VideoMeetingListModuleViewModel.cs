@@ -137,6 +137,7 @@ namespace ObvaTec.Common.ViewModels
             {
                 return new MvxCommand<OnlineUser>(user =>
                     {
+                        this._videoMeetingApp.CallTo(user.UserId.ToString(), user.Username, user.FullName, true);
                     });
             }
         }
@@ -170,6 +171,7 @@ namespace ObvaTec.Common.ViewModels
                     var userFilter = this._videoMeetingApp.OnlineUsers;
                     
                     userFilter.Remove(userFilter.FirstOrDefault(x => x.UserId == this.AppSettings.UserId));
+                    this._allUserList = userFilter;
                     this.UsersList = userFilter;
                     this.IsLoadingOrAuthenticating = false;
                 });

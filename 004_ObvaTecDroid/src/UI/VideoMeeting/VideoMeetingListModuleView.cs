@@ -15,5 +15,11 @@ namespace ObvaTec.Droid.UI.VideoMeeting
 
             SetContentView(Resource.Layout.VideoMeetingListModule);
         }
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            ((VideoMeetingListModuleViewModel)ViewModel).CommandOnResume.Execute(null);
+        }
     }
 }
