@@ -18,10 +18,11 @@ namespace ObvaTec.Example
 	public static class Program
 	{
 		const string Help =
-			"Commands: tap <id> | type <id> <text> | pick <id> <index> | back | start <activity> [name=value ...] | party <user> <action> [to] | show | quit\n" +
+			"Commands: tap <id> | type <id> <text> | pick <id> <index> | back | start <activity> [name=value ...] | pull <id> | party <user> <action> [to] | show | quit\n" +
 			"  tap: touch the view with that id name; type: put text into that field; pick: touch row <index> (from 0) of that list;\n" +
 			"  start: start the app's activity of that class name, with those intent extras (its view model's Init parameters),\n" +
 			"  as Android's activity manager does.\n" +
+			"  pull: drag that list down from its top and let go (a pull-to-refresh list reloads);\n" +
 			"  party <user> <action> [to]: the server plays that seeded user's device for a video call: online, offline,\n" +
 			"  call <to>, answer, hangup, leave, form (open/show the shared form), hideform.";
 
@@ -61,6 +62,7 @@ namespace ObvaTec.Example
 						case "start" when parts.Length >= 2: Step(() => Start(parts[1], parts.Length == 3 ? parts[2] : "")); break;
 						case "show": Step(() => { }); break;
 						case "party" when parts.Length == 3: Step(() => Party(parts[1], parts[2])); break;
+						case "pull" when parts.Length == 2: Step(() => Pull(Find(parts[1]))); break;
 						default: Console.WriteLine(Help); break;
 					}
 				}
@@ -106,6 +108,14 @@ namespace ObvaTec.Example
 				intent.PutExtra(MvxAndroidViewModelRequests.ExtraName, MvxAndroidViewModelRequests.Serialize(
 					new MvxViewModelRequest(viewModelType, new MvxBundle(values), null, MvxRequestedBy.Unknown)));
 			ActivityHost.Launch(type, intent);
+		}
+
+		/// <summary>A finger drags the view down by 150 points from its top and lets go.</summary>
+		static void Pull(View view)
+		{
+			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 0, 0, 0));
+			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Move, 0, 150, 0));
+			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 0, 150, 0));
 		}
 
 		/// <summary>Asks the server replacement to act as another user's device (the second party of a video call).</summary>
