@@ -146,7 +146,7 @@ namespace ObvaTec.Tests.Video
 				Device.Wait<VideoView>();
 				Device.Settle(() => Party("status") == "in meeting with nurse (offer and answer traded)");
 
-				// the meeting shares a form, shows it in the screen's web view, then hides it
+				// the meeting shares a form in the screen's web view, hides it and shows it again
 				server.PartyAct("anna", "form");
 				Device.Settle(() => Device.View<View>("formSharingContainer").Visibility == ViewStates.Visible);
 				var url = Flatten(Device.View<View>("formSharingContainer")).OfType<WebView>().Last().Url;
@@ -154,6 +154,8 @@ namespace ObvaTec.Tests.Video
 				Assert.Contains(Party("room"), url);
 				server.PartyAct("anna", "hideform");
 				Device.Settle(() => Device.View<View>("formSharingContainer").Visibility == ViewStates.Gone);
+				server.PartyAct("anna", "form");
+				Device.Settle(() => Device.View<View>("formSharingContainer").Visibility == ViewStates.Visible);
 
 				// Anna leaves: the nurse's video screen closes
 				server.PartyAct("anna", "leave");
