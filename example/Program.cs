@@ -18,12 +18,14 @@ namespace ObvaTec.Example
 	public static class Program
 	{
 		const string Help =
-			"Commands: tap <id> | type <id> <text> | pick <id> <index> | pull <id> | link <id> <href> | back | start <activity> [name=value ...] | push <text> | show | quit\n" +
+			"Commands: tap <id> | type <id> <text> | pick <id> <index> | pull <id> | link <id> <href> | back | start <activity> [name=value ...] | push <text> | party <user> <action> [to] | show | quit\n" +
 			"  tap: touch the view with that id name; type: put text into that field; pick: touch row <index> (from 0) of that list;\n" +
 			"  pull: drag that list (or its refresh layout) down from the top and let go; link: follow a link of the page in that web view;\n" +
 			"  start: start the app's activity of that class name, with those intent extras (its view model's Init parameters),\n" +
 			"  as Android's activity manager does.\n" +
-			"  push <text>: a push message with that text arrives, as Play services hand it to the app's listener service.";
+			"  push <text>: a push message with that text arrives, as Play services hand it to the app's listener service;\n" +
+			"  party <user> <action> [to]: the server plays that seeded user's device for a video call: online, offline,\n" +
+			"  call <to>, answer, hangup, leave, form (open/show the shared form), hideform.";
 
 		/// <summary>Arguments: [--fresh] (forget what the device holds: settings, files). OBVATEC_SERVER gives the server (default http://127.0.0.1:5000).</summary>
 		public static int Main(string[] args)
@@ -63,6 +65,8 @@ namespace ObvaTec.Example
 						case "start" when parts.Length >= 2: Step(() => Start(parts[1], parts.Length == 3 ? parts[2] : "")); break;
 						case "push" when parts.Length >= 2: Step(() => Push(string.Join(" ", parts.Skip(1)))); break;
 						case "show": Step(() => { }); break;
+						case "party" when parts.Length == 3: Step(() => Party(parts[1], parts[2])); break;
+						case "pull" when parts.Length == 2: Step(() => Pull(Find(parts[1]))); break;
 						default: Console.WriteLine(Help); break;
 					}
 				}
@@ -124,6 +128,16 @@ namespace ObvaTec.Example
 				Console.WriteLine("(notification: " + n.ContentTitle + ")");
 		}
 
+		/// <summary>Asks the server replacement to act as another user's device (the second party of a video call).</summary>
+		static void Party(string user, string rest)
+		{
+			var words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			var url = Environment.GetEnvironmentVariable("OBVATEC_SERVER").TrimEnd('/') + "/video/party?user=" + Uri.EscapeDataString(user) +
+				"&action=" + Uri.EscapeDataString(words[0]) + (words.Length > 1 ? "&to=" + Uri.EscapeDataString(words[1]) : "");
+			using (var http = new System.Net.Http.HttpClient())
+				Console.WriteLine("party: " + http.PostAsync(url, null).Result.Content.ReadAsStringAsync().Result);
+		}
+
 		static int Index(string text)
 		{
 			int index;
@@ -183,8 +197,8 @@ namespace ObvaTec.Example
 		/// <summary>Touches a row of a list: the clickable view in the row gets the touch, else the list's item click.</summary>
 		static void Pick(View view, int index)
 		{
-			// A list view may hold its list inside (a pull-to-refresh list): the touch reaches that list.
-			var list = Views(view).OfType<AdapterView>().FirstOrDefault() ?? throw new InputError(IdName(view.Id) + " is not a list");
+			// a list may sit inside its view, as a pull-to-refresh list's does (its row 0 is the pull header)
+			var list = view as AdapterView ?? Views(view).OfType<AdapterView>().FirstOrDefault() ?? throw new InputError(IdName(view.Id) + " is not a list");
 			var adapter = list.Adapter;
 			if (adapter == null || index < 0 || index >= adapter.Count) throw new InputError("no row " + index + " in " + IdName(view.Id));
 			var row = Rows(list).ElementAtOrDefault(index) ?? adapter.GetView(index, null, list);
