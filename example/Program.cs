@@ -29,6 +29,8 @@ namespace ObvaTec.Example
 			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("OBVATEC_SERVER")))
 				Environment.SetEnvironmentVariable("OBVATEC_SERVER", "http://127.0.0.1:5000");
 			ActivityHost.AppFolder = AppContext.BaseDirectory;
+			// The app blocks pool threads while it waits on the network and on devices, as it may on a phone: enough start at once.
+			System.Threading.ThreadPool.SetMinThreads(64, 64);
 			ActivityHost.DataFolder = Path.Combine(AppContext.BaseDirectory, "device");
 			if (args.Contains("--fresh") && Directory.Exists(ActivityHost.DataFolder))
 				Directory.Delete(ActivityHost.DataFolder, true);
