@@ -51,9 +51,39 @@ namespace ObvaTec.Tests.Measure
 			return message;
 		}
 
+		// A spirometer's 65-byte COPD-6 message with FEV1 as three digits at 29 ("345" is 3.45 L).
+		public static string Copd6(string digits) => new string(' ', 29) + digits + new string(' ', 33);
+
+		static byte[] W(int value) => new[] { (byte)(value >> 8), (byte)value };
+
+		static byte[] Apdu(int type, params byte[][] parts)
+		{
+			var body = parts.SelectMany(p => p).ToArray();
+			return W(type).Concat(W(body.Length)).Concat(body).ToArray();
+		}
+
+		/// <summary>An IEEE 11073 device in its standard configuration (700 blood pressure, 1500 scale): it associates,
+		/// sends one confirmed scan report of these observations (handle, value) and releases.</summary>
+		public void PairHealthDevice(string name, int configId, params (int handle, byte[] value)[] observations)
+		{
+			var association = Apdu(0xE200, new byte[] { 0x80, 0, 0, 0, 0, 1, 0, 0x2A, 0x50, 0x79, 0, 0x26, 0x80, 0, 0, 0, 0x80, 0, 0x80, 0, 0, 0, 0, 0, 0, 0,
+				0, 0x80, 0, 0, 0, 8, 1, 2, 3, 4, 5, 6, 7, 8 }, W(configId), new byte[8]);
+			var all = observations.SelectMany(o => W(o.handle).Concat(W(o.value.Length + 8)).Concat(o.value).Concat(new byte[8])).ToArray();
+			var info = W(0xF000).Concat(W(0)).Concat(W(observations.Length)).Concat(W(all.Length)).Concat(all).ToArray();
+			var report = W(0).Concat(new byte[] { 0xFF, 0xFF, 0xFF, 0xFF }).Concat(W(0x0D1D)).Concat(W(info.Length)).Concat(info).ToArray();
+			var data = W(1).Concat(W(0x0101)).Concat(W(report.Length)).Concat(report).ToArray();
+			Pair(name, association, "<write>", Apdu(0xE700, W(data.Length), data), "<write>", new byte[] { 0xE4, 0, 0, 2, 0, 0 });
+		}
+
 		public Newtonsoft.Json.Linq.JToken[] Uploads(string kind)
 		{
 			lock (Phone.Server.State) return Phone.Server.State.Uploads.Where(u => u.Kind == kind).Select(u => u.Data).ToArray();
+		}
+
+		/// <summary>The readings the server holds, as "type:value".</summary>
+		public string[] Readings()
+		{
+			return Uploads("DeviceData").Select(r => r["type"] + ":" + ((float)r["value"]).ToString(System.Globalization.CultureInfo.InvariantCulture)).ToArray();
 		}
 
 		public void Dispose()
