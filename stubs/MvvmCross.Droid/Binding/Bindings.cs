@@ -48,6 +48,9 @@ namespace Cirrious.MvvmCross.Binding
 			if (type.IsInstanceOfType(value))
 				return value;
 			var target = underlying ?? type;
+			// A float shows with 7 significant digits, as Mono's float.ToString() gave it (37.2, not 37.199997).
+			if (target == typeof(string) && value is float f)
+				return f.ToString("G7", CultureInfo.CurrentCulture);
 			if (target == typeof(string))
 				return Convert.ToString(value, CultureInfo.CurrentCulture);
 			try
