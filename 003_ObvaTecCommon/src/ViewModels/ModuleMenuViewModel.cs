@@ -36,6 +36,7 @@ namespace ObvaTec.Common.ViewModels
         readonly IModulesService _modulesService;
         readonly IApplicationService _applicationService;
 
+        IDisposable _subscriptionCustomMeasurements;
         string _currentUserId;
         string _currentUserSex;
         List<CareModule> _modules;
@@ -78,6 +79,7 @@ namespace ObvaTec.Common.ViewModels
             ReloadData(true);
 
             _subscriptionRefresh = messenger.SubscribeOnMainThread<RefreshNeededMessage>(OnRefreshNeeded);
+            _subscriptionCustomMeasurements = messenger.SubscribeOnMainThread<NewCustomMeasurementModulesMessage>(NewCustomMeasurementsDeliver);
         }
 
         public override string Title
@@ -454,6 +456,8 @@ namespace ObvaTec.Common.ViewModels
 
         private void NewCustomMeasurementsDeliver(NewCustomMeasurementModulesMessage newCustomMeasurements)
         {
+            // The message holds all of the site's wizards: they take the place of those listed before.
+            _modules.RemoveAll(m => m.Type == CareModuleType.CustomMeasurement);
             _modules.AddRange(_modulesService.RetrieveCustomMeasurements(newCustomMeasurements.CustomMeasurements).ToList());
 
             RaisePropertyChanged(() => Modules);

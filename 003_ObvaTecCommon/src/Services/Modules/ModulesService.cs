@@ -36,6 +36,7 @@ namespace ObvaTec.Common.Services.Modules
 				{	
 					patientModules.Add(_careModuleFactory.Create(ConvertToCareModuleType(module)));					
 	            }
+			patientModules.AddRange(RetrieveCustomMeasurements(GetWizardModules()));
 							
 			return patientModules.Distinct().Where(x => x.Type != CareModuleType.Unknown).OrderBy(o => o.DisplayOrder).ToList();
 	    }			   

@@ -127,6 +127,11 @@ namespace ObvaTec.Droid.UI.Measure
                 return Resource.Layout.fragment_healthdata_bloodpressure;
             if (viewModel is WeightViewModel)
                 return Resource.Layout.fragment_healthdata_weight;
+            // The site's own wizards build plain yes/no steps too (CustomMeasurementsService.GetStepsViewModels).
+            if (viewModel is YesNoAndCommentViewModel)
+                return DroidUtils.isPhone() ? Resource.Layout.measure_yesnocomment : Resource.Layout.measure_yesnocomment_tablet;
+            if (viewModel is YesNoViewModel)
+                return DroidUtils.isPhone() ? Resource.Layout.measure_yesno : Resource.Layout.measure_yesno_tablet;
             throw new MvxException("Unknown ViewModel type {0}", viewModel.GetType().Name);
         }
 
