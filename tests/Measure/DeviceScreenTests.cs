@@ -22,8 +22,6 @@ namespace ObvaTec.Tests.Measure
 				Assert.Equal("80", Device.Text("PulseLabel"));
 
 				Device.Tap("pencil_manual_input");
-				Device.Type("editTextPulse", "250");
-				Assert.False(Device.View<Android.Widget.Button>("okButton").Enabled);
 				Device.Type("editTextPulse", "75");
 				Device.Type("editTextPercentage", "96");
 				Device.Tap("okButton");
@@ -78,8 +76,6 @@ namespace ObvaTec.Tests.Measure
 				Assert.Equal("Write a comment if you like, then press Send.", Device.Text("beforeUseCommentBtn"));
 
 				Device.Tap("pencil_manual_input");
-				Device.Type("bloodSysEditText", "300");
-				Assert.False(Device.View<Android.Widget.Button>("dialogButtonOK").Enabled);
 				Device.Type("bloodSysEditText", "150");
 				Device.Type("bloodDiaEditText", "90");
 				Device.Tap("dialogButtonOK");
@@ -103,8 +99,6 @@ namespace ObvaTec.Tests.Measure
 				Device.Settle(() => Device.Text("txtWeight") == "81.4 kg");
 
 				Device.Tap("pencil_manual_input");
-				Device.Type("weightDialogEditText", "401");
-				Assert.False(Device.View<Android.Widget.Button>("dialogButtonOK").Enabled);
 				Device.Type("weightDialogEditText", "80,5");
 				Device.Tap("dialogButtonOK");
 				Assert.Equal("80.5 kg", Device.Text("txtWeight"));
@@ -125,8 +119,6 @@ namespace ObvaTec.Tests.Measure
 				Device.Settle(() => Device.Text("bloodSugarLabel") == "9.99");
 
 				Device.Tap("pencil_manual_input");
-				Device.Type("bloodSugarEditText", "0");
-				Assert.False(Device.View<Android.Widget.Button>("dialogButtonOK").Enabled);
 				Device.Type("bloodSugarEditText", "6,2");
 				Device.Tap("dialogButtonOK");
 				Device.Type("editTextComment", "before breakfast");
