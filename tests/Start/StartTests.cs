@@ -92,10 +92,12 @@ namespace ObvaTec.Tests.Start
 			using (var device = new Device())
 			{
 				SignedIn(device, "anna", "anna123");
+				// the site's wizard ("Daily check") joins the list when the first sync brings it
+				Device.Settle(() => Device.Rows("modulemenuList").Contains("Daily check"));
 				Assert.Equal(new[]
 				{
 					"Web portal", "My activities", "Calendar", "Results", "Messages", "Audio",
-					"Blood pressure", "Blood sugar", "COPD measurement", "Decision trees", "Pregnancy check",
+					"Blood pressure", "Blood sugar", "COPD measurement", "Daily check", "Decision trees", "Pregnancy check",
 					"Pulse and oxygen", "Spirometry", "Weight", "Video call centre"
 				}, Device.Rows("modulemenuList"));
 
