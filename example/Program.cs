@@ -28,6 +28,8 @@ namespace ObvaTec.Example
 		{
 			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("OBVATEC_SERVER")))
 				Environment.SetEnvironmentVariable("OBVATEC_SERVER", "http://127.0.0.1:5000");
+			// The app blocks pool threads while it waits on the network, as it may on a device: enough threads start at once.
+			System.Threading.ThreadPool.SetMinThreads(64, 64);
 			ActivityHost.AppFolder = AppContext.BaseDirectory;
 			ActivityHost.DataFolder = Path.Combine(AppContext.BaseDirectory, "device");
 			if (args.Contains("--fresh") && Directory.Exists(ActivityHost.DataFolder))
@@ -224,6 +226,7 @@ namespace ObvaTec.Example
 				text.Append(new string(' ', depth * 2)).Append(id ?? "-").Append(" : ").Append(view.GetType().Name);
 				if (label != null) text.Append(" \"").Append(label).Append('"');
 				if (view is CompoundButton c) text.Append(c.Checked ? " [x]" : " [ ]");
+				if (view is Android.Webkit.WebView web && web.Url != null) text.Append(" \"" + web.Title + "\" <" + web.Url + ">");
 				if (view.Visibility != ViewStates.Visible) text.Append(" (").Append(view.Visibility.ToString().ToLowerInvariant()).Append(')');
 				if (!view.Enabled) text.Append(" (disabled)");
 				if (view is AdapterView list && list.Adapter != null) text.Append(" (" + list.Adapter.Count + " rows)");

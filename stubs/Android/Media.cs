@@ -94,7 +94,9 @@ namespace Android.Media
 
 namespace Android.Webkit
 {
-	// Pages are not fetched: a web view keeps its URL, history and data, and calls its client as a page would start and finish.
+	// A web view keeps its URL, history and data, and calls its client as a page starts and finishes. Pages of this machine
+	// (http on a loopback host) are fetched with the cookie manager's cookies, following redirects: Title and Data are the
+	// page's; other pages are not fetched.
 	public class WebView : Widget.AbsoluteLayout
 	{
 		readonly List<string> history = new List<string>();
@@ -119,6 +121,46 @@ namespace Android.Webkit
 		{
 			history.Add(url);
 			client?.OnPageStarted(this, url, null);
+			Progress = 0;
+			if (System.Uri.TryCreate(url, UriKind.Absolute, out var uri) && uri.Scheme.StartsWith("http") && uri.IsLoopback)
+			{
+				var index = history.Count - 1;
+				Title = null;
+				var jar = new System.Net.CookieContainer();
+				var cookies = CookieManager.Instance.GetCookie(url);
+				if (cookies != null) jar.SetCookies(uri, cookies.Replace("; ", ","));
+				System.Threading.Tasks.Task.Run(async () =>
+				{
+					string page = null, final = url, error = null;
+					try
+					{
+						using (var http = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { CookieContainer = jar }) { Timeout = TimeSpan.FromSeconds(20) })
+						using (var response = await http.GetAsync(uri))
+						{
+							page = await response.Content.ReadAsStringAsync();
+							final = response.RequestMessage.RequestUri.AbsoluteUri;
+						}
+					}
+					catch (Exception e) { error = e.Message; }
+					ActivityHost.Post(() =>
+					{
+						foreach (System.Net.Cookie c in jar.GetAllCookies()) CookieManager.Instance.SetCookie("http://" + c.Domain + "/", c.Name + "=" + c.Value);
+						if (index >= history.Count || history[index] != url) return;
+						if (error != null) { client?.OnReceivedError(this, ClientError.Connect, error, url); return; }
+						history[index] = final;
+						Data = page;
+						var title = System.Text.RegularExpressions.Regex.Match(page, "<title>(.*?)</title>", System.Text.RegularExpressions.RegexOptions.Singleline);
+						Title = title.Success ? System.Net.WebUtility.HtmlDecode(title.Groups[1].Value) : final;
+						chromeClient?.OnReceivedTitle(this, Title);
+						Finish(final);
+					}, 0, null, true);
+				});
+				return;
+			}
+			Finish(url);
+		}
+		void Finish(string url)
+		{
 			Progress = 100;
 			chromeClient?.OnProgressChanged(this, 100);
 			client?.OnPageFinished(this, url);

@@ -102,8 +102,27 @@ namespace CareSite
 				return c.Redirect("user/login?ReturnTo=" + Uri.EscapeDataString(target));
 			c.SetCookie("PHPSESSID", s.SessionId);
 			c.SetCookie("SimpleSAMLAuthToken", s.AuthToken);
-			return c.Redirect(target);
+			// The module's page for the signed-in user, or for the citizen staff name in contextUserId.
+			var module = c.Query("module");
+			var user = s.User;
+			var context = c.Query("contextUserId");
+			if (!string.IsNullOrEmpty(context))
+			{
+				int id;
+				user = int.TryParse(context, out id) ? State.FindUser(id) : null;
+				if (user == null) return c.Html(404, Page("Not found", "No such user: " + WebUtility.HtmlEncode(context) + "."));
+				if (user != s.User && !s.User.IsAdmin) return c.Html(403, Page("Forbidden", "Only staff may see another user's pages."));
+			}
+			string title;
+			if (module == null) return c.Redirect(target);
+			if (!ModulePages.TryGetValue(module, out title)) return c.Html(404, Page("Not found", "No such module: " + WebUtility.HtmlEncode(module) + "."));
+			return c.Html(200, Page(title + " - " + WebUtility.HtmlEncode(FullName(user)), user == s.User ? "" : "Shown to " + WebUtility.HtmlEncode(FullName(s.User)) + "."));
 		}
+
+		static readonly System.Collections.Generic.Dictionary<string, string> ModulePages = new System.Collections.Generic.Dictionary<string, string>
+		{
+			["home"] = "Web portal", ["myactivities"] = "My activities", ["results"] = "Results"
+		};
 
 		string LoginForm(string authState, string error)
 		{
