@@ -18,8 +18,9 @@ namespace ObvaTec.Example
 	public static class Program
 	{
 		const string Help =
-			"Commands: tap <id> | type <id> <text> | pick <id> <index> | back | start <activity> [name=value ...] | show | quit\n" +
-			"  tap: touch the view with that id name; type: put text into that field; pick: touch row <index> (from 0) of that list;\n" +
+			"Commands: tap <id> | type <id> <text> | pick <id> <index> | pull <id> | back | start <activity> [name=value ...] | show | quit\n" +
+			"  tap: touch the view with that id name; type: put text into that field; pick: touch row <index> (from 0) of that list\n" +
+			"  (or turn that wheel to item <index>); pull: drag that list (or page) down and let go, to refresh it;\n" +
 			"  start: start the app's activity of that class name, with those intent extras (its view model's Init parameters),\n" +
 			"  as Android's activity manager does.";
 
@@ -55,6 +56,7 @@ namespace ObvaTec.Example
 						case "tap" when parts.Length == 2: Step(() => Tap(Find(parts[1]))); break;
 						case "type" when parts.Length >= 2: Step(() => Type(Find(parts[1]), parts.Length == 3 ? parts[2] : "")); break;
 						case "pick" when parts.Length == 3: Step(() => Pick(Find(parts[1]), Index(parts[2]))); break;
+						case "pull" when parts.Length == 2: Step(() => Pull(Find(parts[1]))); break;
 						case "back": Step(ActivityHost.Back); break;
 						case "start" when parts.Length >= 2: Step(() => Start(parts[1], parts.Length == 3 ? parts[2] : "")); break;
 						case "show": Step(() => { }); break;
@@ -103,6 +105,15 @@ namespace ObvaTec.Example
 				intent.PutExtra(MvxAndroidViewModelRequests.ExtraName, MvxAndroidViewModelRequests.Serialize(
 					new MvxViewModelRequest(viewModelType, new MvxBundle(values), null, MvxRequestedBy.Unknown)));
 			ActivityHost.Launch(type, intent);
+		}
+
+		/// <summary>Drags that view down from its top and lets go, as a person pulls a list to refresh it.</summary>
+		static void Pull(View view)
+		{
+			for (var v = view; v != null; v = v.Parent as View)
+				if (v is Android.Support.V4.Widget.SwipeRefreshLayout swipe) { swipe.PullToRefresh(); return; }
+			foreach (var action in new[] { MotionEventActions.Down, MotionEventActions.Move, MotionEventActions.Up })
+				view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, 0, action == MotionEventActions.Down ? 0 : 200, 0));
 		}
 
 		static int Index(string text)
@@ -160,6 +171,7 @@ namespace ObvaTec.Example
 		/// <summary>Touches a row of a list: the clickable view in the row gets the touch, else the list's item click.</summary>
 		static void Pick(View view, int index)
 		{
+			if (view is Android.Widget.Wheel.WheelView wheel) { wheel.SetCurrentItem(index); return; }
 			var list = view as AdapterView ?? throw new InputError(IdName(view.Id) + " is not a list");
 			var adapter = list.Adapter;
 			if (adapter == null || index < 0 || index >= adapter.Count) throw new InputError("no row " + index + " in " + IdName(view.Id));
@@ -226,6 +238,7 @@ namespace ObvaTec.Example
 				text.Append(new string(' ', depth * 2)).Append(id ?? "-").Append(" : ").Append(view.GetType().Name);
 				if (label != null) text.Append(" \"").Append(label).Append('"');
 				if (view is CompoundButton c) text.Append(c.Checked ? " [x]" : " [ ]");
+				if (view is Android.Widget.Wheel.WheelView w) text.Append(" [" + w.GetCurrentItem() + "]");
 				if (view is Android.Webkit.WebView web && web.Url != null) text.Append(" \"" + web.Title + "\" <" + web.Url + ">");
 				if (view.Visibility != ViewStates.Visible) text.Append(" (").Append(view.Visibility.ToString().ToLowerInvariant()).Append(')');
 				if (!view.Enabled) text.Append(" (disabled)");

@@ -8,7 +8,7 @@ namespace ObvaTec.Common
 {
 	/// <summary>
 	/// Opens the first screen from the flags the start screens set: the language screen until a language is chosen,
-	/// then the site screen until a site is signed in to, then the module menu. The start screens call it again to go on.
+	/// then the site screen until a site is signed in to (again after a sign-out, ResetUser), then the module menu. The start screens call it again to go on.
 	/// </summary>
 	public class AppStart : MvxNavigatingObject, IMvxAppStart
 	{
@@ -17,7 +17,7 @@ namespace ObvaTec.Common
 			var appSettings = Mvx.Resolve<IAppSettings>();
 			if (!appSettings.LanguageSet)
 				ShowViewModel<PickLanguageViewModel>();
-			else if (!appSettings.DomainSet)
+			else if (!appSettings.DomainSet || appSettings.ResetUser)
 				ShowViewModel<ChooseDomainViewModel>();
 			else if (appSettings.IsAdmin)
 				ShowViewModel<ModuleMenuViewModel>();

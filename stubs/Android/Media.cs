@@ -149,8 +149,7 @@ namespace Android.Webkit
 						if (error != null) { client?.OnReceivedError(this, ClientError.Connect, error, url); return; }
 						history[index] = final;
 						Data = page;
-						var title = System.Text.RegularExpressions.Regex.Match(page, "<title>(.*?)</title>", System.Text.RegularExpressions.RegexOptions.Singleline);
-						Title = title.Success ? System.Net.WebUtility.HtmlDecode(title.Groups[1].Value) : final;
+						Title = TitleOf(page, final);
 						chromeClient?.OnReceivedTitle(this, Title);
 						Finish(final);
 					}, 0, null, true);
@@ -167,8 +166,13 @@ namespace Android.Webkit
 		}
 		public virtual void LoadUrl(string url) => Load(url);
 		public virtual void LoadUrl(string url, IDictionary<string, string> additionalHttpHeaders) => Load(url);
-		public virtual void LoadData(string data, string mimeType, string encoding) { Data = data; Load("data:" + mimeType + "," + data); }
-		public virtual void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl) { Data = data; Load(baseUrl ?? "about:blank"); }
+		public virtual void LoadData(string data, string mimeType, string encoding) { Data = data; Title = TitleOf(data, null); Load("data:" + mimeType + "," + data); }
+		public virtual void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl) { Data = data; Title = TitleOf(data, null); Load(baseUrl ?? "about:blank"); }
+		static string TitleOf(string page, string otherwise)
+		{
+			var title = System.Text.RegularExpressions.Regex.Match(page ?? "", "<title>(.*?)</title>", System.Text.RegularExpressions.RegexOptions.Singleline);
+			return title.Success ? System.Net.WebUtility.HtmlDecode(title.Groups[1].Value) : otherwise;
+		}
 		public virtual void PostUrl(string url, byte[] postData) => Load(url);
 		// A person follows a link in the page: the client may take it (ShouldOverrideUrlLoading), else the view loads it.
 		public void Navigate(string url) { if (client == null || !client.ShouldOverrideUrlLoading(this, url)) Load(url); }

@@ -135,7 +135,8 @@ namespace Android.Views
 		public virtual bool PerformClick()
 		{
 			var had = HasOnClickListeners;
-			App.ActivityHost.InUiContext(() => { clickListener?.OnClick(this); Click?.Invoke(this, EventArgs.Empty); });
+			// A click is one host step, as a touch is one looper message: activities it starts or finishes change after its handlers.
+			App.ActivityHost.Enqueue(() => { clickListener?.OnClick(this); Click?.Invoke(this, EventArgs.Empty); });
 			return had;
 		}
 		public virtual bool CallOnClick() => PerformClick();

@@ -194,6 +194,7 @@ namespace ObvaTec.Common.ViewModels
             switch (careModule.Type)
             {
                 case CareModuleType.Help:
+                    LoadHelpModules();
                     ShowViewModel<HelpViewModel>();
                     break;
 

@@ -71,6 +71,7 @@ namespace Cirrious.MvvmCross.Droid.Platform
 			var converters = new MvxValueConverterRegistry();
 			converters.Fill(new[] { app.GetType().Assembly, ExecutableAssembly }.Distinct().ToArray());
 			converters.AddOrOverwrite("Language", new MvxLanguageConverter());
+			converters.AddOrOverwrite("CommandParameter", new Cirrious.MvvmCross.Binding.ValueConverters.MvxCommandParameterValueConverter());
 			Mvx.RegisterSingleton<IMvxValueConverterLookup>(converters);
 			var targets = new MvxTargetBindingFactoryRegistry();
 			FillTargetFactories(targets);

@@ -214,6 +214,13 @@ namespace ObvaTec.Common.Services.Modules
 				module.DisplayOrder = 49;
 				break;
 
+			case CareModuleType.Help:
+				module.Type = CareModuleType.Help;
+				module.Title = "Help".Local ();
+				module.Icon = "help";
+				module.DisplayOrder = 51;
+				break;
+
 			case CareModuleType.Results:
 				module.Type = CareModuleType.Results;
 		        module.Title = "Results".Local ();

@@ -67,6 +67,7 @@ namespace ObvaTec.Droid.UI.Setting
             var build = packageInfo.VersionCode;
             var textView = (Android.Widget.TextView)FindViewById(Resource.Id.Version);
             textView.Text = "Version {0} ({1})".Local(version, build);
+            FindViewById(Resource.Id.layout_wheel).Click += ButtonIntervalOnClick;
         }
 
         private void CollapseClick(object sender, EventArgs e)

@@ -102,7 +102,9 @@ namespace Cirrious.MvvmCross.ViewModels
 
 		private static T Cast(object parameter)
 		{
-			return parameter == null ? default(T) : (T)parameter;
+			// As MvvmCross does: a value-type parameter given in another form (a binding's text "true") is converted.
+			return parameter == null ? default(T) : parameter is T ? (T)parameter
+				: typeof(T).IsValueType ? (T)System.Convert.ChangeType(parameter, typeof(T), System.Globalization.CultureInfo.InvariantCulture) : (T)parameter;
 		}
 	}
 }
