@@ -18,9 +18,10 @@ namespace ObvaTec.Example
 	public static class Program
 	{
 		const string Help =
-			"Commands: tap <id> | type <id> <text> | pick <id> <index> | pull <id> | back | start <activity> [name=value ...] | show | quit\n" +
+			"Commands: tap <id> | type <id> <text> | pick <id> <index> | pull <id> | ringtone <name> | back | start <activity> [name=value ...] | show | quit\n" +
 			"  tap: touch the view with that id name; type: put text into that field; pick: touch row <index> (from 0) of that list\n" +
 			"  (or turn that wheel to item <index>); pull: drag that list (or page) down and let go, to refresh it;\n" +
+			"  ringtone: the ringtone picker the app opened answers with the sound of that name (none: silent);\n" +
 			"  start: start the app's activity of that class name, with those intent extras (its view model's Init parameters),\n" +
 			"  as Android's activity manager does.";
 
@@ -57,6 +58,7 @@ namespace ObvaTec.Example
 						case "type" when parts.Length >= 2: Step(() => Type(Find(parts[1]), parts.Length == 3 ? parts[2] : "")); break;
 						case "pick" when parts.Length == 3: Step(() => Pick(Find(parts[1]), Index(parts[2]))); break;
 						case "pull" when parts.Length == 2: Step(() => Pull(Find(parts[1]))); break;
+						case "ringtone" when parts.Length >= 2: Step(() => Ringtone(string.Join(" ", parts.Skip(1)))); break;
 						case "back": Step(ActivityHost.Back); break;
 						case "start" when parts.Length >= 2: Step(() => Start(parts[1], parts.Length == 3 ? parts[2] : "")); break;
 						case "show": Step(() => { }); break;
@@ -114,6 +116,16 @@ namespace ObvaTec.Example
 				if (v is Android.Support.V4.Widget.SwipeRefreshLayout swipe) { swipe.PullToRefresh(); return; }
 			foreach (var action in new[] { MotionEventActions.Down, MotionEventActions.Move, MotionEventActions.Up })
 				view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, 0, action == MotionEventActions.Down ? 0 : 200, 0));
+		}
+
+		/// <summary>The system's ringtone picker, which the app opened, answers with the sound of that name ("none": silent).</summary>
+		static void Ringtone(string name)
+		{
+			var picker = ActivityHost.ExternalIntents.LastOrDefault(x => x.Intent.Action == Android.Media.RingtoneManager.ActionRingtonePicker)
+				?? throw new InputError("no ringtone picker is open");
+			var data = new Android.Content.Intent();
+			if (name != "none") data.PutExtra(Android.Media.RingtoneManager.ExtraRingtonePickedUri, Android.Net.Uri.Parse("content://media/internal/audio/media/" + name));
+			ActivityHost.DeliverResult((Activity)picker.From, picker.RequestCode, Result.Ok, data);
 		}
 
 		static int Index(string text)

@@ -9,6 +9,14 @@ namespace ObvaTec.Tests.Portal
 	/// <summary>The steps the portal tests share: signed in at the menu, a menu row by its title.</summary>
 	static class PortalKit
 	{
+		/// <summary>The site's events as not done (done null, as the app's model reads "not done"), so their alarms are set.</summary>
+		public static void EventsNotDone(Device device)
+		{
+			lock (device.Server.State)
+				foreach (var e in device.Server.State.Events)
+					e["done"] = null;
+		}
+
 		public static void SignedIn(Device device, string user, string password)
 		{
 			device.Start();
