@@ -16,17 +16,12 @@ namespace ObvaTec.Tests.Portal
 	public class ScreensTests
 	{
 		[Fact]
-		public void J11_HelpIsLastInBothMenus_ATopicsDocumentOpensWithItsTitle()
+		public void J11_HelpFromTheMenuListsItsTopic_TheTopicsDocumentOpensWithItsTitle()
 		{
-			using (var device = new Device())
-			{
-				PortalKit.SignedIn(device, "nurse", "nurse123");
-				Assert.Equal("Help", Device.Rows("modulemenuList").Last());
-			}
+			// Help's place, last in both menus, is in StartTests.J3.
 			using (var device = new Device())
 			{
 				PortalKit.SignedIn(device, "anna", "anna123");
-				Assert.Equal("Help", Device.Rows("modulemenuList").Last());
 				PortalKit.OpenModule("Help");
 				Device.Wait<HelpView>();
 				Assert.Equal(new[] { "Test help" }, Device.Rows("mvx_MvxListView1"));

@@ -96,7 +96,7 @@ namespace ObvaTec.Tests.Start
 				{
 					"Web portal", "My activities", "Calendar", "Results", "Messages", "Audio",
 					"Blood pressure", "Blood sugar", "COPD measurement", "Decision trees", "Pregnancy check",
-					"Pulse and oxygen", "Spirometry", "Weight", "Video call centre"
+					"Pulse and oxygen", "Spirometry", "Weight", "Video call centre", "Help"
 				}, Device.Rows("modulemenuList"));
 
 				Device.Pick("modulemenuList", 4);
@@ -108,7 +108,7 @@ namespace ObvaTec.Tests.Start
 				SignedIn(device, "nurse", "nurse123");
 				Assert.Equal(new[]
 				{
-					"Web portal", "Calendar", "Messages", "Decision trees", "Citizens"
+					"Web portal", "Calendar", "Messages", "Decision trees", "Citizens", "Help"
 				}, Device.Rows("modulemenuList"));
 			}
 		}
