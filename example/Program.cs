@@ -20,7 +20,8 @@ namespace ObvaTec.Example
 		const string Help =
 			"Commands: tap <id> | type <id> <text> | pick <id> <index> | pull <id> | ringtone <name> | back | start <activity> [name=value ...] | show | quit\n" +
 			"  tap: touch the view with that id name; type: put text into that field; pick: touch row <index> (from 0) of that list\n" +
-			"  (or turn that wheel to item <index>); pull: drag that list (or page) down and let go, to refresh it;\n" +
+			"  (or turn that wheel to item <index>);\n" +
+			"  pull: drag that list (or its refresh layout) down from the top and let go;\n" +
 			"  ringtone: the ringtone picker the app opened answers with the sound of that name (none: silent);\n" +
 			"  start: start the app's activity of that class name, with those intent extras (its view model's Init parameters),\n" +
 			"  as Android's activity manager does.";
@@ -57,9 +58,9 @@ namespace ObvaTec.Example
 						case "tap" when parts.Length == 2: Step(() => Tap(Find(parts[1]))); break;
 						case "type" when parts.Length >= 2: Step(() => Type(Find(parts[1]), parts.Length == 3 ? parts[2] : "")); break;
 						case "pick" when parts.Length == 3: Step(() => Pick(Find(parts[1]), Index(parts[2]))); break;
-						case "pull" when parts.Length == 2: Step(() => Pull(Find(parts[1]))); break;
 						case "ringtone" when parts.Length >= 2: Step(() => Ringtone(string.Join(" ", parts.Skip(1)))); break;
 						case "back": Step(ActivityHost.Back); break;
+						case "pull" when parts.Length == 2: Step(() => Pull(Find(parts[1]))); break;
 						case "start" when parts.Length >= 2: Step(() => Start(parts[1], parts.Length == 3 ? parts[2] : "")); break;
 						case "show": Step(() => { }); break;
 						default: Console.WriteLine(Help); break;
@@ -107,15 +108,6 @@ namespace ObvaTec.Example
 				intent.PutExtra(MvxAndroidViewModelRequests.ExtraName, MvxAndroidViewModelRequests.Serialize(
 					new MvxViewModelRequest(viewModelType, new MvxBundle(values), null, MvxRequestedBy.Unknown)));
 			ActivityHost.Launch(type, intent);
-		}
-
-		/// <summary>Drags that view down from its top and lets go, as a person pulls a list to refresh it.</summary>
-		static void Pull(View view)
-		{
-			for (var v = view; v != null; v = v.Parent as View)
-				if (v is Android.Support.V4.Widget.SwipeRefreshLayout swipe) { swipe.PullToRefresh(); return; }
-			foreach (var action in new[] { MotionEventActions.Down, MotionEventActions.Move, MotionEventActions.Up })
-				view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, 0, action == MotionEventActions.Down ? 0 : 200, 0));
 		}
 
 		/// <summary>The system's ringtone picker, which the app opened, answers with the sound of that name ("none": silent).</summary>
@@ -191,6 +183,15 @@ namespace ObvaTec.Example
 			var target = Views(row).FirstOrDefault(v => v.Clickable && v.Enabled && Shown(v));
 			if (target != null) target.PerformClick();
 			else list.PerformItemClick(row, index, adapter.GetItemId(index));
+		}
+
+		/// <summary>A drag down from the top and a release: a refresh layout around the view refreshes, else the view takes the touches.</summary>
+		static void Pull(View view)
+		{
+			for (var v = view; v != null; v = v.Parent as View)
+				if (v is Android.Support.V4.Widget.SwipeRefreshLayout refresh) { refresh.PullToRefresh(); return; }
+			foreach (var (action, y) in new[] { (MotionEventActions.Down, 0f), (MotionEventActions.Move, 200f), (MotionEventActions.Up, 200f) })
+				view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, 0, y, 0));
 		}
 
 		static IEnumerable<View> Rows(AdapterView list)
