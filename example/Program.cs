@@ -18,9 +18,11 @@ namespace ObvaTec.Example
 	public static class Program
 	{
 		const string Help =
-			"Commands: tap <id> | type <id> <text> | pick <id> <index> | pull <id> | link <id> <href> | back | start <activity> [name=value ...] | push <text> | party <user> <action> [to] | show | quit\n" +
-			"  tap: touch the view with that id name; type: put text into that field; pick: touch row <index> (from 0) of that list;\n" +
+			"Commands: tap <id> | type <id> <text> | pick <id> <index> | pull <id> | link <id> <href> | ringtone <name> | back | start <activity> [name=value ...] | push <text> | party <user> <action> [to] | show | quit\n" +
+			"  tap: touch the view with that id name; type: put text into that field; pick: touch row <index> (from 0) of that list\n" +
+			"  (or turn that wheel to item <index>);\n" +
 			"  pull: drag that list (or its refresh layout) down from the top and let go; link: follow a link of the page in that web view;\n" +
+			"  ringtone: the ringtone picker the app opened answers with the sound of that name (none: silent);\n" +
 			"  start: start the app's activity of that class name, with those intent extras (its view model's Init parameters),\n" +
 			"  as Android's activity manager does.\n" +
 			"  push <text>: a push message with that text arrives, as Play services hand it to the app's listener service;\n" +
@@ -34,6 +36,8 @@ namespace ObvaTec.Example
 			System.Threading.ThreadPool.SetMinThreads(64, 64);
 			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("OBVATEC_SERVER")))
 				Environment.SetEnvironmentVariable("OBVATEC_SERVER", "http://127.0.0.1:5000");
+			// The app blocks pool threads while it waits on the network, as it may on a device: enough threads start at once.
+			System.Threading.ThreadPool.SetMinThreads(64, 64);
 			ActivityHost.AppFolder = AppContext.BaseDirectory;
 			ActivityHost.DataFolder = Path.Combine(AppContext.BaseDirectory, "device");
 			if (args.Contains("--fresh") && Directory.Exists(ActivityHost.DataFolder))
@@ -61,12 +65,12 @@ namespace ObvaTec.Example
 						case "pick" when parts.Length == 3: Step(() => Pick(Find(parts[1]), Index(parts[2]))); break;
 						case "pull" when parts.Length == 2: Step(() => Pull(Find(parts[1]))); break;
 						case "link" when parts.Length == 3: Step(() => Link(Find(parts[1]), parts[2])); break;
+						case "ringtone" when parts.Length >= 2: Step(() => Ringtone(string.Join(" ", parts.Skip(1)))); break;
 						case "back": Step(ActivityHost.Back); break;
 						case "start" when parts.Length >= 2: Step(() => Start(parts[1], parts.Length == 3 ? parts[2] : "")); break;
 						case "push" when parts.Length >= 2: Step(() => Push(string.Join(" ", parts.Skip(1)))); break;
 						case "show": Step(() => { }); break;
 						case "party" when parts.Length == 3: Step(() => Party(parts[1], parts[2])); break;
-						case "pull" when parts.Length == 2: Step(() => Pull(Find(parts[1]))); break;
 						default: Console.WriteLine(Help); break;
 					}
 				}
@@ -138,6 +142,16 @@ namespace ObvaTec.Example
 				Console.WriteLine("party: " + http.PostAsync(url, null).Result.Content.ReadAsStringAsync().Result);
 		}
 
+		/// <summary>The system's ringtone picker, which the app opened, answers with the sound of that name ("none": silent).</summary>
+		static void Ringtone(string name)
+		{
+			var picker = ActivityHost.ExternalIntents.LastOrDefault(x => x.Intent.Action == Android.Media.RingtoneManager.ActionRingtonePicker)
+				?? throw new InputError("no ringtone picker is open");
+			var data = new Android.Content.Intent();
+			if (name != "none") data.PutExtra(Android.Media.RingtoneManager.ExtraRingtonePickedUri, Android.Net.Uri.Parse("content://media/internal/audio/media/" + name));
+			ActivityHost.DeliverResult((Activity)picker.From, picker.RequestCode, Result.Ok, data);
+		}
+
 		static int Index(string text)
 		{
 			int index;
@@ -197,6 +211,7 @@ namespace ObvaTec.Example
 		/// <summary>Touches a row of a list: the clickable view in the row gets the touch, else the list's item click.</summary>
 		static void Pick(View view, int index)
 		{
+			if (view is Android.Widget.Wheel.WheelView wheel) { wheel.SetCurrentItem(index); return; }
 			// a list may sit inside its view, as a pull-to-refresh list's does (its row 0 is the pull header)
 			var list = view as AdapterView ?? Views(view).OfType<AdapterView>().FirstOrDefault() ?? throw new InputError(IdName(view.Id) + " is not a list");
 			var adapter = list.Adapter;
@@ -284,7 +299,8 @@ namespace ObvaTec.Example
 				if (label != null) text.Append(" \"").Append(label).Append('"');
 				if (view is CompoundButton c) text.Append(c.Checked ? " [x]" : " [ ]");
 				if (view is ProgressBar p && !p.Indeterminate) text.Append(" " + p.Progress + "/" + p.Max);
-				if (view is Android.Webkit.WebView web && web.Url != null) text.Append(" <").Append(web.Url).Append('>');
+				if (view is Android.Widget.Wheel.WheelView w) text.Append(" [" + w.GetCurrentItem() + "]");
+				if (view is Android.Webkit.WebView web && web.Url != null) text.Append(" \"" + web.Title + "\" <" + web.Url + ">");
 				if (view.Visibility != ViewStates.Visible) text.Append(" (").Append(view.Visibility.ToString().ToLowerInvariant()).Append(')');
 				if (!view.Enabled) text.Append(" (disabled)");
 				if (view is AdapterView list && list.Adapter != null) text.Append(" (" + list.Adapter.Count + " rows)");
