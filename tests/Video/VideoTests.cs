@@ -150,7 +150,7 @@ namespace ObvaTec.Tests.Video
 				server.PartyAct("anna", "form");
 				Device.Settle(() => Device.View<View>("formSharingContainer").Visibility == ViewStates.Visible);
 				var url = Flatten(Device.View<View>("formSharingContainer")).OfType<WebView>().Last().Url;
-				Assert.Contains("site/autologin", url);
+				Assert.Contains("/meeting?join=", url); // signed in through site/autologin, which led on to the meeting
 				Assert.Contains(Party("room"), url);
 				server.PartyAct("anna", "hideform");
 				Device.Settle(() => Device.View<View>("formSharingContainer").Visibility == ViewStates.Gone);
