@@ -18,8 +18,9 @@ namespace ObvaTec.Example
 	public static class Program
 	{
 		const string Help =
-			"Commands: tap <id> | type <id> <text> | pick <id> <index> | back | start <activity> [name=value ...] | show | quit\n" +
+			"Commands: tap <id> | type <id> <text> | pick <id> <index> | pull <id> | back | start <activity> [name=value ...] | show | quit\n" +
 			"  tap: touch the view with that id name; type: put text into that field; pick: touch row <index> (from 0) of that list;\n" +
+			"  pull: drag that view (a list) down and let go, to reload it;\n" +
 			"  start: start the app's activity of that class name, with those intent extras (its view model's Init parameters),\n" +
 			"  as Android's activity manager does.";
 
@@ -53,6 +54,7 @@ namespace ObvaTec.Example
 						case "tap" when parts.Length == 2: Step(() => Tap(Find(parts[1]))); break;
 						case "type" when parts.Length >= 2: Step(() => Type(Find(parts[1]), parts.Length == 3 ? parts[2] : "")); break;
 						case "pick" when parts.Length == 3: Step(() => Pick(Find(parts[1]), Index(parts[2]))); break;
+						case "pull" when parts.Length == 2: Step(() => Pull(Find(parts[1]))); break;
 						case "back": Step(ActivityHost.Back); break;
 						case "start" when parts.Length >= 2: Step(() => Start(parts[1], parts.Length == 3 ? parts[2] : "")); break;
 						case "show": Step(() => { }); break;
@@ -165,6 +167,14 @@ namespace ObvaTec.Example
 			var target = Views(row).FirstOrDefault(v => v.Clickable && v.Enabled && Shown(v));
 			if (target != null) target.PerformClick();
 			else list.PerformItemClick(row, index, adapter.GetItemId(index));
+		}
+
+		/// <summary>A drag down from the top of the view and let go: a refresh layout starts its refresh, other views get the touches.</summary>
+		static void Pull(View view)
+		{
+			if (view is Android.Support.V4.Widget.SwipeRefreshLayout swipe) { swipe.PullToRefresh(); return; }
+			foreach (var (action, y) in new[] { (MotionEventActions.Down, 0f), (MotionEventActions.Move, 300f), (MotionEventActions.Up, 300f) })
+				view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, 10, y, 0));
 		}
 
 		static IEnumerable<View> Rows(AdapterView list)

@@ -142,7 +142,8 @@ namespace Android.Graphics
 		public virtual void DrawPaint(Paint paint) { }
 	}
 
-	// A bitmap keeps its size, config and pixels; encoded images keep their bytes (Compress writes them back) and their size when the header tells it.
+	// A bitmap keeps its size, config and pixels; encoded images keep their bytes (Compress writes them back) and their size when the header tells it
+	// (and their pixels when they are an uncompressed 32-bit BMP).
 	public sealed class Bitmap : Java.Lang.Object
 	{
 		int[] pixels;
@@ -150,7 +151,7 @@ namespace Android.Graphics
 		Config config;
 
 		internal Bitmap(int width, int height, Config config, bool mutable) { Width = width; Height = height; this.config = config; IsMutable = mutable; }
-		int[] Pixels => pixels ?? (pixels = new int[Math.Max(0, Width * Height)]);
+		internal int[] Pixels => pixels ?? (pixels = new int[Math.Max(0, Width * Height)]);
 
 		public int Width { get; }
 		public int Height { get; }
@@ -263,6 +264,14 @@ namespace Android.Graphics
 			if (opts != null) { opts.OutWidth = w; opts.OutHeight = h; if (opts.InJustDecodeBounds) return null; }
 			var b = new Bitmap(w, h, Bitmap.Config.Argb8888, opts?.InMutable ?? false) { Encoded = new byte[length] };
 			Array.Copy(data, offset, b.Encoded, 0, length);
+			// An uncompressed 32-bit BMP (as Compress writes) also gives its pixels.
+			if (d[0] == 'B' && sample == 1 && d.Length >= 54 && BitConverter.ToInt16(d.Slice(28, 2)) == 32 && BitConverter.ToInt32(d.Slice(30, 4)) == 0)
+			{
+				var start = BitConverter.ToInt32(d.Slice(10, 4));
+				var topDown = BitConverter.ToInt32(d.Slice(22, 4)) < 0;
+				for (var y = 0; y < h && start + (y + 1) * w * 4 <= d.Length; y++)
+					for (var x = 0; x < w; x++) b.Pixels[(topDown ? y : h - 1 - y) * w + x] = BitConverter.ToInt32(d.Slice(start + (y * w + x) * 4, 4));
+			}
 			return b;
 		}
 		static int BE(ReadOnlySpan<byte> d, int i) => d[i] << 24 | d[i + 1] << 16 | d[i + 2] << 8 | d[i + 3];

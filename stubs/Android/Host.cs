@@ -170,6 +170,7 @@ namespace Android.App
 		internal static void StartActivity(Context from, Intent intent, int requestCode)
 		{
 			var type = intent.Component?.ResolveType();
+			if (type == null && DeviceCamera.Answers(from, intent, requestCode)) return;
 			if (type == null || !typeof(Activity).IsAssignableFrom(type))
 			{
 				lock (data) externalIntents.Add(new ExternalStart { From = from, Intent = intent, RequestCode = requestCode });

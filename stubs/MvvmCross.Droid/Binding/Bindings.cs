@@ -63,6 +63,9 @@ namespace Cirrious.MvvmCross.Binding
 			{
 				Mvx.Trace("Binding: cannot convert {0} to {1}: {2}", value, target.Name, e.Message);
 			}
+			// A value with no conversion (an MvxColor for a Color target ...) goes on as it is, for the target binding to read.
+			if (!(value is IConvertible))
+				return value;
 			return target.IsValueType ? Activator.CreateInstance(target) : null;
 		}
 	}
