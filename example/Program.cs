@@ -27,6 +27,8 @@ namespace ObvaTec.Example
 		/// <summary>Arguments: [--fresh] (forget what the device holds: settings, files). OBVATEC_SERVER gives the server (default http://127.0.0.1:5000).</summary>
 		public static int Main(string[] args)
 		{
+			// The app blocks pool threads while it waits on the network, as it may on a device: enough threads start at once (as in tests/TestSetup.cs).
+			System.Threading.ThreadPool.SetMinThreads(64, 64);
 			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("OBVATEC_SERVER")))
 				Environment.SetEnvironmentVariable("OBVATEC_SERVER", "http://127.0.0.1:5000");
 			ActivityHost.AppFolder = AppContext.BaseDirectory;
