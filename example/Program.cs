@@ -28,6 +28,8 @@ namespace ObvaTec.Example
 		{
 			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("OBVATEC_SERVER")))
 				Environment.SetEnvironmentVariable("OBVATEC_SERVER", "http://127.0.0.1:5000");
+			// The app blocks pool threads while it waits on the network, as it may on a device: enough threads start at once.
+			System.Threading.ThreadPool.SetMinThreads(64, 64);
 			ActivityHost.AppFolder = AppContext.BaseDirectory;
 			ActivityHost.DataFolder = Path.Combine(AppContext.BaseDirectory, "device");
 			if (args.Contains("--fresh") && Directory.Exists(ActivityHost.DataFolder))

@@ -12,7 +12,6 @@ namespace CareSite
 {
 	public partial class CareServer
 	{
-		static readonly string[] TriageColors = { "red", "yellow", "green" };
 		// Event members the app keeps for itself (no JSON name of their own in its model).
 		static readonly string[] LocalOnly = { "PostponeUsed", "NotifyTime", "AlarmAcknowledged", "Dirty", "IconParameters" };
 
@@ -281,12 +280,13 @@ namespace CareSite
 			}
 			var citizen = ForUser(c, data);
 			State.Record(kind, c.Path, c.User, data);
+			int score;
+			var color = Triage(kind, data, citizen.Baseline, out score);
 			if (kind == "saveChange" && citizen.Baseline != null)
 				lock (State)
 					foreach (var p in data.Properties().Where(p => p.Value.Type != JTokenType.Null && !new[] { "for_user", "messages", "color", "comment" }.Contains(p.Name)))
 						citizen.Baseline[p.Name] = p.Value.Type == JTokenType.Array ? p.Value : (JToken)p.Value.ToString();
-			var color = TriageColors.Contains((string)data["color"]) ? (string)data["color"] : "green";
-			var text = "Saved for " + FullName(citizen);
+			var text = "Saved for " + FullName(citizen) + (kind == "saveBmi" ? "" : ": score " + score + ", " + color);
 			var reply = (JObject)data.DeepClone();
 			reply["color"] = color;
 			if (kind == "savePainscale")
@@ -297,6 +297,44 @@ namespace CareSite
 				reply["messages"] = new JArray(text);
 			if (kind == "saveChange" && citizen.Baseline != null) lock (State) citizen.Baseline["state_color"] = color;
 			await c.Json(200, reply);
+		}
+
+		// The triage colour from a score of what was answered: red at or above the form's second limit, yellow at or above its first.
+		static string Triage(string kind, JObject data, JObject baseline, out int score)
+		{
+			Func<JToken, double> number = v => { double d; return v is JValue && double.TryParse((string)v, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out d) ? d : 0; };
+			Func<string, int> num = name => (int)Math.Round(number(data[name]));
+			Func<JProperty, bool> answer = p => p.Value.Type != JTokenType.Null && p.Value.Type != JTokenType.Array && !p.Name.EndsWith("comment") && !new[] { "for_user", "color", "messages", "message", "saved", "submitted" }.Contains(p.Name);
+			var answers = data.Properties().Where(answer).ToList();
+			int yellow = 1, red = 3;
+			switch (kind)
+			{
+				case "saveStoletest": // fewer rises in 30 seconds, more risk
+					var rises = num("counter");
+					score = rises < 8 ? 2 : rises < 12 ? 1 : 0; red = 2; break;
+				case "saveTobs": // early-warning points of each vital sign
+					var t = number(data["temperature"]);
+					int bp = num("systolic_blood_pressure"), pulse = num("pulse"), resp = num("respiration");
+					score = (bp <= 90 ? 3 : bp <= 100 ? 2 : bp <= 110 ? 1 : 0) + (pulse <= 40 || pulse >= 131 ? 3 : pulse >= 111 ? 2 : pulse <= 50 || pulse >= 91 ? 1 : 0)
+						+ (resp <= 8 || resp >= 25 ? 3 : resp >= 21 ? 2 : resp <= 11 ? 1 : 0) + (t <= 35 ? 3 : t >= 39.1 ? 2 : t <= 36 || t >= 38.1 ? 1 : 0)
+						+ ((string)data["awareness"] == "Habitual" ? 0 : 3);
+					red = 5; break;
+				case "savePainscale": // the strongest pain point
+					score = (data["painpoints"] as JArray ?? new JArray()).Select(p => (int?)p["level"] ?? 0).DefaultIfEmpty(0).Max(); yellow = 4; red = 7; break;
+				case "saveDepression": // a depressive answer (0 = yes, 1 = no) counts
+					score = answers.Count(p => (string)p.Value == (p.Name == "satisfied_with_life" ? "1" : "0")); red = 2; break;
+				case "saveEarlysigns": // each sign seen (0 = yes)
+					score = answers.Count(p => (string)p.Value == "0"); break;
+				case "saveChange": // each answer worse than the citizen's baseline
+					score = answers.Count(p => number(p.Value) > number(baseline?[p.Name])); break;
+				case "saveNutrition": // each answer past the first (best) one
+					score = answers.Count(p => num(p.Name) > 1); break;
+				case "createFallRegistration": // a fall needs attention; each risk answered yes adds
+					score = 1 + answers.Count(p => (string)p.Value == "yes"); red = 3; break;
+				default:
+					score = 0; break;
+			}
+			return score >= red ? "red" : score >= yellow ? "yellow" : "green";
 		}
 
 		// CitizenManagement/index/upload/{userId}: multipart part "qqfile" becomes the citizen's profile photo.

@@ -472,7 +472,7 @@ namespace ObvaTec.Common.ViewModels
                 {
                         if (successNetwork == EnumSuccessNetwork.Success || successNetwork == EnumSuccessNetwork.Offline)
                         {
-                            RaiseOK("", message);
+                            RaiseOKWithColor("", message, color);
                             EnableNew();
                             AfterToSubmit();
                         }
@@ -499,7 +499,7 @@ namespace ObvaTec.Common.ViewModels
                     IsSubmitting = false;
                         if (successNetwork == EnumSuccessNetwork.Success || successNetwork == EnumSuccessNetwork.Offline)
                         {
-                            RaiseOK("", message);
+                            RaiseOKWithColor("", message, color);
                             EnableNew();
                             AfterToSubmit();
                         }

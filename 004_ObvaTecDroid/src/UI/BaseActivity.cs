@@ -188,10 +188,13 @@ namespace ObvaTec.Droid.UI
 
         public void HandleMessage(object sender, Cirrious.CrossCore.Core.MvxValueEventArgs<Common.Interaction.Confirm.ConfirmMessage> e)
         {
-            AlertView.Show(e.Value.Title,
-                            e.Value.Contents,
-                            "Close".Local(),
-                            e.Value.OnConfirmAction);
+            if (e.Value.Color != null)
+                AlertView.Show(e.Value.Title, e.Value.Contents, e.Value.Color, "Close".Local(), e.Value.OnConfirmAction);
+            else
+                AlertView.Show(e.Value.Title,
+                                e.Value.Contents,
+                                "Close".Local(),
+                                e.Value.OnConfirmAction);
         }
 
         public void HandleIconSignalling(object sender, Cirrious.CrossCore.Core.MvxValueEventArgs<bool> e)

@@ -156,6 +156,9 @@ namespace ObvaTec.Common.Services.NetServices
             resultList.AddRange(_eventRepository.GetDeviceDataNoSync());
             resultList.AddRange(_eventRepository.GetMeasuresNoSync());
             resultList.AddRange(_eventRepository.GetLogReportNoSync());
+            resultList.AddRange(_eventRepository.GetPregnantDataNoSync());
+            resultList.AddRange(_eventRepository.GetEarlySignsNoSync());
+            resultList.AddRange(_eventRepository.GetFallRegistrationNoSync());
 			resultList.AddRange(_eventRepository.GetMessagesToAcknowledgedNoSync());
 
             return resultList;

@@ -496,6 +496,21 @@ namespace ObvaTec.Common.Services.Repository
             return _db.LogReports.Where(x => x.SyncDate==null).ToList();
         }
 
+        public List<ObvaTec.Common.Model.PregnantRecord> GetPregnantDataNoSync()
+        {
+            return _db.PregnantRecord.Where(x => x.SyncDate == null).ToList();
+        }
+
+        public List<ObvaTec.Common.Model.EarlyDetection.EarlySignsSchemaData> GetEarlySignsNoSync()
+        {
+            return _db.EarlySigns.Where(x => x.SyncDate == null).ToList();
+        }
+
+        public List<ObvaTec.Common.Model.EarlyDetection.FallRegistration> GetFallRegistrationNoSync()
+        {
+            return _db.FallRegistrations.Where(x => x.SyncDate == null).ToList();
+        }
+
         public List<ObvaTec.Common.Model.Message> GetMessagesToAcknowledgedNoSync()
         {
             return _db.Messages.Where(x => x.PendingToSync==true).ToList();
@@ -512,6 +527,9 @@ namespace ObvaTec.Common.Services.Repository
             _db.DeviceData.DeleteAll();
             _db.COPDRecord.DeleteAll();
             _db.LogReports.DeleteAll();
+            _db.PregnantRecord.DeleteAll();
+            _db.EarlySigns.DeleteAll();
+            _db.FallRegistrations.DeleteAll();
 
             foreach (var message in _db.Messages)
             {

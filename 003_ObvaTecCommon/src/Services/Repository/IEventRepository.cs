@@ -217,6 +217,12 @@ namespace ObvaTec.Common.Services.Repository
 
         List<LogReport> GetLogReportNoSync();
 
+        List<PregnantRecord> GetPregnantDataNoSync();
+
+        List<EarlySignsSchemaData> GetEarlySignsNoSync();
+
+        List<FallRegistration> GetFallRegistrationNoSync();
+
         /// <summary>
         /// Messages whose acknowledgement is still pending, the counterpart of
         /// ISyncDataService.MarkReadMessage.
