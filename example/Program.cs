@@ -18,8 +18,9 @@ namespace ObvaTec.Example
 	public static class Program
 	{
 		const string Help =
-			"Commands: tap <id> | type <id> <text> | pick <id> <index> | back | start <activity> [name=value ...] | show | quit\n" +
+			"Commands: tap <id> | type <id> <text> | pick <id> <index> | drag <id> <dx> <dy> | back | start <activity> [name=value ...] | show | quit\n" +
 			"  tap: touch the view with that id name; type: put text into that field; pick: touch row <index> (from 0) of that list;\n" +
+			"  (a list without an id: #n, the n-th list showing, from 0); drag: put a finger on the view, move it by dx,dy, lift it;\n" +
 			"  start: start the app's activity of that class name, with those intent extras (its view model's Init parameters),\n" +
 			"  as Android's activity manager does.";
 
@@ -57,6 +58,7 @@ namespace ObvaTec.Example
 						case "pick" when parts.Length == 3: Step(() => Pick(Find(parts[1]), Index(parts[2]))); break;
 						case "back": Step(ActivityHost.Back); break;
 						case "start" when parts.Length >= 2: Step(() => Start(parts[1], parts.Length == 3 ? parts[2] : "")); break;
+						case "drag" when parts.Length == 3: Step(() => Drag(Find(parts[1]), parts[2])); break;
 						case "show": Step(() => { }); break;
 						default: Console.WriteLine(Help); break;
 					}
@@ -105,6 +107,17 @@ namespace ObvaTec.Example
 			ActivityHost.Launch(type, intent);
 		}
 
+		/// <summary>A finger put on the view, moved by dx,dy pixels and lifted (the touch events Android delivers).</summary>
+		static void Drag(View view, string by)
+		{
+			var d = by.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			float dx, dy;
+			if (d.Length != 2 || !float.TryParse(d[0], out dx) || !float.TryParse(d[1], out dy)) throw new InputError("drag <id> <dx> <dy>");
+			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 0, 0, 0));
+			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Move, dx, dy, 0));
+			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, dx, dy, 0));
+		}
+
 		static int Index(string text)
 		{
 			int index;
@@ -139,6 +152,10 @@ namespace ObvaTec.Example
 		static View Find(string idName)
 		{
 			var root = TopWindow() ?? throw new InputError("no screen is showing");
+			// "#n": the n-th list showing (from 0), for lists a screen builds without an id.
+			int n;
+			if (idName.StartsWith("#") && int.TryParse(idName.Substring(1), out n))
+				return Views(root).Where(v => v is AdapterView && Shown(v)).ElementAtOrDefault(n) ?? throw new InputError("no list " + idName + " is showing");
 			return Views(root).FirstOrDefault(v => IdName(v.Id) == idName && Shown(v))
 				?? throw new InputError("no view '" + idName + "' is showing");
 		}

@@ -33,6 +33,7 @@ namespace ObvaTec.Droid
     {
         private IDisposable _errorInteractionSubscription;
         private IDisposable _endSubmitSubscription;
+        private IDisposable _confirmInteractionSubscription;
         private ScrollView _scrollView;
         private ImageView _imvLocator;
 
@@ -369,6 +370,8 @@ namespace ObvaTec.Droid
                 EDPainScaleViewModel.ErrorInteraction.WeakSubscribe(HandleError);
             _endSubmitSubscription =
                 EDPainScaleViewModel.EndSubmit.WeakSubscribe(EndSubmit);
+            _confirmInteractionSubscription =
+                EDPainScaleViewModel.ConfirmInteraction.WeakSubscribe(HandleMessage);
             ChangeBodyImage();
             base.OnResume();
         }

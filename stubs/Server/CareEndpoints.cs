@@ -321,10 +321,10 @@ namespace CareSite
 					red = 5; break;
 				case "savePainscale": // the strongest pain point
 					score = (data["painpoints"] as JArray ?? new JArray()).Select(p => (int?)p["level"] ?? 0).DefaultIfEmpty(0).Max(); yellow = 4; red = 7; break;
-				case "saveDepression": // a depressive answer (0 = yes, 1 = no) counts
-					score = answers.Count(p => (string)p.Value == (p.Name == "satisfied_with_life" ? "1" : "0")); red = 2; break;
-				case "saveEarlysigns": // each sign seen (0 = yes)
-					score = answers.Count(p => (string)p.Value == "0"); break;
+				case "saveDepression": // a depressive answer (1 = yes, 0 = no) counts
+					score = answers.Count(p => (string)p.Value == (p.Name == "satisfied_with_life" ? "0" : "1")); red = 2; break;
+				case "saveEarlysigns": // each sign seen (1 = yes)
+					score = answers.Count(p => (string)p.Value == "1"); break;
 				case "saveChange": // each answer worse than the citizen's baseline
 					score = answers.Count(p => number(p.Value) > number(baseline?[p.Name])); break;
 				case "saveNutrition": // each answer past the first (best) one

@@ -1,16 +1,24 @@
+using System.Collections.Generic;
 using System.Linq;
 using Android.App;
+using Android.Widget;
 using Cirrious.CrossCore;
+using Newtonsoft.Json.Linq;
 using ObvaTec.Common.Services.Modules;
+using ObvaTec.Common.Services.NetServices;
 using ObvaTec.Common.ViewModels;
 using ObvaTec.Droid;
+using ObvaTec.Droid.Controls;
+using ObvaTec.Droid.UI.EarlyDetection;
 using ObvaTec.Droid.UI.Main;
+using ObvaTec.Droid.Utils;
+using Cirrious.CrossCore.UI;
 using ObvaTec.Tests.Start;
 using Xunit;
 
 namespace ObvaTec.Tests.Forms
 {
-	/// <summary>Staff forms for one citizen (J29-J38): signed in as nurse, opened from anna's module menu as the app does.</summary>
+	/// <summary>Staff forms for one citizen (J29-J37): signed in as nurse, opened from anna's module menu as the app does.</summary>
 	public class FormsTests
 	{
 		static void SignedInAsNurse(Device device)
@@ -18,7 +26,7 @@ namespace ObvaTec.Tests.Forms
 			device.Start();
 			Device.Pick("languageSpinner", 0);
 			Device.Tap("btn_AppStart");
-			Device.Settle(() => Device.View<Android.Widget.AdapterView>("subdomainsListView")?.Adapter?.Count > 0);
+			Device.Settle(() => Device.View<AdapterView>("subdomainsListView")?.Adapter?.Count > 0);
 			Device.SignIn("nurse", "nurse123");
 			Device.Wait<ModuleMenuActivity>();
 		}
@@ -33,16 +41,180 @@ namespace ObvaTec.Tests.Forms
 			return Device.Wait<T>();
 		}
 
+		/// <summary>The result dialog's text, then it is closed.</summary>
+		static string Result(out Android.Graphics.Color? color)
+		{
+			Device.Settle(() => ActivityHost.Dialogs.Any(d => d.IsShowing && d is ApolloConfirmDialog));
+			var message = Device.View<TextView>("dialogMessage");
+			color = (message.Background as Android.Graphics.Drawables.ColorDrawable)?.Color;
+			var text = message.Text;
+			Device.Tap("yes_button");
+			return text;
+		}
+
+		static string Result()
+		{
+			Android.Graphics.Color? color;
+			return Result(out color);
+		}
+
+		static JObject Uploaded(Device device, string kind)
+		{
+			Device.Settle();
+			return (JObject)device.Server.State.Uploads.Last(u => u.Kind == kind).Data;
+		}
+
+		/// <summary>Taps answer row of the n-th question list of an auto-form.</summary>
+		static void Answer(int question, int row)
+		{
+			var list = Flat(ActivityHost.Top.Window.DecorView).OfType<AdapterView>().Where(v => v.Visibility == Android.Views.ViewStates.Visible).ElementAt(question);
+			list.PerformItemClick(list.GetChildAt(row), row, row);
+			Device.Settle();
+		}
+
+		static IEnumerable<Android.Views.View> Flat(Android.Views.View v)
+		{
+			yield return v;
+			if (v is Android.Views.ViewGroup g)
+				for (var i = 0; i < g.ChildCount; i++)
+					foreach (var c in Flat(g.GetChildAt(i)))
+						yield return c;
+		}
+
 		[Fact]
-		public void J29_Bmi()
+		public void J29_BmiRefusesAHeightOutOfRangeThenSendsForTheCitizen_NewClears()
 		{
 			using (var device = new Device())
 			{
 				SignedInAsNurse(device);
 				Open<EDBMIFormView>(CareModuleType.BMI);
+				Assert.Equal("165", Device.Text("txtHeight"));
+				Device.Type("txtHeight", "400");
 				Device.Tap("btnSave");
-				Device.Settle(() => ActivityHost.Dialogs.Any(d => d.IsShowing));
-				Assert.Equal("x", Device.Text("dialogMessage"));
+				Assert.Equal("Height", Result());
+				Assert.Empty(device.Server.State.Uploads.Where(u => u.Kind == "saveBmi"));
+
+				Device.Type("txtHeight", "170");
+				Device.Tap("btnSave");
+				Assert.Equal("The data was sent", Result());
+				var sent = Uploaded(device, "saveBmi");
+				Assert.Equal("101", (string)sent["for_user"]);
+				Assert.Equal(170, (double)sent["height"]);
+				Assert.Equal("New", Device.Text("btnSave"));
+				Assert.False(Device.View<EditText>("txtHeight").Enabled);
+				Device.Tap("btnSave");
+				Assert.True(Device.View<EditText>("txtHeight").Enabled);
+			}
+		}
+
+		[Fact]
+		public void J30_ChairTestCountsDuringTheCountdownAndSendsTheCount()
+		{
+			using (var device = new Device())
+			{
+				SignedInAsNurse(device);
+				Open<EDChairTestView>(CareModuleType.StoleGangTest);
+				Assert.False(Device.View<Button>("btn_plus_start").Enabled);
+				Device.Tap("btn_AppStart");
+				for (var i = 0; i < 13; i++)
+					Device.Tap("btn_plus_start");
+				Assert.Equal("13", Device.Text("lbl_Counter"));
+				Assert.True(ActivityHost.WaitFor(() => Device.View<Button>("btn_Submit").Enabled, 40000));
+				Assert.Equal("00", Device.Text("txt_SecondValue"));
+				Device.Tap("btn_Submit");
+				Android.Graphics.Color? color;
+				Assert.Contains("score 0, green", Result(out color));
+				Assert.Equal(MvxColors.Green.ToAndroidColor(), color);
+				Assert.Equal(13, (int)Uploaded(device, "saveStoletest")["counter"]);
+			}
+		}
+
+		[Fact]
+		public void J31_PainScalePlacesAPointWithItsLevelAndSendsIt()
+		{
+			using (var device = new Device())
+			{
+				SignedInAsNurse(device);
+				Open<EDPainScaleView>(CareModuleType.PainScale);
+				Assert.Equal(Android.Views.ViewStates.Visible, Device.View<Android.Views.View>("imageBodyGirl1").Visibility);
+				var locator = Device.View<Android.Views.View>("imvLocator");
+				locator.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(0, 0, Android.Views.MotionEventActions.Down, 0, 0, 0));
+				locator.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(0, 0, Android.Views.MotionEventActions.Up, 0, 0, 0));
+				Assert.Equal(Android.Views.ViewStates.Visible, Device.View<Android.Views.View>("painCorrectPosition").Visibility);
+				Device.Tap("btnConfirmPainPosition");
+				Device.Tap("buttonViewSeekBarPlusPain");
+				Device.Tap("buttonViewSeekBarPlusPain");
+				Assert.Equal("7", Device.Text("textViewValueSeekBarPain"));
+				Device.Tap("btnSubmit");
+				Result();
+				var point = Uploaded(device, "savePainscale")["painpoints"][0];
+				Assert.Equal(7, (int)point["level"]);
+				Assert.Equal("front", (string)point["location"]);
+			}
+		}
+
+		[Fact]
+		public void J32_TobsRefusesEmptyAndOutOfRangeValues_TheServersScoreColoursTheResult_StopwatchRuns()
+		{
+			using (var device = new Device())
+			{
+				SignedInAsNurse(device);
+				Open<EDTobsView>(CareModuleType.MainParameter);
+				Device.Tap("btnStart");
+				Assert.IsType<EDTimerDialog>(ActivityHost.Dialogs.Last(d => d.IsShowing));
+				Device.Tap("btnStart");
+				Assert.Equal("Stop", Device.Text("btnStart"));
+				Device.Tap("closeButton");
+
+				Device.Tap("btn_Submit");
+				Assert.Equal("Systolic_Correctly", Result());
+				Device.Type("tobsview_txt_bloodpressure_high", "120");
+				Device.Type("tobsview_txt_pulse", "250");
+				Device.Type("tobsview_txt_temperature", "37.0");
+				Device.Type("tobsview_txt_respiration", "16");
+				Device.Tap("btn_Submit");
+				Assert.Equal("Pulse_Correctly", Result());
+				Assert.Empty(device.Server.State.Uploads.Where(u => u.Kind == "saveTobs"));
+
+				Device.Type("tobsview_txt_pulse", "72");
+				Android.Graphics.Color? color;
+				Device.Tap("btn_Submit");
+				Assert.Contains("score 0, green", Result(out color));
+				Assert.Equal(MvxColors.Green.ToAndroidColor(), color);
+				Device.Tap("btn_Submit"); // New
+				Device.Type("tobsview_txt_bloodpressure_high", "95");
+				Device.Type("tobsview_txt_pulse", "120");
+				Device.Type("tobsview_txt_temperature", "39.5");
+				Device.Type("tobsview_txt_respiration", "16");
+				Device.Tap("btn_Submit");
+				Assert.Contains("score 6, red", Result(out color));
+				Assert.Equal(MvxColors.Red.ToAndroidColor(), color);
+				Assert.Equal(120, (int)Uploaded(device, "saveTobs")["pulse"]);
+			}
+		}
+
+		[Fact]
+		public void J34_DepressionScaleRefusesAMissingAnswer_TheServersScoreColoursTheResult_NewClears()
+		{
+			using (var device = new Device())
+			{
+				SignedInAsNurse(device);
+				Open<EDDepressionView>(CareModuleType.DepressionScale);
+				Answer(0, 0);
+				Device.Tap("btnSubmitForm");
+				Assert.Equal("Are_You_Often_Bored", Result());
+				for (var q = 1; q < 5; q++)
+					Answer(q, q < 3 ? 0 : 1);
+				Device.Tap("btnSubmitForm");
+				Android.Graphics.Color? color;
+				Assert.Contains("score 2, red", Result(out color));
+				Assert.Equal(MvxColors.Red.ToAndroidColor(), color);
+				var sent = Uploaded(device, "saveDepression");
+				Assert.Equal("101", (string)sent["for_user"]);
+				Assert.Equal("1", (string)sent["feel_helpless"]);
+				Assert.Equal("New", Device.Text("btnSubmitForm"));
+				Device.Tap("btnSubmitForm");
+				Assert.Equal("sendStr", Device.Text("btnSubmitForm"));
 			}
 		}
 	}

@@ -369,7 +369,10 @@ namespace Cirrious.MvvmCross.Binding.Bindings.Target.Construction
 				}
 			}
 			var property = MvxPropertyInfoTargetBinding.FindProperty(target.GetType(), targetName);
-			if (property != null && !(property.PropertyType == typeof(ICommand) && target.GetType().GetEvent(targetName) != null))
+			// An ICommand property wins over an event of the same name unless the event is declared on a more derived type
+			// (MvxListView.ItemClick hides AdapterView's ItemClick event, and subclasses run it their own way).
+			var sameEvent = target.GetType().GetEvent(targetName);
+			if (property != null && !(property.PropertyType == typeof(ICommand) && sameEvent != null && !property.DeclaringType.IsSubclassOf(sameEvent.DeclaringType)))
 			{
 				binding = new MvxPropertyInfoTargetBinding(target, property);
 				return true;
