@@ -325,8 +325,8 @@ namespace CareSite
 					score = answers.Count(p => (string)p.Value == (p.Name == "satisfied_with_life" ? "0" : "1")); red = 2; break;
 				case "saveEarlysigns": // each sign seen (1 = yes)
 					score = answers.Count(p => (string)p.Value == "1"); break;
-				case "saveChange": // each answer worse than the citizen's baseline
-					score = answers.Count(p => number(p.Value) > number(baseline?[p.Name])); break;
+				case "saveChange": // each answer at its worst (3) or worse than the citizen's baseline (both as the app sends them: 1 best)
+					score = answers.Count(p => number(p.Value) >= 3 || number(baseline?[p.Name]) >= 1 && number(p.Value) > number(baseline[p.Name])); break;
 				case "saveNutrition": // each answer past the first (best) one
 					score = answers.Count(p => num(p.Name) > 1); break;
 				case "createFallRegistration": // a fall needs attention; each risk answered yes adds

@@ -217,5 +217,113 @@ namespace ObvaTec.Tests.Forms
 				Assert.Equal("sendStr", Device.Text("btnSubmitForm"));
 			}
 		}
+
+		[Fact]
+		public void J33_ChangeSchemaShowsTheBaselineAndSendsTheAnswers_WorseAnswersColourItRed()
+		{
+			using (var device = new Device())
+			{
+				SignedInAsNurse(device);
+				Open<EDChangeSchemaView>(CareModuleType.ChangeSchema);
+				Device.Tap("btnSubmitForm");
+				Assert.Equal("Generally Initiative of the Citizen", Result());
+				for (var q = 6; q < 23; q++)
+					Answer(q, q < 9 ? 2 : q == 22 ? 1 : 0);
+				Device.Tap("btnSubmitForm");
+				Android.Graphics.Color? color;
+				var text = Result(out color);
+				Assert.Contains("score 3, red", text);
+				Assert.Equal(MvxColors.Red.ToAndroidColor(), color);
+				Assert.Equal(3, (int)Uploaded(device, "saveChange")["physical_activity"]);
+			}
+		}
+
+		[Fact]
+		public void J35_EarlySignsSendTheSignsSeen()
+		{
+			using (var device = new Device())
+			{
+				SignedInAsNurse(device);
+				Open<EDEarlySignsView>(CareModuleType.EarlySigns);
+				Answer(0, 0);
+				Answer(1, 1);
+				Device.Tap("btnSubmitForm");
+				Assert.Contains("score 1, yellow", Result());
+				var sent = Uploaded(device, "saveEarlysigns");
+				Assert.Equal("101", (string)sent["for_user"]);
+				Assert.Equal("1", (string)sent["walking_unsteadily"]);
+			}
+		}
+
+		[Fact]
+		public void J36_FallRegistrationSendsWhereAndTheRisks()
+		{
+			using (var device = new Device())
+			{
+				SignedInAsNurse(device);
+				Open<EDFallRegistrationView>(CareModuleType.FallRegistration);
+				Device.Tap("btnSubmitForm");
+				Assert.Equal("HadThePatientLostOfConsciousnessByTheFall", Result());
+				for (var q = 0; q < 10; q++)
+					Answer(q, q == 6 ? 1 : 0);
+				Device.Tap("btnSubmitForm");
+				Android.Graphics.Color? color;
+				Assert.Contains("score 4, red", Result(out color));
+				Assert.Equal(MvxColors.Red.ToAndroidColor(), color);
+				var sent = Uploaded(device, "createFallRegistration");
+				Assert.Equal("101", (string)sent["for_user"]);
+				Assert.Equal("no", (string)sent["do_the_patient_suffer_from_balance_problems"]);
+			}
+		}
+
+		[Fact]
+		public void J37_NutritionShowsTheFollowUpQuestionAndSendsTheAnswers()
+		{
+			using (var device = new Device())
+			{
+				SignedInAsNurse(device);
+				Open<EDNutritionSchemaView>(CareModuleType.NutriEvalutation);
+				Device.Tap("btnSubmitForm");
+				Assert.Equal("HowManyMeals", Result());
+				Answer(0, 1);
+				Answer(1, 0);
+				Answer(2, 0);
+				Answer(3, 1);
+				Assert.Equal(Android.Views.ViewStates.Visible, Flat(ActivityHost.Top.Window.DecorView).OfType<AdapterView>().ElementAt(4).Visibility);
+				for (var q = 4; q < 8; q++)
+					Answer(q, 0);
+				Device.Tap("btnSubmitForm");
+				Assert.Contains("score 2, yellow", Result());
+				var sent = Uploaded(device, "saveNutrition");
+				Assert.Equal(2, (int)sent["main_meals"]);
+				Assert.Equal(1, (int)sent["drink2"]);
+			}
+		}
+
+		[Fact]
+		public void OfflineEarlySignsAreKeptAndGoUpWithTheNextSync()
+		{
+			using (var device = new Device())
+			{
+				SignedInAsNurse(device);
+				Open<EDEarlySignsView>(CareModuleType.EarlySigns);
+				Answer(0, 0);
+				Android.Net.ConnectivityManager.ActiveType = null;
+				try
+				{
+					Device.Tap("btnSubmitForm");
+					Assert.Equal("The data was sent", Result());
+				}
+				finally
+				{
+					Android.Net.ConnectivityManager.ActiveType = Android.Net.ConnectivityType.Wifi;
+				}
+				Assert.Empty(device.Server.State.Uploads.Where(u => u.Kind == "saveEarlysigns"));
+
+				Mvx.Resolve<ISyncDataService>().SyncData();
+				Assert.True(ActivityHost.WaitFor(() => device.Server.State.Uploads.Any(u => u.Kind == "saveEarlysigns"), 10000));
+				Assert.Equal("1", (string)Uploaded(device, "saveEarlysigns")["walking_unsteadily"]);
+			}
+		}
 	}
 }
