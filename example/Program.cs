@@ -107,15 +107,17 @@ namespace ObvaTec.Example
 			ActivityHost.Launch(type, intent);
 		}
 
-		/// <summary>A finger put on the view, moved by dx,dy pixels and lifted (the touch events Android delivers).</summary>
+		/// <summary>A finger put on the view (at 100,100), moved by dx,dy pixels in ten steps and lifted (the touch events Android delivers).</summary>
 		static void Drag(View view, string by)
 		{
 			var d = by.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			float dx, dy;
 			if (d.Length != 2 || !float.TryParse(d[0], out dx) || !float.TryParse(d[1], out dy)) throw new InputError("drag <id> <dx> <dy>");
-			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 0, 0, 0));
-			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Move, dx, dy, 0));
-			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, dx, dy, 0));
+			const float x = 100, y = 100;
+			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0));
+			for (var step = 1; step <= 10; step++)
+				view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Move, x + dx * step / 10, y + dy * step / 10, 0));
+			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, x + dx, y + dy, 0));
 		}
 
 		static int Index(string text)
@@ -243,6 +245,8 @@ namespace ObvaTec.Example
 				text.Append(new string(' ', depth * 2)).Append(id ?? "-").Append(" : ").Append(view.GetType().Name);
 				if (label != null) text.Append(" \"").Append(label).Append('"');
 				if (view is CompoundButton c) text.Append(c.Checked ? " [x]" : " [ ]");
+				if (view.Background is Android.Graphics.Drawables.ColorDrawable colour) text.Append(" {" + colour.Color + "}");
+				if (view.Background is Android.Graphics.Drawables.GradientDrawable shape) text.Append(" {" + shape.Color + "}");
 				if (view.Visibility != ViewStates.Visible) text.Append(" (").Append(view.Visibility.ToString().ToLowerInvariant()).Append(')');
 				if (!view.Enabled) text.Append(" (disabled)");
 				if (view is AdapterView list && list.Adapter != null) text.Append(" (" + list.Adapter.Count + " rows)");

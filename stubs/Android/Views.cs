@@ -225,6 +225,15 @@ namespace Android.Views
 		public virtual bool IsInEditMode => false;
 		public virtual bool IsAttachedToWindow => App.ActivityHost.Activities.Any(a => a.Window.DecorView == RootView);
 		public virtual void Draw(Graphics.Canvas canvas) { OnDraw(canvas); }
+		// The window's frame: each view that is showing draws itself (nothing is rendered; a view's own OnDraw runs).
+		internal void DrawShown(Graphics.Canvas canvas)
+		{
+			if (Visibility != ViewStates.Visible) return;
+			Draw(canvas);
+			if (this is ViewGroup group)
+				for (var i = 0; i < group.ChildCount; i++)
+					group.GetChildAt(i).DrawShown(canvas);
+		}
 		protected virtual void OnDraw(Graphics.Canvas canvas) { }
 		protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom) { LayoutChange?.Invoke(this, new LayoutChangeEventArgs(left, top, right, bottom)); }
 		protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) { }

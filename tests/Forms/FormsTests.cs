@@ -325,5 +325,35 @@ namespace ObvaTec.Tests.Forms
 				Assert.Equal("1", (string)Uploaded(device, "saveEarlysigns")["walking_unsteadily"]);
 			}
 		}
+
+		[Fact]
+		public void J38_WheelSliceShowsItsObservations_TickingMovesTheTriage_SubmitSendsNothing()
+		{
+			using (var device = new Device())
+			{
+				SignedInAsNurse(device);
+				Open<EDWheelView>(CareModuleType.HoldWheel);
+				Assert.Equal("Afføring", Device.Rows("gridView")[0]);
+				var wheel = Device.View<Android.Views.View>("wcMain");
+				wheel.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(0, 0, Android.Views.MotionEventActions.Down, 100, 100, 0));
+				for (var step = 1; step <= 10; step++)
+					wheel.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(0, 0, Android.Views.MotionEventActions.Move, 100 - 20 * step, 100, 0));
+				wheel.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(0, 0, Android.Views.MotionEventActions.Up, -100, 100, 0));
+				Device.Settle();
+				Assert.Equal("Passivitet", Device.Rows("gridView")[0]);
+
+				var grid = Device.View<AdapterView>("gridView");
+				System.Func<Android.Graphics.Color> tab = () => Flat(grid).OfType<LinearLayoutOutlined>().ElementAt(1).BackColor;
+				Device.Pick("gridView", 1);
+				Assert.Equal(new MvxColor(245, 245, 0).ToAndroidColor(), tab());
+				Device.Pick("gridView", 1);
+				Assert.Equal(MvxColors.Red.ToAndroidColor(), tab());
+
+				var uploads = device.Server.State.Uploads.Count;
+				Device.Tap("btnSubmit");
+				Assert.Equal("The data was sent", Result());
+				Assert.Equal(uploads, device.Server.State.Uploads.Count);
+			}
+		}
 	}
 }

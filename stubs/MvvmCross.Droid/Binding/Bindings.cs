@@ -58,6 +58,8 @@ namespace Cirrious.MvvmCross.Binding
 					return true;
 				if (value is IConvertible)
 					return Convert.ChangeType(value, target, CultureInfo.CurrentCulture);
+				// As MvvmCross's MakeSafeValue: a value it can't convert goes on as it is (a custom target binding takes an MvxColor for a Color).
+				return value;
 			}
 			catch (Exception e)
 			{

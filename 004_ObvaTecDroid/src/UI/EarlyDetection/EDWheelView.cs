@@ -57,6 +57,7 @@ namespace ObvaTec.Droid.UI.EarlyDetection
             _wheelControl.OnItemSelect += (s, e) =>
             {
                 EDWheelViewModel.CommandShowElements.Execute(e.Position);
+                ((MvxWheelAdapter)_gridView.Adapter).ItemsSource = EDWheelViewModel.WheelSelectable[e.Position];
             };
             _gridView.ItemClick += GridViewItemClick;
         }
