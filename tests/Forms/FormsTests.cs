@@ -91,7 +91,7 @@ namespace ObvaTec.Tests.Forms
 				Assert.Equal("165", Device.Text("txtHeight"));
 				Device.Type("txtHeight", "400");
 				Device.Tap("btnSave");
-				Assert.Equal("Height", Result());
+				Assert.Equal("Height (cm)", Result());
 				Assert.Empty(device.Server.State.Uploads.Where(u => u.Kind == "saveBmi"));
 
 				Device.Type("txtHeight", "170");
@@ -167,13 +167,13 @@ namespace ObvaTec.Tests.Forms
 				Device.Tap("closeButton");
 
 				Device.Tap("btn_Submit");
-				Assert.Equal("Systolic_Correctly", Result());
+				Assert.Equal("The systolic blood pressure must be between 50 and 250", Result());
 				Device.Type("tobsview_txt_bloodpressure_high", "120");
 				Device.Type("tobsview_txt_pulse", "250");
 				Device.Type("tobsview_txt_temperature", "37.0");
 				Device.Type("tobsview_txt_respiration", "16");
 				Device.Tap("btn_Submit");
-				Assert.Equal("Pulse_Correctly", Result());
+				Assert.Equal("The pulse must be above 0 and at most 200", Result());
 				Assert.Empty(device.Server.State.Uploads.Where(u => u.Kind == "saveTobs"));
 
 				Device.Type("tobsview_txt_pulse", "72");
@@ -202,7 +202,7 @@ namespace ObvaTec.Tests.Forms
 				Open<EDDepressionView>(CareModuleType.DepressionScale);
 				Answer(0, 0);
 				Device.Tap("btnSubmitForm");
-				Assert.Equal("Are_You_Often_Bored", Result());
+				Assert.Equal("Do you often get bored?", Result());
 				for (var q = 1; q < 5; q++)
 					Answer(q, q < 3 ? 0 : 1);
 				Device.Tap("btnSubmitForm");
@@ -214,7 +214,7 @@ namespace ObvaTec.Tests.Forms
 				Assert.Equal("1", (string)sent["feel_helpless"]);
 				Assert.Equal("New", Device.Text("btnSubmitForm"));
 				Device.Tap("btnSubmitForm");
-				Assert.Equal("sendStr", Device.Text("btnSubmitForm"));
+				Assert.Equal("Send", Device.Text("btnSubmitForm"));
 			}
 		}
 
@@ -226,7 +226,7 @@ namespace ObvaTec.Tests.Forms
 				SignedInAsNurse(device);
 				Open<EDChangeSchemaView>(CareModuleType.ChangeSchema);
 				Device.Tap("btnSubmitForm");
-				Assert.Equal("Generally Initiative of the Citizen", Result());
+				Assert.Equal("The citizen's initiative in general", Result());
 				for (var q = 6; q < 23; q++)
 					Answer(q, q < 9 ? 2 : q == 22 ? 1 : 0);
 				Device.Tap("btnSubmitForm");
@@ -263,7 +263,7 @@ namespace ObvaTec.Tests.Forms
 				SignedInAsNurse(device);
 				Open<EDFallRegistrationView>(CareModuleType.FallRegistration);
 				Device.Tap("btnSubmitForm");
-				Assert.Equal("HadThePatientLostOfConsciousnessByTheFall", Result());
+				Assert.Equal("Did the citizen lose consciousness in the fall?", Result());
 				for (var q = 0; q < 10; q++)
 					Answer(q, q == 6 ? 1 : 0);
 				Device.Tap("btnSubmitForm");
@@ -284,7 +284,7 @@ namespace ObvaTec.Tests.Forms
 				SignedInAsNurse(device);
 				Open<EDNutritionSchemaView>(CareModuleType.NutriEvalutation);
 				Device.Tap("btnSubmitForm");
-				Assert.Equal("HowManyMeals", Result());
+				Assert.Equal("How many main meals a day?", Result());
 				Answer(0, 1);
 				Answer(1, 0);
 				Answer(2, 0);
