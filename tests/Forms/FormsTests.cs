@@ -150,6 +150,20 @@ namespace ObvaTec.Tests.Forms
 				var point = Uploaded(device, "savePainscale")["painpoints"][0];
 				Assert.Equal(7, (int)point["level"]);
 				Assert.Equal("front", (string)point["location"]);
+
+				// The point sent is a red dot on the body; touched, it can be moved or deleted.
+				System.Func<Android.Views.View[]> dots = () => Flat(Device.View<Android.Views.View>("layoutBody")).Where(v => "Dot".Equals(v.Tag?.ToString())).ToArray();
+				Assert.Single(dots());
+				dots()[0].PerformClick();
+				Device.Settle();
+				Assert.Equal(Android.Views.ViewStates.Visible, Device.View<Android.Views.View>("editButtons").Visibility);
+				Device.Tap("btnMove");
+				Assert.Equal(Android.Views.ViewStates.Visible, Device.View<Android.Views.View>("painMove").Visibility);
+				Device.Tap("btnCancelPainScaleDialog");
+				dots()[0].PerformClick();
+				Device.Settle();
+				Device.Tap("btnDeletePain");
+				Assert.Empty(dots());
 			}
 		}
 
