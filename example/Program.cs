@@ -18,9 +18,11 @@ namespace ObvaTec.Example
 	public static class Program
 	{
 		const string Help =
-			"Commands: tap <id> | type <id> <text> | pick <id> <index> | pull <id> | link <id> <href> | ringtone <name> | back | start <activity> [name=value ...] | push <text> | party <user> <action> [to] | show | quit\n" +
+			"Commands: tap <id> | type <id> <text> | pick <id> <index> | drag <id> <dx> <dy> | pull <id> | link <id> <href> | ringtone <name> | back\n" +
+			"  | start <activity> [name=value ...] | push <text> | party <user> <action> [to] | show | quit\n" +
 			"  tap: touch the view with that id name; type: put text into that field; pick: touch row <index> (from 0) of that list\n" +
-			"  (or turn that wheel to item <index>);\n" +
+			"  (or turn that wheel to item <index>; a list without an id: #n, the n-th list showing, from 0);\n" +
+			"  drag: put a finger on the view, move it by dx,dy, lift it;\n" +
 			"  pull: drag that list (or its refresh layout) down from the top and let go; link: follow a link of the page in that web view;\n" +
 			"  ringtone: the ringtone picker the app opened answers with the sound of that name (none: silent);\n" +
 			"  start: start the app's activity of that class name, with those intent extras (its view model's Init parameters),\n" +
@@ -67,6 +69,7 @@ namespace ObvaTec.Example
 						case "back": Step(ActivityHost.Back); break;
 						case "start" when parts.Length >= 2: Step(() => Start(parts[1], parts.Length == 3 ? parts[2] : "")); break;
 						case "push" when parts.Length >= 2: Step(() => Push(string.Join(" ", parts.Skip(1)))); break;
+						case "drag" when parts.Length == 3: Step(() => Drag(Find(parts[1]), parts[2])); break;
 						case "show": Step(() => { }); break;
 						case "party" when parts.Length == 3: Step(() => Party(parts[1], parts[2])); break;
 						default: Console.WriteLine(Help); break;
@@ -150,6 +153,19 @@ namespace ObvaTec.Example
 			ActivityHost.DeliverResult((Activity)picker.From, picker.RequestCode, Result.Ok, data);
 		}
 
+		/// <summary>A finger put on the view (at 100,100), moved by dx,dy pixels in ten steps and lifted (the touch events Android delivers).</summary>
+		static void Drag(View view, string by)
+		{
+			var d = by.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			float dx, dy;
+			if (d.Length != 2 || !float.TryParse(d[0], out dx) || !float.TryParse(d[1], out dy)) throw new InputError("drag <id> <dx> <dy>");
+			const float x = 100, y = 100;
+			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0));
+			for (var step = 1; step <= 10; step++)
+				view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Move, x + dx * step / 10, y + dy * step / 10, 0));
+			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, x + dx, y + dy, 0));
+		}
+
 		static int Index(string text)
 		{
 			int index;
@@ -188,6 +204,10 @@ namespace ObvaTec.Example
 		static View Find(string idName)
 		{
 			var root = TopWindow() ?? throw new InputError("no screen is showing");
+			// "#n": the n-th list showing (from 0), for lists a screen builds without an id.
+			int n;
+			if (idName.StartsWith("#") && int.TryParse(idName.Substring(1), out n))
+				return Views(root).Where(v => v is AdapterView && Shown(v)).ElementAtOrDefault(n) ?? throw new InputError("no list " + idName + " is showing");
 			return Views(root).FirstOrDefault(v => IdName(v.Id) == idName && Shown(v))
 				?? throw new InputError("no view '" + idName + "' is showing");
 		}
@@ -299,6 +319,8 @@ namespace ObvaTec.Example
 				if (view is ProgressBar p && !p.Indeterminate) text.Append(" " + p.Progress + "/" + p.Max);
 				if (view is Android.Widget.Wheel.WheelView w) text.Append(" [" + w.GetCurrentItem() + "]");
 				if (view is Android.Webkit.WebView web && web.Url != null) text.Append(" \"" + web.Title + "\" <" + web.Url + ">");
+				if (view.Background is Android.Graphics.Drawables.ColorDrawable colour) text.Append(" {" + colour.Color + "}");
+				if (view.Background is Android.Graphics.Drawables.GradientDrawable shape) text.Append(" {" + shape.Color + "}");
 				if (view.Visibility != ViewStates.Visible) text.Append(" (").Append(view.Visibility.ToString().ToLowerInvariant()).Append(')');
 				if (!view.Enabled) text.Append(" (disabled)");
 				if (view is AdapterView list && list.Adapter != null) text.Append(" (" + list.Adapter.Count + " rows)");

@@ -61,14 +61,13 @@ namespace Cirrious.MvvmCross.Binding
 					return true;
 				if (value is IConvertible)
 					return Convert.ChangeType(value, target, CultureInfo.CurrentCulture);
+				// As MvvmCross's MakeSafeValue: a value it can't convert goes on as it is (a custom target binding takes an MvxColor for a Color).
+				return value;
 			}
 			catch (Exception e)
 			{
 				Mvx.Trace("Binding: cannot convert {0} to {1}: {2}", value, target.Name, e.Message);
 			}
-			// A value with no conversion (an MvxColor for a Color target ...) goes on as it is, for the target binding to read.
-			if (!(value is IConvertible))
-				return value;
 			return target.IsValueType ? Activator.CreateInstance(target) : null;
 		}
 	}
@@ -375,7 +374,10 @@ namespace Cirrious.MvvmCross.Binding.Bindings.Target.Construction
 				}
 			}
 			var property = MvxPropertyInfoTargetBinding.FindProperty(target.GetType(), targetName);
-			if (property != null && !(property.PropertyType == typeof(ICommand) && target.GetType().GetEvent(targetName) != null))
+			// An ICommand property wins over an event of the same name unless the event is declared on a more derived type
+			// (MvxListView.ItemClick hides AdapterView's ItemClick event, and subclasses run it their own way).
+			var sameEvent = target.GetType().GetEvent(targetName);
+			if (property != null && !(property.PropertyType == typeof(ICommand) && sameEvent != null && !property.DeclaringType.IsSubclassOf(sameEvent.DeclaringType)))
 			{
 				binding = new MvxPropertyInfoTargetBinding(target, property);
 				return true;
