@@ -138,7 +138,7 @@ namespace ObvaTec.Tests.Citizens
 				Assert.Equal(new[]
 				{
 					"BMI", "Chair-stand test", "Depression scale", "Early signs of illness", "Functional change", "Fall registration",
-					"Nutrition screening", "Observation wheel", "Pain scale", "Results", "Take profile photo", "Vital signs (TOBS)"
+					"My activities", "Nutrition screening", "Observation wheel", "Pain scale", "Results", "Take profile photo", "Vital signs (TOBS)"
 				}, Device.Rows("ed_modulelist"));
 
 				// J27: the baseline from the device's store.
@@ -153,14 +153,8 @@ namespace ObvaTec.Tests.Citizens
 				Device.Wait<AttentionCitizenListView>();
 
 				// A form opens for Bent: the BMI form starts from his baseline height.
-				try
-				{
-					PickModule("BMI");
-				}
-				catch (Android.Content.Res.Resources.NotFoundException)
-				{
-					// the form's own layout comes with the forms (J29)
-				}
+				PickModule("BMI");
+				Device.Wait<EDBMIFormView>();
 				Assert.Equal(178f, Assert.IsType<EDBMIFormViewModel>(ViewModelOfTop()).Height);
 				ActivityHost.Back();
 				Device.Wait<AttentionCitizenListView>();
@@ -171,6 +165,12 @@ namespace ObvaTec.Tests.Citizens
 				var url = Assert.IsType<WebViewModel>(ViewModelOfTop()).Url;
 				Assert.StartsWith(device.Server.BaseUrl + "site/autologin?", url);
 				Assert.Contains("contextUserId=102&module=results", url);
+				ActivityHost.Back();
+				Device.Wait<AttentionCitizenListView>();
+
+				// My activities: Bent's activities page, by the same path.
+				PickModule("My activities");
+				Device.Settle(() => ActivityHost.Top is WebViewActivity && ((WebViewModel)ViewModelOfTop()).Url.Contains("contextUserId=102"));
 			}
 		}
 
