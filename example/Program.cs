@@ -18,16 +18,21 @@ namespace ObvaTec.Example
 	public static class Program
 	{
 		const string Help =
-			"Commands: tap <id> | type <id> <text> | pick <id> <index> | back | start <activity> [name=value ...] | show | quit\n" +
+			"Commands: tap <id> | type <id> <text> | pick <id> <index> | back | start <activity> [name=value ...] | pull <id> | wait <seconds> | widget [tap] | show | quit\n" +
 			"  tap: touch the view with that id name; type: put text into that field; pick: touch row <index> (from 0) of that list;\n" +
 			"  start: start the app's activity of that class name, with those intent extras (its view model's Init parameters),\n" +
-			"  as Android's activity manager does.";
+			"  as Android's activity manager does.\n" +
+			"  pull: drag that view down from its top and let go (pull to refresh);\n" +
+			"  wait: time passes; the alarms that come due ring (the device's alarm clock).\n" +
+			"  widget: the launcher sends the home-screen widget its update and shows it; widget tap: touch the widget.";
 
 		/// <summary>Arguments: [--fresh] (forget what the device holds: settings, files). OBVATEC_SERVER gives the server (default http://127.0.0.1:5000).</summary>
 		public static int Main(string[] args)
 		{
 			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("OBVATEC_SERVER")))
 				Environment.SetEnvironmentVariable("OBVATEC_SERVER", "http://127.0.0.1:5000");
+			// The app blocks pool threads while it waits (file writes, network), as on a device: enough threads start at once.
+			System.Threading.ThreadPool.SetMinThreads(64, 64);
 			ActivityHost.AppFolder = AppContext.BaseDirectory;
 			ActivityHost.DataFolder = Path.Combine(AppContext.BaseDirectory, "device");
 			if (args.Contains("--fresh") && Directory.Exists(ActivityHost.DataFolder))
@@ -56,6 +61,9 @@ namespace ObvaTec.Example
 						case "back": Step(ActivityHost.Back); break;
 						case "start" when parts.Length >= 2: Step(() => Start(parts[1], parts.Length == 3 ? parts[2] : "")); break;
 						case "show": Step(() => { }); break;
+						case "pull" when parts.Length == 2: Step(() => Pull(Find(parts[1]))); break;
+						case "wait" when parts.Length == 2: Wait(Index(parts[1])); break;
+						case "widget": Step(() => Widget(parts.Length > 1 && parts[1] == "tap")); break;
 						default: Console.WriteLine(Help); break;
 					}
 				}
@@ -101,6 +109,44 @@ namespace ObvaTec.Example
 				intent.PutExtra(MvxAndroidViewModelRequests.ExtraName, MvxAndroidViewModelRequests.Serialize(
 					new MvxViewModelRequest(viewModelType, new MvxBundle(values), null, MvxRequestedBy.Unknown)));
 			ActivityHost.Launch(type, intent);
+		}
+
+		/// <summary>A finger put on the view, dragged 200 px down and lifted.</summary>
+		static void Pull(View view)
+		{
+			foreach (var (action, y) in new[] { (MotionEventActions.Down, 0f), (MotionEventActions.Move, 200f), (MotionEventActions.Up, 200f) })
+				view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, 10, y, 0));
+		}
+
+		/// <summary>Lets seconds pass as on a device: each alarm rings when it comes due; then prints the screen.</summary>
+		static void Wait(int seconds)
+		{
+			var until = DateTime.UtcNow.AddSeconds(seconds);
+			while (DateTime.UtcNow < until && !ActivityHost.ProcessKilled)
+			{
+				ActivityHost.FireDueAlarms();
+				ActivityHost.WaitFor(() => false, 500);
+			}
+			Step(() => ActivityHost.FireDueAlarms());
+		}
+
+		/// <summary>The launcher's part for the app's widget: it is on the home screen (id 1), gets its update broadcast and shows its
+		/// views' texts; a tap sends the click intent of the view that has one.</summary>
+		static void Widget(bool tap)
+		{
+			var provider = new Android.Content.ComponentName(ActivityHost.Application, typeof(ObvaTec.Droid.Widget.CareWidget));
+			Android.Appwidget.AppWidgetManager.WidgetIds[provider.ClassName] = new[] { 1 };
+			Android.Widget.RemoteViews views;
+			if (!tap)
+			{
+				var update = new Android.Content.Intent(Android.Appwidget.AppWidgetManager.ActionAppwidgetUpdate).SetComponent(provider);
+				ActivityHost.Application.SendBroadcast(update);
+				ActivityHost.WaitFor(() => Android.Appwidget.AppWidgetManager.WidgetViews.ContainsKey(1), 2000);
+			}
+			if (!Android.Appwidget.AppWidgetManager.WidgetViews.TryGetValue(1, out views)) throw new InputError("the widget shows nothing yet");
+			foreach (var text in views.Texts) Console.WriteLine("  widget " + IdName(text.Key) + " : \"" + text.Value + "\"");
+			if (tap)
+				(views.ClickIntents.Values.FirstOrDefault() ?? throw new InputError("the widget takes no touch")).Send();
 		}
 
 		static int Index(string text)

@@ -293,15 +293,16 @@ namespace Android.Appwidget
 		public virtual void OnDisabled(Context context) { }
 		public virtual void OnDeleted(Context context, int[] appWidgetIds) { }
 	}
-	// Widgets placed on the home screen (WidgetIds, by provider class) and the views last sent to them.
+	// Widgets placed on the home screen (WidgetIds, by provider class) and the views last sent to them. A provider's class name
+	// is matched as Java names it too: the namespace in lower case ("obvatec.droid.widget.CareWidget").
 	public class AppWidgetManager : Java.Lang.Object
 	{
 		public const string ActionAppwidgetUpdate = "android.appwidget.action.APPWIDGET_UPDATE", ActionAppwidgetEnabled = "android.appwidget.action.APPWIDGET_ENABLED",
 			ActionAppwidgetDisabled = "android.appwidget.action.APPWIDGET_DISABLED", ExtraAppwidgetIds = "appWidgetIds", ExtraAppwidgetId = "appWidgetId";
 		static readonly AppWidgetManager instance = new AppWidgetManager();
 		public static AppWidgetManager GetInstance(Context context) => instance;
-		public static Dictionary<string, int[]> WidgetIds { get; } = new Dictionary<string, int[]>();
-		public static Dictionary<string, Widget.RemoteViews> ProviderViews { get; } = new Dictionary<string, Widget.RemoteViews>();
+		public static Dictionary<string, int[]> WidgetIds { get; } = new Dictionary<string, int[]>(StringComparer.OrdinalIgnoreCase);
+		public static Dictionary<string, Widget.RemoteViews> ProviderViews { get; } = new Dictionary<string, Widget.RemoteViews>(StringComparer.OrdinalIgnoreCase);
 		public static Dictionary<int, Widget.RemoteViews> WidgetViews { get; } = new Dictionary<int, Widget.RemoteViews>();
 		public virtual void UpdateAppWidget(ComponentName provider, Widget.RemoteViews views) { ProviderViews[provider.ClassName] = views; foreach (var id in GetAppWidgetIds(provider)) WidgetViews[id] = views; }
 		public virtual void UpdateAppWidget(int[] appWidgetIds, Widget.RemoteViews views) { foreach (var id in appWidgetIds) WidgetViews[id] = views; }

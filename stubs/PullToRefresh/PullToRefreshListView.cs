@@ -1,6 +1,7 @@
 // Stand-in for the pull-to-refresh Java library's list (com.dranerel.pulltorefresh.library.PullToRefreshListView, as bound):
 // a list under a header; a drag down of PullDistance or more that is let go raises Refresh and shows the refreshing label
-// until OnRefreshComplete. The header is the list's first row, so item positions run one ahead of the adapter.
+// until OnRefreshComplete. The header is the list's first row, so item positions run one ahead of the adapter. The list inside
+// has the id android:id/list.
 using System;
 using Android.Content;
 using Android.Database;
@@ -24,7 +25,7 @@ namespace Com.Dranerel.Pulltorefresh.Library
 		{
 			Orientation = Orientation.Vertical;
 			_header = new TextView(context) { Text = _pullLabel, Visibility = ViewStates.Gone };
-			_list = new HeaderListView(context, _header);
+			_list = new HeaderListView(context, _header) { Id = Android.Resource.Id.List };
 			AddView(_list);
 		}
 

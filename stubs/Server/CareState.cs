@@ -104,9 +104,11 @@ namespace CareSite
 			lock (this) Uploads.Add(new Upload { Kind = kind, Path = path, UserId = user?.Id, Data = data, At = DateTime.Now });
 		}
 
-		/// <summary>"today 10:00" or "today+1 09:00" in the seed: a date relative to the server's start.</summary>
+		/// <summary>"today 10:00", "today+1 09:00" or "now+5" (minutes) in the seed: a date relative to the server's start.</summary>
 		static string ResolveToday(string value)
 		{
+			if (value.StartsWith("now"))
+				return DateTime.Now.AddMinutes(value.Length > 3 ? int.Parse(value.Substring(3)) : 0).ToString("yyyy-MM-dd HH:mm:ss");
 			var parts = value.Split(' ');
 			var days = parts[0].Length > 5 ? int.Parse(parts[0].Substring(5)) : 0;
 			var time = parts.Length > 1 ? TimeSpan.Parse(parts[1]) : TimeSpan.Zero;
@@ -148,7 +150,7 @@ namespace CareSite
 			{
 				foreach (var o in (seed[key] as JArray ?? new JArray()).OfType<JObject>())
 				{
-					foreach (var p in o.Properties().Where(p => p.Value.Type == JTokenType.String && ((string)p.Value).StartsWith("today")).ToList())
+					foreach (var p in o.Properties().Where(p => p.Value.Type == JTokenType.String && (((string)p.Value).StartsWith("today") || ((string)p.Value).StartsWith("now"))).ToList())
 						p.Value = ResolveToday((string)p.Value);
 					if (o["date_modified"] == null && key != "calendar_relate_todolist") o["date_modified"] = CareServer.Now();
 					into.Add(o);

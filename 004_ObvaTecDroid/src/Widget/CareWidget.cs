@@ -16,7 +16,7 @@ namespace ObvaTec.Droid.Widget
         {
             var mView = buildUpdate(context);
 
-            var me = new ComponentName(context, " obvatec.droid.widget.CareWidget");
+            var me = new ComponentName(context, "obvatec.droid.widget.CareWidget");
             AppWidgetManager.GetInstance(context).UpdateAppWidget(me, mView);
         }
 
