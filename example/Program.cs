@@ -18,11 +18,12 @@ namespace ObvaTec.Example
 	public static class Program
 	{
 		const string Help =
-			"Commands: tap <id> | type <id> <text> | pick <id> <index> | back | start <activity> [name=value ...] | pull <id> | wait <seconds> | widget [tap] | show | quit\n" +
+			"Commands: tap <id> | type <id> <text> | pick <id> <index> | back | start <activity> [name=value ...] | pull <id> | network on|off | wait <seconds> | widget [tap] | show | quit\n" +
 			"  tap: touch the view with that id name; type: put text into that field; pick: touch row <index> (from 0) of that list;\n" +
 			"  start: start the app's activity of that class name, with those intent extras (its view model's Init parameters),\n" +
 			"  as Android's activity manager does.\n" +
 			"  pull: drag that view down from its top and let go (pull to refresh);\n" +
+			"  network: the device's network goes off (airplane mode) or back on;\n" +
 			"  wait: time passes; the alarms that come due ring (the device's alarm clock).\n" +
 			"  widget: the launcher sends the home-screen widget its update and shows it; widget tap: touch the widget.";
 
@@ -62,6 +63,7 @@ namespace ObvaTec.Example
 						case "start" when parts.Length >= 2: Step(() => Start(parts[1], parts.Length == 3 ? parts[2] : "")); break;
 						case "show": Step(() => { }); break;
 						case "pull" when parts.Length == 2: Step(() => Pull(Find(parts[1]))); break;
+						case "network" when parts.Length == 2 && (parts[1] == "on" || parts[1] == "off"): Step(() => Network(parts[1] == "on")); break;
 						case "wait" when parts.Length == 2: Wait(Index(parts[1])); break;
 						case "widget": Step(() => Widget(parts.Length > 1 && parts[1] == "tap")); break;
 						default: Console.WriteLine(Help); break;
@@ -116,6 +118,13 @@ namespace ObvaTec.Example
 		{
 			foreach (var (action, y) in new[] { (MotionEventActions.Down, 0f), (MotionEventActions.Move, 200f), (MotionEventActions.Up, 200f) })
 				view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, 10, y, 0));
+		}
+
+		/// <summary>The device leaves or joins its Wi-Fi network; Android tells the app by the connectivity broadcast.</summary>
+		static void Network(bool on)
+		{
+			Android.Net.ConnectivityManager.ActiveType = on ? Android.Net.ConnectivityType.Wifi : (Android.Net.ConnectivityType?)null;
+			ActivityHost.Application.SendBroadcast(new Android.Content.Intent(Android.Net.ConnectivityManager.ConnectivityAction));
 		}
 
 		/// <summary>Lets seconds pass as on a device: each alarm rings when it comes due; then prints the screen.</summary>

@@ -418,6 +418,7 @@ namespace ObvaTec.Common.ViewModels
 
                 _notificationScheduler.ScheduleSyncronizeNotification();
                 _notificationScheduler.SetupNextBatchOfEventNotification();
+                _notificationScheduler.SetupNewMessagesNotification();
 
                 // Load the newly downloaded data in memory
                 ReloadFromLocalDatabase();
