@@ -150,7 +150,7 @@ namespace CareSite
 			{
 				foreach (var o in (seed[key] as JArray ?? new JArray()).OfType<JObject>())
 				{
-					foreach (var p in o.Properties().Where(p => p.Value.Type == JTokenType.String && (((string)p.Value).StartsWith("today") || ((string)p.Value).StartsWith("now"))).ToList())
+					foreach (var p in o.Properties().Where(p => p.Value.Type == JTokenType.String && (((string)p.Value).StartsWith("today") || System.Text.RegularExpressions.Regex.IsMatch((string)p.Value, @"^now([+-]\d+)?$"))).ToList())
 						p.Value = ResolveToday((string)p.Value);
 					if (o["date_modified"] == null && key != "calendar_relate_todolist") o["date_modified"] = CareServer.Now();
 					into.Add(o);

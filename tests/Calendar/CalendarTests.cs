@@ -159,7 +159,7 @@ namespace ObvaTec.Tests.Calendar
 		}
 
 		[Fact]
-		public void J6_AnEventsAlarmOpensItsReminder_AMessageAlarmAsksToReadIt()
+		public void J6_AnEventsAlarmOpensItsReminder_AMessageAlarmAsksToReadIt_TheDownloadAlarmReloads()
 		{
 			using (var device = new Device())
 			{
@@ -174,6 +174,10 @@ namespace ObvaTec.Tests.Calendar
 				Assert.Equal("Take your pills", ActivityHost.Top.FindViewById<TextView>(Resource.Id.summaryTextView).Text);
 				var prompt = ActivityHost.Dialogs.Last(d => d.IsShowing);
 				Assert.Equal("Good morning Anna, remember your walk today.", ((TextView)prompt.Window.DecorView.FindViewById(Resource.Id.dialogMessage)).Text);
+
+				var syncs = device.Server.State.UploadsOf("CalendarSync").Count;
+				ActivityHost.FireAlarm(ActivityHost.Alarms.Single(a => a.Operation.Intent.Component.ClassName == typeof(ObvaTec.Droid.Receivers.DownloadReceiver).FullName));
+				Device.Settle(() => device.Server.State.UploadsOf("CalendarSync").Count > syncs);
 			}
 		}
 
