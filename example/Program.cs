@@ -19,7 +19,7 @@ namespace ObvaTec.Example
 	{
 		const string Help =
 			"Commands: tap <id> | type <id> <text> | pick <id> <index> | drag <id> <dx> <dy> | pull <id> | link <id> <href> | ringtone <name> | back\n" +
-			"  | start <activity> [name=value ...] | push <text> | party <user> <action> [to] | show | quit\n" +
+			"  | start <activity> [name=value ...] | push <text> | party <user> <action> [to] | network on|off | wait <seconds> | widget [tap] | show | quit\n" +
 			"  tap: touch the view with that id name; type: put text into that field; pick: touch row <index> (from 0) of that list\n" +
 			"  (or turn that wheel to item <index>; a list without an id: #n, the n-th list showing, from 0);\n" +
 			"  drag: put a finger on the view, move it by dx,dy, lift it;\n" +
@@ -29,7 +29,10 @@ namespace ObvaTec.Example
 			"  as Android's activity manager does.\n" +
 			"  push <text>: a push message with that text arrives, as Play services hand it to the app's listener service;\n" +
 			"  party <user> <action> [to]: the server plays that seeded user's device for a video call: online, offline,\n" +
-			"  call <to>, answer, hangup, leave, form (open/show the shared form), hideform.";
+			"  call <to>, answer, hangup, leave, form (open/show the shared form), hideform;\n" +
+			"  network: the device's network goes off (airplane mode) or back on;\n" +
+			"  wait: time passes; the alarms that come due ring (the device's alarm clock).\n" +
+			"  widget: the launcher sends the home-screen widget its update and shows it; widget tap: touch the widget.";
 
 		/// <summary>Arguments: [--fresh] (forget what the device holds: settings, files). OBVATEC_SERVER gives the server (default http://127.0.0.1:5000).</summary>
 		public static int Main(string[] args)
@@ -70,6 +73,9 @@ namespace ObvaTec.Example
 						case "start" when parts.Length >= 2: Step(() => Start(parts[1], parts.Length == 3 ? parts[2] : "")); break;
 						case "push" when parts.Length >= 2: Step(() => Push(string.Join(" ", parts.Skip(1)))); break;
 						case "drag" when parts.Length == 3: Step(() => Drag(Find(parts[1]), parts[2])); break;
+						case "network" when parts.Length == 2 && (parts[1] == "on" || parts[1] == "off"): Step(() => Network(parts[1] == "on")); break;
+						case "wait" when parts.Length == 2: Wait(Index(parts[1])); break;
+						case "widget": Step(() => Widget(parts.Length > 1 && parts[1] == "tap")); break;
 						case "show": Step(() => { }); break;
 						case "party" when parts.Length == 3: Step(() => Party(parts[1], parts[2])); break;
 						default: Console.WriteLine(Help); break;
@@ -164,6 +170,44 @@ namespace ObvaTec.Example
 			for (var step = 1; step <= 10; step++)
 				view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Move, x + dx * step / 10, y + dy * step / 10, 0));
 			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, x + dx, y + dy, 0));
+		}
+
+		/// <summary>The device leaves or joins its Wi-Fi network; Android tells the app by the connectivity broadcast.</summary>
+		static void Network(bool on)
+		{
+			Android.Net.ConnectivityManager.ActiveType = on ? Android.Net.ConnectivityType.Wifi : (Android.Net.ConnectivityType?)null;
+			ActivityHost.Application.SendBroadcast(new Android.Content.Intent(Android.Net.ConnectivityManager.ConnectivityAction));
+		}
+
+		/// <summary>Lets seconds pass as on a device: each alarm rings when it comes due; then prints the screen.</summary>
+		static void Wait(int seconds)
+		{
+			var until = DateTime.UtcNow.AddSeconds(seconds);
+			while (DateTime.UtcNow < until && !ActivityHost.ProcessKilled)
+			{
+				ActivityHost.FireDueAlarms();
+				ActivityHost.WaitFor(() => false, 500);
+			}
+			Step(() => ActivityHost.FireDueAlarms());
+		}
+
+		/// <summary>The launcher's part for the app's widget: it is on the home screen (id 1), gets its update broadcast and shows its
+		/// views' texts; a tap sends the click intent of the view that has one.</summary>
+		static void Widget(bool tap)
+		{
+			var provider = new Android.Content.ComponentName(ActivityHost.Application, typeof(ObvaTec.Droid.Widget.CareWidget));
+			Android.Appwidget.AppWidgetManager.WidgetIds[provider.ClassName] = new[] { 1 };
+			Android.Widget.RemoteViews views;
+			if (!tap)
+			{
+				var update = new Android.Content.Intent(Android.Appwidget.AppWidgetManager.ActionAppwidgetUpdate).SetComponent(provider);
+				ActivityHost.Application.SendBroadcast(update);
+				ActivityHost.WaitFor(() => Android.Appwidget.AppWidgetManager.WidgetViews.ContainsKey(1), 2000);
+			}
+			if (!Android.Appwidget.AppWidgetManager.WidgetViews.TryGetValue(1, out views)) throw new InputError("the widget shows nothing yet");
+			foreach (var text in views.Texts) Console.WriteLine("  widget " + IdName(text.Key) + " : \"" + text.Value + "\"");
+			if (tap)
+				(views.ClickIntents.Values.FirstOrDefault() ?? throw new InputError("the widget takes no touch")).Send();
 		}
 
 		static int Index(string text)
