@@ -68,7 +68,8 @@ namespace CareSite
 			{
 				// socket.io connections end now: a poll or a websocket would otherwise hold the stop for its whole wait
 				Close(client);
-				client.Ws?.Abort();
+				try { client.Ws?.Abort(); }
+				catch (ObjectDisposedException) { } // the client closed it meanwhile: its request has ended
 			}
 			_app.StopAsync().GetAwaiter().GetResult();
 			((IDisposable)_app).Dispose();

@@ -69,9 +69,6 @@ namespace ObvaTec.Tests.Citizens
 		[Fact]
 		public void J25_TheSitesCitizensShowWhoIsOnline_TheListIsKeptForTheNextOpen_APullReloadsIt()
 		{
-			// Signalling is process-wide, as on the device: this process starts without it.
-			VideoMeetingApp.Instance.StopSignalling(e => { });
-			typeof(Signalling).GetField("_Signalling", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			using (var device = new Device())
 			{
 				// Anna is signed in on her own device.

@@ -40,9 +40,12 @@ namespace ObvaTec.Tests.Start
 			return Settle(() => !(ActivityHost.Top is ObvaTec.Droid.SplashScreen));
 		}
 
-		/// <summary>The app's process state goes with the process: IoC, the host, and the text cache of "key".Local().</summary>
+		/// <summary>The app's process state goes with the process: signalling, IoC, the host, and the text cache of "key".Local().</summary>
 		static void NewProcess()
 		{
+			// Signalling is process-wide: it ends with the process, and the next one starts a fresh hub.
+			ObvaTec.Droid.VideoMeeting.VideoMeetingApp.Instance.StopSignalling(e => { });
+			typeof(ObvaTec.Services.VideoMeeting.Signalling).GetField("_Signalling", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			MvxSimpleIoCContainer.Reset();
 			ActivityHost.Reset();
 			typeof(LanguageExtensions).GetField("_simpleText", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);

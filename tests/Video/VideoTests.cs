@@ -25,25 +25,8 @@ using Xunit;
 namespace ObvaTec.Tests.Video
 {
 	/// <summary>Online users, video calls and the call centre; the server plays the other party (video/party).</summary>
-	public class VideoTests : IDisposable
+	public class VideoTests
 	{
-		public VideoTests()
-		{
-			FreshSignalling();
-		}
-
-		public void Dispose()
-		{
-			FreshSignalling();
-		}
-
-		/// <summary>The signalling hub is process-wide, as on the device: a new device starts with none.</summary>
-		static void FreshSignalling()
-		{
-			VideoMeetingApp.Instance.StopSignalling(e => { });
-			typeof(Signalling).GetField("_Signalling", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		}
-
 		static void SignedIn(Device device, string user, string password)
 		{
 			device.Start();
