@@ -60,8 +60,7 @@ namespace ObvaTec.Tests.Forms
 
 		static JObject Uploaded(Device device, string kind)
 		{
-			Device.Settle();
-			return (JObject)device.Server.State.Uploads.Last(u => u.Kind == kind).Data;
+			return (JObject)device.Server.State.UploadsOf(kind).Last().Data;
 		}
 
 		/// <summary>Taps answer row of the n-th question list of an auto-form.</summary>
@@ -92,7 +91,7 @@ namespace ObvaTec.Tests.Forms
 				Device.Type("txtHeight", "400");
 				Device.Tap("btnSave");
 				Assert.Equal("Height (cm)", Result());
-				Assert.Empty(device.Server.State.Uploads.Where(u => u.Kind == "saveBmi"));
+				Assert.Empty(device.Server.State.UploadsOf("saveBmi"));
 
 				Device.Type("txtHeight", "170");
 				Device.Tap("btnSave");
@@ -188,7 +187,7 @@ namespace ObvaTec.Tests.Forms
 				Device.Type("tobsview_txt_respiration", "16");
 				Device.Tap("btn_Submit");
 				Assert.Equal("The pulse must be above 0 and at most 200", Result());
-				Assert.Empty(device.Server.State.Uploads.Where(u => u.Kind == "saveTobs"));
+				Assert.Empty(device.Server.State.UploadsOf("saveTobs"));
 
 				Device.Type("tobsview_txt_pulse", "72");
 				Android.Graphics.Color? color;
@@ -332,10 +331,10 @@ namespace ObvaTec.Tests.Forms
 				{
 					Android.Net.ConnectivityManager.ActiveType = Android.Net.ConnectivityType.Wifi;
 				}
-				Assert.Empty(device.Server.State.Uploads.Where(u => u.Kind == "saveEarlysigns"));
+				Assert.Empty(device.Server.State.UploadsOf("saveEarlysigns"));
 
 				Mvx.Resolve<ISyncDataService>().SyncData();
-				Assert.True(ActivityHost.WaitFor(() => device.Server.State.Uploads.Any(u => u.Kind == "saveEarlysigns"), 10000));
+				Assert.True(ActivityHost.WaitFor(() => device.Server.State.UploadsOf("saveEarlysigns").Any(), 10000));
 				Assert.Equal("1", (string)Uploaded(device, "saveEarlysigns")["walking_unsteadily"]);
 			}
 		}
@@ -363,10 +362,12 @@ namespace ObvaTec.Tests.Forms
 				Device.Pick("gridView", 1);
 				Assert.Equal(MvxColors.Red.ToAndroidColor(), tab());
 
-				var uploads = device.Server.State.Uploads.Count;
+				// what a form's submit sends goes to offline/...; the background's calendar, version and socket uploads don't count
+				System.Func<int> formUploads = () => { lock (device.Server.State) return device.Server.State.Uploads.Count(u => u.Path.Contains("offline/")); };
+				var uploads = formUploads();
 				Device.Tap("btnSubmit");
 				Assert.Equal("The data was sent", Result());
-				Assert.Equal(uploads, device.Server.State.Uploads.Count);
+				Assert.Equal(uploads, formUploads());
 			}
 		}
 	}

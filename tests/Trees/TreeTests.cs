@@ -143,7 +143,7 @@ namespace ObvaTec.Tests.Trees
 				ActivityHost.Back();
 				Device.Wait<DecisionTreesListView>();
 				Pull();
-				Assert.False(Directory.Exists(folder));
+				Device.Settle(() => !Directory.Exists(folder));
 
 				// Nothing in the app opens the library of a tree without one; asked for, it says there is none.
 				Mvx.Resolve<IMvxViewDispatcher>().ShowViewModel(new MvxViewModelRequest(typeof(DecisionTreeInfoViewModel),

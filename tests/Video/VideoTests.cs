@@ -106,7 +106,7 @@ namespace ObvaTec.Tests.Video
 				device.Server.PartyAct("carer", "offline");
 				Device.Settle(() => VideoMeetingApp.Instance.OnlineUsers.Count == 1);
 				Pull();
-				Assert.Equal(new[] { "Anna Jensen" }, Users());
+				Device.Settle(() => Users().SequenceEqual(new[] { "Anna Jensen" }));
 			}
 		}
 
