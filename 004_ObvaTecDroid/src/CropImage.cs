@@ -10,7 +10,7 @@ namespace ObvaTec.Droid
 {
 	/// <summary>
 	/// The crop screen: shows the image at the intent's "image-path"; Save crops it to the square in its centre and reports
-	/// the bitmap through MediaCroped, then closes; Discard closes it.
+	/// the bitmap through MediaCroped, then closes; Discard reports no bitmap (null) through it, then closes.
 	/// </summary>
 	[Activity(Label = "Fensabex Care", NoHistory = true)]
 	public class CropImage : Activity
@@ -31,7 +31,11 @@ namespace ObvaTec.Droid
 			save.Click += (sender, e) => Save();
 			var discard = FindViewById<Button>(Resource.Id.discard);
 			discard.Text = "Cancel".Local();
-			discard.Click += (sender, e) => Finish();
+			discard.Click += (sender, e) =>
+			{
+				MediaCroped?.Invoke(this, new XViewEventArgs(null));
+				Finish();
+			};
 		}
 
 		private void Save()

@@ -182,8 +182,15 @@ namespace ObvaTec.Tests.Citizens
 				Device.Wait<AttentionCitizenListView>();
 				PickModule("Take profile photo");
 
+				// Discarded: nothing goes up, and the next photo opens the crop screen again.
+				Device.Wait<ObvaTec.Droid.CropImage>();
+				Device.Tap("discard");
+				Device.Wait<AttentionCitizenListView>();
+				PickModule("Take profile photo");
+
 				// The camera answers with its picture (grey, a blue square in the middle); the crop screen keeps the middle.
 				Device.Wait<ObvaTec.Droid.CropImage>();
+				Assert.Null(device.Server.State.Users.First(u => u.Id == 101).ProfileImage);
 				Device.Tap("save");
 				Device.Settle(() => device.Server.State.Users.First(u => u.Id == 101).ProfileImage != null);
 				var uploaded = device.Server.State.Users.First(u => u.Id == 101).ProfileImage;
