@@ -239,10 +239,12 @@ namespace ObvaTec.Tests.Forms
 			{
 				SignedInAsNurse(device);
 				Open<EDChangeSchemaView>(CareModuleType.ChangeSchema);
+				// anna's baseline mood "0" prefills -1, nothing chosen: refused as unanswered
 				Device.Tap("btnSubmitForm");
-				Assert.Equal("The citizen's initiative in general", Result());
-				for (var q = 6; q < 23; q++)
-					Answer(q, q < 9 ? 2 : q == 22 ? 1 : 0);
+				Assert.Equal("Mood", Result());
+				for (var q = 0; q < 23; q++)
+					if (q != 5)
+						Answer(q, q < 5 ? 0 : q < 9 ? 2 : q == 22 ? 1 : 0);
 				Device.Tap("btnSubmitForm");
 				Android.Graphics.Color? color;
 				var text = Result(out color);
@@ -277,7 +279,7 @@ namespace ObvaTec.Tests.Forms
 				SignedInAsNurse(device);
 				Open<EDFallRegistrationView>(CareModuleType.FallRegistration);
 				Device.Tap("btnSubmitForm");
-				Assert.Equal("Did the citizen lose consciousness in the fall?", Result());
+				Assert.Equal("Where did the fall happen?", Result());
 				for (var q = 0; q < 10; q++)
 					Answer(q, q == 6 ? 1 : 0);
 				Device.Tap("btnSubmitForm");

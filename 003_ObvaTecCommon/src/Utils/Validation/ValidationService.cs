@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -35,7 +36,8 @@ namespace ObvaTec.Common.Utils.Validation
         private static bool IsValid(ValidateAttribute attribute, object value)
         {
             if (attribute is ValidationAttributeRequired || attribute is ValidationAttributeCheckRequired)
-                return value != null && !(value is string && string.IsNullOrWhiteSpace((string)value));
+                return value != null && !(value is string && string.IsNullOrWhiteSpace((string)value))
+                    && !(value is ICollection && ((ICollection)value).Count == 0) && !(value is int && (int)value == -1);
             var number = value == null ? 0 : Convert.ToDouble(value);
             if (attribute is ValidationAttributeRange)
                 return ((ValidationAttributeRange)attribute).IsValid(number);
