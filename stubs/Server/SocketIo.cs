@@ -251,7 +251,7 @@ namespace CareSite
 			return _eio.Values.Where(o => o != client && !o.Closed && o.Nsps.Contains(nsp) && o.Subs.ContainsKey(nsp)).ToList();
 		}
 
-		// Presence and call routing: subscribe, online/admin lists, pong, and "message" to the user named in "to".
+		// Presence and call routing: subscribe (answered with the online list), online/admin lists, pong, and "message" to the user named in "to".
 		void OnCallSignalling(EioClient client, string nsp, string name, JToken data)
 		{
 			JObject sub;
@@ -264,6 +264,7 @@ namespace CareSite
 				me["lastPongTime"] = DateTimeOffset.Now.ToUnixTimeMilliseconds();
 				client.Subs[nsp] = me;
 				foreach (var o in Others(client, nsp)) Emit(o, nsp, "user_subscribed", me["username"]);
+				Emit(client, nsp, "online_user_list", new JArray(Others(client, nsp).Select(o => o.Subs[nsp].DeepClone())));
 			}
 			else if (name == "get_online_user_list")
 				Emit(client, nsp, "online_user_list", new JArray(Others(client, nsp).Select(o => o.Subs[nsp].DeepClone())));
