@@ -1,5 +1,5 @@
 // Stand-in for Mono.Android (the Android system side): ActivityHost runs the app in-process - activity stack and lifecycle,
-// the UI queue, dialogs, services, broadcasts, alarms, notifications, toasts - and holds the host's settings (folders, package, Resource type).
+// the UI queue, dialogs, services, broadcasts, alarms, notifications, toasts - and holds the host's settings (folders, package and manifest, Resource type).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Xml.Linq;
 using Android.Content;
 using Android.OS;
 using Android.Runtime;
@@ -32,10 +33,19 @@ namespace Android.App
 		public static string PreferencesFolder { get => prefsFolder ?? Path.Combine(DataFolder, "shared_prefs"); set { prefsFolder = value; SharedPreferences.ForgetAll(); } }
 		// The app's generated Resource class (found by name when unset).
 		public static Type ResourceType { get => ResourceIdManager.ResourceType; set => ResourceIdManager.ResourceType = value; }
-		public static string PackageName { get => packageName ?? ResourceType?.Namespace?.ToLowerInvariant() ?? "app"; set => packageName = value; }
-		public static string VersionName { get; set; } = "1.0";
-		public static int VersionCode { get; set; } = 1;
-		public static Bundle MetaData { get; set; } = new Bundle();
+		// The app's AndroidManifest.xml (in AppFolder) gives its package, version and the application's meta-data, unless the host sets them.
+		static XElement manifest;
+		static XElement Manifest => manifest ??= File.Exists(Path.Combine(AppFolder, "AndroidManifest.xml")) ? XElement.Load(Path.Combine(AppFolder, "AndroidManifest.xml")) : new XElement("manifest");
+		static readonly XNamespace android = "http://schemas.android.com/apk/res/android";
+		static string versionName; static int? versionCode; static Bundle metaData;
+		public static string PackageName { get => packageName ?? (string)Manifest.Attribute("package") ?? ResourceType?.Namespace?.ToLowerInvariant() ?? "app"; set => packageName = value; }
+		public static string VersionName { get => versionName ?? (string)Manifest.Attribute(android + "versionName") ?? "1.0"; set => versionName = value; }
+		public static int VersionCode { get => versionCode ?? (int?)Manifest.Attribute(android + "versionCode") ?? 1; set => versionCode = value; }
+		public static Bundle MetaData
+		{
+			get => metaData ??= Manifest.Elements("application").Elements("meta-data").Aggregate(new Bundle(), (b, m) => { b.PutString((string)m.Attribute(android + "name"), (string)m.Attribute(android + "value")); return b; });
+			set => metaData = value;
+		}
 		// Other packages the device has installed (Chrome and Play services on a fresh device).
 		static readonly string[] DefaultPackages = { "com.android.chrome", "com.google.android.gms" };
 		public static List<string> InstalledPackages { get; } = new List<string>(DefaultPackages);
@@ -94,8 +104,10 @@ namespace Android.App
 		// ---- reset and start ----
 
 		// Forgets everything the device holds (stack, dialogs, alarms, notifications, receivers, services, queue) and makes the calling thread the UI thread.
+		// As Xamarin starts the app's process, SpecialFolder.Personal is the app's files folder (.NET on Linux reads it from XDG_DOCUMENTS_DIR).
 		public static void Reset()
 		{
+			System.Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Folder("files").Path);
 			lock (data)
 			{
 				stack.Clear(); dialogs.Clear(); alarms.Clear(); notifications.Clear(); receivers.Clear(); services.Clear();

@@ -131,7 +131,8 @@ namespace Java.IO
 	// java.io.File on top of System.IO.
 	public class File : Java.Lang.Object
 	{
-		public File(string pathname) { Path = pathname; }
+		// /sdcard is the device's external storage (Environment.ExternalStorageDirectory), as its link on a device.
+		public File(string pathname) { Path = (pathname + "/").StartsWith("/sdcard/") ? Android.OS.Environment.ExternalStorageDirectory.Path + pathname.Substring(7) : pathname; }
 		public File(File parent, string child) : this(System.IO.Path.Combine(parent.Path, child)) { }
 		public File(string parent, string child) : this(System.IO.Path.Combine(parent, child)) { }
 

@@ -95,8 +95,8 @@ namespace Android.Media
 namespace Android.Webkit
 {
 	// A web view keeps its URL, history and data, and calls its client as a page starts and finishes. Pages of this machine
-	// (http on a loopback host) are fetched with the cookie manager's cookies, following redirects: Title and Data are the
-	// page's; other pages are not fetched.
+	// (http on a loopback host) are fetched with the cookie manager's cookies, following redirects, and local pages (file://)
+	// are read: Title and Data are the page's; other pages are not fetched.
 	public class WebView : Widget.AbsoluteLayout
 	{
 		readonly List<string> history = new List<string>();
@@ -155,6 +155,19 @@ namespace Android.Webkit
 					}, 0, null, true);
 				});
 				return;
+			}
+			if (uri?.IsFile == true)
+			{
+				// A local page: file:///android_asset/ is the app's Assets, any other file:// a file on the device.
+				var path = System.Uri.UnescapeDataString(url.Substring(7));
+				try
+				{
+					using (var reader = new System.IO.StreamReader(path.StartsWith("/android_asset/") ? Content.Res.AssetManager.Instance.Open(path.Substring(15)) : System.IO.File.OpenRead(new Java.IO.File(path).Path)))
+						Data = reader.ReadToEnd();
+				}
+				catch (Exception e) { client?.OnReceivedError(this, ClientError.FileNotFound, e.Message, url); return; }
+				Title = TitleOf(Data, url);
+				chromeClient?.OnReceivedTitle(this, Title);
 			}
 			Finish(url);
 		}
@@ -239,7 +252,7 @@ namespace Android.Webkit
 		public enum RenderPriority { Normal = 0, High = 1, Low = 2 }
 	}
 	public enum CacheModes { Default = -1, Normal = 0, CacheElseNetwork = 1, NoCache = 2, CacheOnly = 3 }
-	public enum ClientError { Unknown = -1, HostLookup = -2, Connect = -6, Timeout = -8 }
+	public enum ClientError { Unknown = -1, HostLookup = -2, Connect = -6, Timeout = -8, FileNotFound = -14 }
 
 	public class WebViewClient : Java.Lang.Object
 	{

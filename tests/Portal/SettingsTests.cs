@@ -40,6 +40,7 @@ namespace ObvaTec.Tests.Portal
 				OpenSettings();
 				Assert.Equal("Anna Jensen", Device.Text("txt_user"));
 				Assert.Equal(device.Server.State.SiteName, Device.Text("textView1"));
+				Assert.Equal("1.0.0", Device.Text("txt_version"));
 				Assert.Equal("Nonin 9560", Device.Rows("pairedDevicesListView").Single());
 
 				Device.Tap("layoutCalendar");

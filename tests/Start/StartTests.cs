@@ -47,6 +47,13 @@ namespace ObvaTec.Tests.Start
 				PickLanguage(1);
 				Assert.Equal("da", device.Settings.Language);
 				Assert.Equal("Vælg dit plejested", Device.Text("textViewTitle"));
+
+				// The licence opens from the language screen, in the app's language.
+				ActivityHost.Back();
+				Device.Wait<PickLanguageActivity>();
+				Device.Tap("textViewLicenseAgreement");
+				Device.Wait<ObvaTec.Droid.UI.Web.WebViewActivity>();
+				Assert.Equal("Licensaftale", Device.View<Android.Webkit.WebView>("browser").Title);
 			}
 		}
 

@@ -132,6 +132,7 @@ namespace ObvaTec.Tests.Trees
 				var folder = Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, "decisiontree", "Falls");
 				Assert.True(File.Exists(Path.Combine(folder, "tempFolder", "after.html")));
 				Assert.EndsWith("/decisiontree/Falls/tempFolder/index.html", Page("webview"));
+				Assert.Equal("Falls", Device.View<WebView>("webview").Title);
 
 				Device.View<WebView>("webview").Navigate("file://" + Path.Combine(folder, "tempFolder", "after.html"));
 				Device.Tap("backbutton1");

@@ -20,8 +20,16 @@ namespace Cirrious.MvvmCross.Plugins.File.Droid
 	{
 		public void Load()
 		{
-			Mvx.RegisterSingleton<IMvxFileStore>(new MvxFileStore(Mvx.Resolve<IMvxAndroidGlobals>().ApplicationContext.FilesDir.AbsolutePath));
+			Mvx.RegisterSingleton<IMvxFileStore>(new MvxAndroidFileStore(Mvx.Resolve<IMvxAndroidGlobals>().ApplicationContext.FilesDir.AbsolutePath));
 		}
+	}
+
+	/// <summary>An absolute path is one on the device: /sdcard/... is its external storage.</summary>
+	public class MvxAndroidFileStore : MvxFileStore
+	{
+		public MvxAndroidFileStore(string root) : base(root) { }
+
+		public override string NativePath(string path) => new Java.IO.File(base.NativePath(path)).Path;
 	}
 }
 

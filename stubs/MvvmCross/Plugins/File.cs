@@ -40,7 +40,7 @@ namespace Cirrious.MvvmCross.Plugins.File
 			_root = root;
 		}
 
-		public string NativePath(string path)
+		public virtual string NativePath(string path)
 		{
 			return Path.Combine(_root, path);
 		}
