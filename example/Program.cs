@@ -159,13 +159,14 @@ namespace ObvaTec.Example
 			ActivityHost.DeliverResult((Activity)picker.From, picker.RequestCode, Result.Ok, data);
 		}
 
-		/// <summary>A finger put on the view (at 100,100), moved by dx,dy pixels in ten steps and lifted (the touch events Android delivers).</summary>
+		/// <summary>A finger put on the view (in the middle of its width, a third of its height down: on a wheel, above its hub), moved by dx,dy
+		/// pixels in ten steps and lifted (the touch events Android delivers).</summary>
 		static void Drag(View view, string by)
 		{
 			var d = by.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			float dx, dy;
 			if (d.Length != 2 || !float.TryParse(d[0], out dx) || !float.TryParse(d[1], out dy)) throw new InputError("drag <id> <dx> <dy>");
-			const float x = 100, y = 100;
+			float x = view.Width / 2, y = view.Height / 3;
 			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0));
 			for (var step = 1; step <= 10; step++)
 				view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Move, x + dx * step / 10, y + dy * step / 10, 0));

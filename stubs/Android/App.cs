@@ -37,7 +37,7 @@ namespace Android.App
 		internal void PerformCreate(Bundle state) { State = ActivityState.Created; OnCreate(state); if (!IsFinishing) OnPostCreate(state); }
 		internal void PerformStart() { State = ActivityState.Started; OnStart(); }
 		internal void PerformRestart() { OnRestart(); PerformStart(); }
-		internal void PerformResume() { State = ActivityState.Resumed; OnResume(); OnPostResume(); Window.DecorView.ViewTreeObserver.DispatchOnGlobalLayout(); Window.DecorView.DrawShown(new Graphics.Canvas()); }
+		internal void PerformResume() { State = ActivityState.Resumed; OnResume(); OnPostResume(); Window.DecorView.LayoutIn(Window.WindowManager.DefaultDisplay.Width, Window.WindowManager.DefaultDisplay.Height); Window.DecorView.ViewTreeObserver.DispatchOnGlobalLayout(); Window.DecorView.DrawShown(new Graphics.Canvas()); }
 		internal void PerformPause() { State = ActivityState.Paused; OnPause(); }
 		internal void PerformStop() { if (!IsFinishing) { SavedState = new Bundle(); OnSaveInstanceState(SavedState); } State = ActivityState.Stopped; OnStop(); }
 		internal void PerformDestroy() { State = ActivityState.Destroyed; IsDestroyed = true; OnDestroy(); }

@@ -75,7 +75,7 @@ namespace Android.Views
 		public bool HasFocus => IsFocused;
 		public bool IsShown { get { for (View v = this; v != null; v = v.Parent as View) if (v.Visibility != ViewStates.Visible) return false; return true; } }
 
-		// No layout pass runs: sizes are what the host or the code sets (Layout), zero otherwise.
+		// Sizes come from the layout pass the host runs when a screen shows (LayoutIn), or from the code (Layout).
 		public int Left { get; set; }
 		public int Top { get; set; }
 		public int Right { get; set; }
@@ -107,6 +107,18 @@ namespace Android.Views
 			Left = l; Top = t; Right = r; Bottom = b;
 			if (changed && (ow != Width || oh != Height)) OnSizeChanged(Width, Height, ow, oh);
 			OnLayout(changed, l, t, r, b);
+		}
+		// The layout pass: a view takes its layout size (dp already in px), match_parent its parent's, wrap_content what its
+		// children that aren't gone take (none: 0); each sits at its parent's top left.
+		internal void LayoutIn(int width, int height)
+		{
+			int w = LayoutParameters?.Width ?? ViewGroup.LayoutParams.MatchParent, h = LayoutParameters?.Height ?? ViewGroup.LayoutParams.MatchParent;
+			if (w == ViewGroup.LayoutParams.MatchParent) w = width;
+			if (h == ViewGroup.LayoutParams.MatchParent) h = height;
+			var children = (this as ViewGroup)?.Children ?? new View[0];
+			foreach (var c in children) c.LayoutIn(w < 0 ? width : w, h < 0 ? height : h);
+			var shown = children.Where(c => c.Visibility != ViewStates.Gone).ToList();
+			Layout(0, 0, w < 0 ? shown.Select(c => c.Width).DefaultIfEmpty(0).Max() : w, h < 0 ? shown.Select(c => c.Height).DefaultIfEmpty(0).Max() : h);
 		}
 		public void Measure(int widthMeasureSpec, int heightMeasureSpec) => OnMeasure(widthMeasureSpec, heightMeasureSpec);
 		protected void SetMeasuredDimension(int measuredWidth, int measuredHeight) { }
@@ -218,7 +230,7 @@ namespace Android.Views
 		public virtual void GetDrawingRect(Graphics.Rect outRect) { outRect.Set(ScrollX, ScrollY, ScrollX + Width, ScrollY + Height); }
 		public void GetLocationOnScreen(int[] location) { location[0] = Left; location[1] = Top; }
 		public void GetLocationInWindow(int[] location) { location[0] = Left; location[1] = Top; }
-		public virtual void StartAnimation(Animations.Animation animation) { Animation = animation; animation?.Run(); }
+		public virtual void StartAnimation(Animations.Animation animation) { Animation = animation; animation?.Run(this); }
 		public virtual void ClearAnimation() { Animation = null; }
 		public ViewPropertyAnimator Animate() => new ViewPropertyAnimator(this);
 		public virtual void SetLayerType(LayerType layerType, Graphics.Paint paint) { }

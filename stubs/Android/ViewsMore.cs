@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android (Android.Views.Animations, Android.Views.InputMethods): animations that end at once, and a soft keyboard that only records its state.
+// Stand-in for Mono.Android (Android.Views.Animations, Android.Views.InputMethods): animations that end after the step that starts them, and a soft keyboard that only records its state.
 using System;
 using Android.Content;
 using Android.Runtime;
@@ -11,7 +11,8 @@ namespace Android.Views.Animations
 	public class AccelerateDecelerateInterpolator : Java.Lang.Object, IInterpolator { public float GetInterpolation(float input) => (float)(Math.Cos((input + 1) * Math.PI) / 2 + 0.5); }
 	public class DecelerateInterpolator : Java.Lang.Object, IInterpolator { public float GetInterpolation(float input) => 1 - (1 - input) * (1 - input); }
 
-	// No frames run: a started animation raises AnimationStart and AnimationEnd at once (none while it repeats forever).
+	// No frames run: a started animation raises AnimationStart at once and AnimationEnd after the current step, as the UI queue's
+	// next turn (none while it repeats forever), so handlers attached after StartAnimation run as on a device.
 	public abstract class Animation : Java.Lang.Object
 	{
 		public const int Infinite = -1;
@@ -31,13 +32,12 @@ namespace Android.Views.Animations
 		public virtual void Start() { HasEnded = false; }
 		public virtual void Cancel() { if (HasStarted && !HasEnded) { HasEnded = true; AnimationEnd?.Invoke(this, new AnimationEndEventArgs(this)); } }
 		public virtual void Reset() { HasStarted = HasEnded = false; }
-		internal void Run()
+		internal void Run(View view)
 		{
 			HasStarted = true;
 			AnimationStart?.Invoke(this, new AnimationStartEventArgs(this));
 			if (RepeatCount == Infinite) return;
-			HasEnded = true;
-			AnimationEnd?.Invoke(this, new AnimationEndEventArgs(this));
+			App.ActivityHost.Post(Cancel, 0, view, true);
 		}
 		public interface IAnimationListener : IJavaObject { void OnAnimationEnd(Animation animation); void OnAnimationRepeat(Animation animation); void OnAnimationStart(Animation animation); }
 		public class AnimationStartEventArgs : EventArgs { public AnimationStartEventArgs(Animation animation) { Animation = animation; } public Animation Animation { get; } }

@@ -137,9 +137,11 @@ namespace ObvaTec.Tests.Forms
 				SignedInAsNurse(device);
 				Open<EDPainScaleView>(CareModuleType.PainScale);
 				Assert.Equal(Android.Views.ViewStates.Visible, Device.View<Android.Views.View>("imageBodyGirl1").Visibility);
+				// The pain point is dragged 100 px right and 200 px down on the 600x1200 px body.
 				var locator = Device.View<Android.Views.View>("imvLocator");
 				locator.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(0, 0, Android.Views.MotionEventActions.Down, 0, 0, 0));
-				locator.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(0, 0, Android.Views.MotionEventActions.Up, 0, 0, 0));
+				locator.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(0, 0, Android.Views.MotionEventActions.Move, 100, 200, 0));
+				locator.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(0, 0, Android.Views.MotionEventActions.Up, 100, 200, 0));
 				Assert.Equal(Android.Views.ViewStates.Visible, Device.View<Android.Views.View>("painCorrectPosition").Visibility);
 				Device.Tap("btnConfirmPainPosition");
 				Device.Tap("buttonViewSeekBarPlusPain");
@@ -150,6 +152,8 @@ namespace ObvaTec.Tests.Forms
 				var point = Uploaded(device, "savePainscale")["painpoints"][0];
 				Assert.Equal(7, (int)point["level"]);
 				Assert.Equal("front", (string)point["location"]);
+				Assert.Equal(20, (int)point["x"]);
+				Assert.Equal(18, (int)point["y"]);
 
 				// The point sent is a red dot on the body; touched, it can be moved or deleted.
 				System.Func<Android.Views.View[]> dots = () => Flat(Device.View<Android.Views.View>("layoutBody")).Where(v => "Dot".Equals(v.Tag?.ToString())).ToArray();
@@ -348,13 +352,21 @@ namespace ObvaTec.Tests.Forms
 				SignedInAsNurse(device);
 				Open<EDWheelView>(CareModuleType.HoldWheel);
 				Assert.Equal("Afføring", Device.Rows("gridView")[0]);
+				// A finger swipes 200 px left above the wheel's hub; each swipe turns the wheel one slice.
 				var wheel = Device.View<Android.Views.View>("wcMain");
-				wheel.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(0, 0, Android.Views.MotionEventActions.Down, 100, 100, 0));
-				for (var step = 1; step <= 10; step++)
-					wheel.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(0, 0, Android.Views.MotionEventActions.Move, 100 - 20 * step, 100, 0));
-				wheel.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(0, 0, Android.Views.MotionEventActions.Up, -100, 100, 0));
-				Device.Settle();
+				System.Action swipe = () =>
+				{
+					float x = wheel.Width / 2, y = wheel.Height / 3;
+					wheel.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(0, 0, Android.Views.MotionEventActions.Down, x, y, 0));
+					for (var step = 1; step <= 10; step++)
+						wheel.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(0, 0, Android.Views.MotionEventActions.Move, x - 20 * step, y, 0));
+					wheel.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(0, 0, Android.Views.MotionEventActions.Up, x - 200, y, 0));
+					Device.Settle();
+				};
+				swipe();
 				Assert.Equal("Passivitet", Device.Rows("gridView")[0]);
+				swipe();
+				Assert.Equal("Tager borgeren sin medicin", Device.Rows("gridView")[0]);
 
 				var grid = Device.View<AdapterView>("gridView");
 				System.Func<Android.Graphics.Color> tab = () => Flat(grid).OfType<LinearLayoutOutlined>().ElementAt(1).BackColor;
