@@ -32,7 +32,8 @@ namespace ObvaTec.Example
 			"  call <to>, answer, hangup, leave, form (open/show the shared form), hideform;\n" +
 			"  network: the device's network goes off (airplane mode) or back on;\n" +
 			"  wait: time passes; the alarms that come due ring (the device's alarm clock).\n" +
-			"  widget: the launcher sends the home-screen widget its update and shows it; widget tap: touch the widget.";
+			"  widget: the launcher sends the home-screen widget its update and shows it; widget tap: touch the widget.\n" +
+			"  quit (or the end of input): home is pressed (the top activity pauses and stops), then the process ends.";
 
 		/// <summary>Arguments: [--fresh] (forget what the device holds: settings, files). OBVATEC_SERVER gives the server (default http://127.0.0.1:5000).</summary>
 		public static int Main(string[] args)
@@ -92,6 +93,9 @@ namespace ObvaTec.Example
 					return 1;
 				}
 			}
+			// quit or the end of input: as a person leaves the app, home is pressed (the top activity pauses and stops) and what
+			// the app starts then settles, as every step's work does; then the process ends.
+			Step(ActivityHost.Home);
 			return 0;
 		}
 

@@ -281,6 +281,14 @@ namespace Android.App
 			});
 		}
 
+		// Presses the home key: the app goes to the background, its top activity pauses and stops (the stack stays).
+		public static void Home() => Enqueue(() =>
+		{
+			var top = stack.LastOrDefault();
+			if (top?.State == ActivityState.Resumed) top.PerformPause();
+			if (top?.State == ActivityState.Paused) top.PerformStop();
+		});
+
 		// The process ends without callbacks, as Process.KillProcess does.
 		internal static void KillProcess()
 		{
