@@ -32,7 +32,8 @@ namespace ObvaTec.Example
 			"  call <to>, answer, hangup, leave, form (open/show the shared form), hideform;\n" +
 			"  network: the device's network goes off (airplane mode) or back on;\n" +
 			"  wait: time passes; the alarms that come due ring (the device's alarm clock).\n" +
-			"  widget: the launcher sends the home-screen widget its update and shows it; widget tap: touch the widget.";
+			"  widget: the launcher sends the home-screen widget its update and shows it; widget tap: touch the widget.\n" +
+			"  quit (or the end of input): home is pressed (the top activity pauses and stops), then the process ends.";
 
 		/// <summary>Arguments: [--fresh] (forget what the device holds: settings, files). OBVATEC_SERVER gives the server (default http://127.0.0.1:5000).</summary>
 		public static int Main(string[] args)
@@ -92,6 +93,9 @@ namespace ObvaTec.Example
 					return 1;
 				}
 			}
+			// quit or the end of input: as a person leaves the app, home is pressed (the top activity pauses and stops) and what
+			// the app starts then settles, as every step's work does; then the process ends.
+			Step(ActivityHost.Home);
 			return 0;
 		}
 
@@ -159,13 +163,14 @@ namespace ObvaTec.Example
 			ActivityHost.DeliverResult((Activity)picker.From, picker.RequestCode, Result.Ok, data);
 		}
 
-		/// <summary>A finger put on the view (at 100,100), moved by dx,dy pixels in ten steps and lifted (the touch events Android delivers).</summary>
+		/// <summary>A finger put on the view (in the middle of its width, a third of its height down: on a wheel, above its hub), moved by dx,dy
+		/// pixels in ten steps and lifted (the touch events Android delivers).</summary>
 		static void Drag(View view, string by)
 		{
 			var d = by.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			float dx, dy;
 			if (d.Length != 2 || !float.TryParse(d[0], out dx) || !float.TryParse(d[1], out dy)) throw new InputError("drag <id> <dx> <dy>");
-			const float x = 100, y = 100;
+			float x = view.Width / 2, y = view.Height / 3;
 			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0));
 			for (var step = 1; step <= 10; step++)
 				view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Move, x + dx * step / 10, y + dy * step / 10, 0));
