@@ -95,6 +95,15 @@ namespace ObvaTec.Tests.Citizens
 					var pull = Device.View<SwipeRefreshLayout>("swipeContainer");
 					pull.PullToRefresh();
 					Device.Settle(() => Device.Rows("ed_userlist").Contains("Bent Holm") && !pull.Refreshing);
+
+					// Bent comes online while the list shows: his Call button turns on and calls him.
+					var call = (Button)Device.View<AdapterView>("ed_userlist").GetChildAt(1).FindViewById(ObvaTec.Droid.Resource.Id.button1);
+					Assert.False(call.Enabled);
+					device.Server.PartyAct("bent", "online");
+					Device.Settle(() => InRows<TextView>("ed_userlist", "statusTextView")[1].Text == "Online");
+					Assert.True(call.Enabled);
+					call.PerformClick();
+					Device.Settle(() => ActivityHost.Dialogs.Any(d => d.IsShowing) && Device.Text("dialogMessage") == "Calling Bent Holm");
 				}
 				finally
 				{

@@ -241,8 +241,9 @@ namespace ObvaTec.Tests.Forms
 				Open<EDChangeSchemaView>(CareModuleType.ChangeSchema);
 				Device.Tap("btnSubmitForm");
 				Assert.Equal("The citizen's initiative in general", Result());
-				for (var q = 6; q < 23; q++)
-					Answer(q, q < 9 ? 2 : q == 22 ? 1 : 0);
+				// Yes on "Does the citizen manage the daily medication?" (22) shows its follow-up (23)
+				for (var q = 6; q < 24; q++)
+					Answer(q, q < 9 ? 2 : q == 23 ? 1 : 0);
 				Device.Tap("btnSubmitForm");
 				Android.Graphics.Color? color;
 				var text = Result(out color);

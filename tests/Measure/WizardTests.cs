@@ -49,6 +49,8 @@ namespace ObvaTec.Tests.Measure
 				Device.Tap("measure_btn_next");
 				Assert.Equal("37.1", Device.Text("step3_lblvalue"));
 				Device.Tap("measure_btn_next");
+				Assert.True(Device.View<Android.Widget.RadioButton>("ButtonYes").Checked);
+				Assert.False(Device.View<Android.Widget.RadioButton>("ButtonNo").Checked);
 				Device.Tap("measure_btn_next");
 				Device.Tap("ButtonNo");
 				Device.Tap("measure_btn_next");
@@ -109,6 +111,16 @@ namespace ObvaTec.Tests.Measure
 				Device.Tap("measure_btn_send");
 				Assert.Equal("The data was sent", MeasureDevice.Answer());
 				Assert.Equal(new[] { "Pulse:80", "OxygenSaturation:95", "ShortOfBreath:1" }, phone.Readings());
+
+				// the question left open: sent anyway, without a reading for it
+				phone.Pair("Nonin 9560", new byte[] { 0x80, 72, 97, 0 });
+				Device.Tap("step1_btnstart");
+				Device.Settle(() => Device.Text("o2Label") == "97");
+				Device.Tap("measure_btn_next");
+				Device.Tap("measure_btn_send");
+				Assert.Equal("Not all steps have completed. Do you want to send anyway?", MeasureDevice.Answer());
+				Assert.Equal("The data was sent", MeasureDevice.Answer());
+				Assert.Equal(new[] { "Pulse:72", "OxygenSaturation:97" }, phone.Readings().Skip(3));
 
 				// back on the menu, the wizard stays listed
 				ActivityHost.Back();

@@ -31,6 +31,13 @@ namespace ObvaTec.Tests.Portal
 				var page = Device.View<WebView>("help_document_text");
 				Assert.Equal("Test help", page.Title);
 				Assert.Contains("Tap one to open it", page.Data);
+
+				// the topic opens again with its text
+				ActivityHost.Back();
+				Device.Wait<HelpView>();
+				Device.Pick("mvx_MvxListView1", 0);
+				Device.Wait<HelpDetailView>();
+				Assert.Contains("Tap one to open it", Device.View<WebView>("help_document_text").Data);
 			}
 		}
 

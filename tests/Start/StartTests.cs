@@ -110,7 +110,7 @@ namespace ObvaTec.Tests.Start
 				SignedIn(device, "nurse", "nurse123");
 				Assert.Equal(new[]
 				{
-					"Web portal", "My activities", "Calendar", "Messages", "Decision trees", "Citizens", "Help"
+					"Web portal", "My activities", "Calendar", "Messages", "Decision trees", "Citizens", "Video users", "Help"
 				}, Device.Rows("modulemenuList"));
 			}
 		}

@@ -38,14 +38,10 @@ namespace ObvaTec.Tests.Video
 			Device.Settle(() => VideoMeetingApp.Instance.isConnected);
 		}
 
-		/// <summary>As the example's 'start VideoMeetingListModuleView userId=ID' does: no menu lists the module.</summary>
-		static void OpenOnlineUsers(string userId)
+		/// <summary>The staff menu's "Video users" row.</summary>
+		static void OpenOnlineUsers()
 		{
-			var intent = new Intent(ActivityHost.Application, typeof(VideoMeetingListModuleView));
-			intent.PutExtra("userId", userId);
-			intent.PutExtra(MvxAndroidViewModelRequests.ExtraName, MvxAndroidViewModelRequests.Serialize(new MvxViewModelRequest(
-				typeof(VideoMeetingListModuleViewModel), new MvxBundle(new Dictionary<string, string> { { "userId", userId } }), null, MvxRequestedBy.Unknown)));
-			ActivityHost.Launch(typeof(VideoMeetingListModuleView), intent);
+			Device.Pick("modulemenuList", Array.IndexOf(Device.Rows("modulemenuList"), "Video users"));
 			Device.Wait<VideoMeetingListModuleView>();
 		}
 
@@ -94,7 +90,7 @@ namespace ObvaTec.Tests.Video
 				device.Server.PartyAct("carer", "online");
 				Device.Settle(() => VideoMeetingApp.Instance.OnlineUsers.Count == 2);
 
-				OpenOnlineUsers("201");
+				OpenOnlineUsers();
 				Assert.Equal(new[] { "Anna Jensen", "Mette Larsen" }, Users());
 				Device.Type("editText1", "METTE");
 				Assert.Equal(new[] { "Mette Larsen" }, Users());
@@ -120,7 +116,7 @@ namespace ObvaTec.Tests.Video
 				SignedIn(device, "nurse", "nurse123");
 				server.PartyAct("anna", "online");
 				Device.Settle(() => VideoMeetingApp.Instance.OnlineUsers.Count == 1);
-				OpenOnlineUsers("201");
+				OpenOnlineUsers();
 
 				// the nurse taps Anna: the app calls, Anna's device rings and she answers
 				UserList().PerformItemClick(null, 1, 0);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using ObvaTec.Common.Model;
 
 namespace ObvaTec.Common.Services
@@ -26,7 +27,9 @@ namespace ObvaTec.Common.Services
             if (helpModule != null)
             {
                 var stream = helpModule.FileData;
-                return new StreamReader(stream).ReadToEnd();
+                var text = new StreamReader(stream).ReadToEnd();
+                helpModule.FileData = new MemoryStream(Encoding.UTF8.GetBytes(text));
+                return text;
             }
             return string.Empty;
         }

@@ -269,7 +269,7 @@ namespace ObvaTec.Common.ViewModels
                             }
                             else
                             {
-                                var indexOfListClicked = (int)propertyInfoValueChecking.GetValue(AutoFormModel);
+                                var indexOfListClicked = (int?)propertyInfoValueChecking.GetValue(AutoFormModel) ?? -1;
                                 CheckVisibility(attributeValueChecking, indexOfListClicked);
                             }
                         }

@@ -384,6 +384,7 @@ namespace ObvaTec.Common.ViewModels
             {
                 needOrderList.Add(modules.FirstOrDefault(x => x.Type == CareModuleType.DecisionTree));
                 needOrderList.Add(modules.FirstOrDefault(x => x.Type == CareModuleType.Citizens));
+                needOrderList.Add(modules.FirstOrDefault(x => x.Type == CareModuleType.VideoUsers));
             }
             else
             {

@@ -29,7 +29,6 @@ namespace ObvaTec.Droid.ValueConverters
             {
                 _callButton.Text = LanguageExtensions.Local("Call");
 
-                _callButton.Enabled = _baseLine.isOnlineToCall;
                 _callButton.Click -= CallButtonClick;
                 _callButton.Click += CallButtonClick;
                 _baseLine.PropertyChanged -= BaseLinePropertyChanged;
@@ -53,6 +52,7 @@ namespace ObvaTec.Droid.ValueConverters
         {
             if (_baseLine != null)
             {
+                _callButton.Enabled = _baseLine.isOnlineToCall;
                 if (_baseLine.isOnlineToCall)
                 {
                     _callButton.SetBackgroundColor(_callButton.Context.Resources.GetColor(Resource.Color.green));

@@ -42,6 +42,10 @@ namespace ObvaTec.Common.ViewModels.Questions
 
 		public override void RetrieveDeviceData(List<DeviceData> deviceDatas)
 		{
+			if (!Answer.HasValue)
+			{
+				return;
+			}
 			var temp = GetDeviceData();
 			temp.Comment = Comment;
 			deviceDatas.Add(temp);

@@ -45,7 +45,11 @@ namespace ObvaTec.Common.ViewModels.Questions
 			set
 			{
 				_answer = value;
+				_yesChecked = value == true;
+				_noChecked = value == false;
 				RaisePropertyChanged(() => Answer);
+				RaisePropertyChanged(() => YesChecked);
+				RaisePropertyChanged(() => NoChecked);
 				RaisePropertyChanged(() => IsDone);
 				ContainerView.RedrawProgress();
 			}
@@ -151,7 +155,10 @@ namespace ObvaTec.Common.ViewModels.Questions
 
 		public override void RetrieveDeviceData(List<DeviceData> deviceDatas)
 		{
-			deviceDatas.Add(GetDeviceData());
+			if (Answer.HasValue)
+			{
+				deviceDatas.Add(GetDeviceData());
+			}
 		}
 
 		protected DeviceData GetDeviceData()
