@@ -245,9 +245,10 @@ namespace ObvaTec.Tests.Forms
 				// anna's baseline mood "0" prefills -1, nothing chosen: refused as unanswered
 				Device.Tap("btnSubmitForm");
 				Assert.Equal("Mood", Result());
-				for (var q = 0; q < 23; q++)
+				// Yes on "Does the citizen manage the daily medication?" (22) shows its follow-up (23)
+				for (var q = 0; q < 24; q++)
 					if (q != 5)
-						Answer(q, q < 5 ? 0 : q < 9 ? 2 : q == 22 ? 1 : 0);
+						Answer(q, q < 5 ? 0 : q < 9 ? 2 : q == 23 ? 1 : 0);
 				Device.Tap("btnSubmitForm");
 				Android.Graphics.Color? color;
 				var text = Result(out color);
