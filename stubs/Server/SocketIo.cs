@@ -203,8 +203,9 @@ namespace CareSite
 			if (client.Closed) return;
 			client.Closed = true;
 			client.Ready.Release();
-			lock (_eio) _eio.Remove(client.Sid);
-			foreach (var nsp in client.Nsps.ToList()) Leave(client, nsp);
+			List<string> nsps;
+			lock (_eio) { _eio.Remove(client.Sid); nsps = client.Nsps.ToList(); }
+			foreach (var nsp in nsps) Leave(client, nsp);
 		}
 
 		// A socket.io packet: type, optional "/namespace,", optional ack id, JSON data.
