@@ -69,7 +69,7 @@ namespace CareSite
 				// socket.io connections end now: a poll or a websocket would otherwise hold the stop for its whole wait
 				Close(client);
 				try { client.Ws?.Abort(); }
-				catch (ObjectDisposedException) { } // the client closed it meanwhile: its request has ended
+				catch (Exception e) when (e is ObjectDisposedException || e is NullReferenceException) { } // the client closed it meanwhile: its request (and ASP.NET's context) has ended
 			}
 			_app.StopAsync().GetAwaiter().GetResult();
 			((IDisposable)_app).Dispose();
