@@ -252,6 +252,12 @@ namespace CareSite
 			return _eio.Values.Where(o => o != client && !o.Closed && o.Nsps.Contains(nsp) && o.Subs.ContainsKey(nsp)).ToList();
 		}
 
+		/// <summary>Tells this connection who else is online on the namespace (each one's subscribe data).</summary>
+		void SendOnlineList(EioClient client, string nsp)
+		{
+			Emit(client, nsp, "online_user_list", new JArray(Others(client, nsp).Select(o => o.Subs[nsp].DeepClone())));
+		}
+
 		// Presence and call routing: subscribe (answered with the online list), online/admin lists, pong, and "message" to the user named in "to".
 		void OnCallSignalling(EioClient client, string nsp, string name, JToken data)
 		{
@@ -265,10 +271,10 @@ namespace CareSite
 				me["lastPongTime"] = DateTimeOffset.Now.ToUnixTimeMilliseconds();
 				client.Subs[nsp] = me;
 				foreach (var o in Others(client, nsp)) Emit(o, nsp, "user_subscribed", me["username"]);
-				Emit(client, nsp, "online_user_list", new JArray(Others(client, nsp).Select(o => o.Subs[nsp].DeepClone())));
+				SendOnlineList(client, nsp);
 			}
 			else if (name == "get_online_user_list")
-				Emit(client, nsp, "online_user_list", new JArray(Others(client, nsp).Select(o => o.Subs[nsp].DeepClone())));
+				SendOnlineList(client, nsp);
 			else if (name == "get_admin_list")
 				Emit(client, nsp, "admin_list", new JArray(Others(client, nsp).Where(o => (bool?)o.Subs[nsp]["isAdmin"] == true).Select(o => o.Subs[nsp]["username"])));
 			else if (name == "pong" && sub != null)
