@@ -118,6 +118,7 @@ namespace ObvaTec.BluetoothPlugin
             private IBluetoothSocket _socket;
             private Stream _readStream;
             private Stream _writeStream;
+            private volatile bool _cancelled;
 
             public ConnectionFiber(IBluetoothDevice device, BaseBluetoothService service) : base("ConnectionFiber")
             {
@@ -129,21 +130,30 @@ namespace ObvaTec.BluetoothPlugin
             {
                 if (!CreateSocket())
                 {
-                    _service.OnConnectionFailed();
+                    Report(_service.OnConnectionFailed);
                     return;
                 }
 
                 if (!ConnectSocket())
                 {
-                    _service.OnConnectionFailed();
+                    Report(_service.OnConnectionFailed);
                     return;
                 }
 
-                _service.OnConnected();
+                Report(_service.OnConnected);
 
                 RunReadLoop();
 
-                _service.OnConnectionLost();
+                Report(_service.OnConnectionLost);
+            }
+
+            private void Report(Action report)
+            {
+                lock (_service.SyncLock)
+                {
+                    if (!_cancelled)
+                        report();
+                }
             }
 
             private bool CreateSocket()
@@ -236,6 +246,7 @@ namespace ObvaTec.BluetoothPlugin
 
             public override void Cancel()
             {
+                _cancelled = true;
                 if (_readStream != null)
                 {
                     try
