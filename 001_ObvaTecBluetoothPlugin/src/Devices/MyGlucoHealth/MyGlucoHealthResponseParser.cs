@@ -21,8 +21,8 @@ namespace ObvaTec.BluetoothPlugin.Devices.MyGlucoHealth
                 return new MyGlucoHealthRecord {MeasurementDate = DateTime.MinValue,BloodSugar = 0.0f};
             }
             
-            response = _messageBuffer.ToArray();
-            _messageBuffer.Clear();
+            response = _messageBuffer.Take(DeviceMessageLength).ToArray();
+            _messageBuffer.RemoveRange(0, DeviceMessageLength);
 
             var record = new Record(response, DeviceMessageIndexForDataStart);
 
