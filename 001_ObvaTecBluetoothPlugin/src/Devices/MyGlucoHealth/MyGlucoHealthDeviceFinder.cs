@@ -13,7 +13,7 @@ namespace ObvaTec.BluetoothPlugin.Devices.MyGlucoHealth
         protected override IMyGlucoHealthDevice FindDevice(IBluetoothDeviceFinder finder)
         {
             var bluetoothDevice =
-                finder.Devices.FirstOrDefault(x => x.Name.ToLower().Contains("myglucohealth"));
+                finder.Devices.FirstOrDefault(x => x.Name != null && x.Name.ToLower().Contains("myglucohealth"));
             if (bluetoothDevice == null)
                 return null;
 

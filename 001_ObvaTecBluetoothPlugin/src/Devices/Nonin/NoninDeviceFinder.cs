@@ -13,7 +13,7 @@ namespace ObvaTec.BluetoothPlugin.Devices.Nonin
         protected override INoninDevice FindDevice(IBluetoothDeviceFinder finder)
         {
             var bluetoothDevice =
-                finder.Devices.FirstOrDefault(x => x.Name.Contains("Nonin"));
+                finder.Devices.FirstOrDefault(x => x.Name != null && x.Name.Contains("Nonin"));
             if (bluetoothDevice == null)
                 return null;
 

@@ -13,7 +13,7 @@ namespace ObvaTec.BluetoothPlugin.Devices.Zephyr
         protected override IZephyrDevice FindDevice(IBluetoothDeviceFinder finder)
         {
             var bluetoothDevice =
-                finder.Devices.FirstOrDefault(x => x.Name.Contains("COPD") || x.Name.Contains("LUNG"));
+                finder.Devices.FirstOrDefault(x => x.Name != null && (x.Name.Contains("COPD") || x.Name.Contains("LUNG")));
             if (bluetoothDevice == null)
                 return null;
 
