@@ -60,6 +60,14 @@ namespace ObvaTec.Tests.Measure
 				Assert.Equal("3.45", Device.Text("step2_lblvalue"));
 				Device.Tap("button2");
 				Assert.Equal("3.55", Device.Text("step2_lblvalue"));
+
+				// a packet that ends one reading and starts the next: the next reading shows
+				Android.App.ActivityHost.Back();
+				var two = MeasureDevice.Copd6("345") + MeasureDevice.Copd6("250");
+				phone.Pair("Vitalograph COPD-6", two.Substring(0, 40), "<pause>", two.Substring(40, 65), "<pause>", two.Substring(105));
+				MeasureDevice.Open<ZephyrActivity>("Spirometry");
+				Assert.Equal("The connection to Vitalograph COPD-6 ended", MeasureDevice.Answer());
+				Assert.Equal("2.5", Device.Text("step2_lblvalue"));
 			}
 		}
 

@@ -43,8 +43,8 @@ namespace ObvaTec.BluetoothPlugin.Devices.Zephyr
             {
                 return new ZephyrRecord();
             }
-            var message = _messageBuffer.ToArray();
-            _messageBuffer.Clear();
+            var message = _messageBuffer.GetRange(0, DeviceMessageLength).ToArray();
+            _messageBuffer.RemoveRange(0, DeviceMessageLength);
             response = message;
             if (response.Length >= DeviceMessageLength)
             {
