@@ -23,7 +23,7 @@ namespace ObvaTec.BluetoothPlugin.Droid
                 return false;
             }
             _retries = 0;
-            return true;
+            return false;
         }
 
         public IBluetoothDeviceFinder CreateFinder()
