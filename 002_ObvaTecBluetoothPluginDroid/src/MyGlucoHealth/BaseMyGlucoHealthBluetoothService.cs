@@ -125,6 +125,8 @@ namespace ObvaTec.BluetoothPlugin.Droid.MyGlucoHealth
                 {
                     Mvx.Trace("Error: {0}", exception.ToLongString());
                     Cancel();
+                    _service.OnConnectionLost();
+                    return;
                 }
 
                 recordsCount = resRecordsCount[4];
@@ -150,6 +152,8 @@ namespace ObvaTec.BluetoothPlugin.Droid.MyGlucoHealth
                     {
                         Mvx.Trace("Error: {0}", exception.ToLongString());
                         Cancel();
+                        _service.OnConnectionLost();
+                        return;
                     }
 
                     r = new MyGlucoHealthResponseParser.Record(resRecord, 5);
@@ -159,8 +163,10 @@ namespace ObvaTec.BluetoothPlugin.Droid.MyGlucoHealth
                         if (recordsCount == 0)
                         {
                             Mvx.Trace("Error, meter records not found!");
+                            Cancel();
                             return;
                         }
+                        Cancel();
                         break;
                     }
                     else
