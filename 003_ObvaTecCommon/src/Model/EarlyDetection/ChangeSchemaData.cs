@@ -139,7 +139,7 @@ namespace ObvaTec.Common.Model.EarlyDetection
             get
             {
                 if (WhatCitizenCanDoNothing)
-                    return new[] { false,false,false,false,false,false,true};
+                    return new[] { true,false,false,false,false,false,false};
                 return new List<bool>() { WhatCitizenCanDoNothing, WhatCitizenCanDoFlower, WhatCitizenCanDoBedLinens, WhatCitizenCanDoWaste, WhatCitizenCanDoDish, WhatCitizenCanDoToilet, WhatCitizenCanDoPost }.ToArray();
             }
             set
