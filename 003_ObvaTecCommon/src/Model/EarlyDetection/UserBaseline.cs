@@ -313,8 +313,12 @@ namespace ObvaTec.Common.Model.EarlyDetection
                 string.IsNullOrEmpty(Thirst) &&
                 string.IsNullOrEmpty(Weight) &&
                 string.IsNullOrEmpty(FecesPattern) &&
-                string.IsNullOrEmpty(Thirst) &&
-                string.IsNullOrEmpty(Weight);
+                string.IsNullOrEmpty(Urination) &&
+                string.IsNullOrEmpty(Breathing) &&
+                string.IsNullOrEmpty(Cough) &&
+                string.IsNullOrEmpty(Fatigue) &&
+                string.IsNullOrEmpty(Pain) &&
+                string.IsNullOrEmpty(Dizzy);
             
             return bIsNull;
         }
@@ -334,8 +338,18 @@ namespace ObvaTec.Common.Model.EarlyDetection
                 string.IsNullOrEmpty(Thirst) &&
                 string.IsNullOrEmpty(Weight) &&
                 string.IsNullOrEmpty(FecesPattern) &&
-                string.IsNullOrEmpty(Thirst) &&
-                string.IsNullOrEmpty(Weight);
+                string.IsNullOrEmpty(Urination) &&
+                string.IsNullOrEmpty(Breathing) &&
+                string.IsNullOrEmpty(Cough) &&
+                string.IsNullOrEmpty(Fatigue) &&
+                string.IsNullOrEmpty(Pain) &&
+                string.IsNullOrEmpty(Dizzy) &&
+                string.IsNullOrEmpty(MoreThan5Preparations) &&
+                string.IsNullOrEmpty(DischargedWithMedicationChanges) &&
+                string.IsNullOrEmpty(ManagesCitizenHisDailyMedication) &&
+                string.IsNullOrEmpty(DoesCitizenTakeOtherMedicine) &&
+                string.IsNullOrEmpty(DoesCitizenTakeAlternativeMedicine) &&
+                string.IsNullOrEmpty(AreThereOldMedicineInCabinet);
 
             return bIsNull;
         }
