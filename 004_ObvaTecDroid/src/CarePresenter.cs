@@ -111,7 +111,7 @@ namespace ObvaTec.Droid
                 {
                     var str = msg.MessageText;
                     vm.CurMessage = msg;
-                    if (msg.MessageText.Length > 60)
+                    if (msg.MessageText?.Length > 60)
                     {
                         str = msg.MessageText.Substring(0, 60) + "...";
                     }

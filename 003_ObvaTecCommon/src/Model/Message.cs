@@ -36,7 +36,7 @@ namespace ObvaTec.Common.Model
         {
             get 
             {
-                return _messageText.Replace("\\n", "<br/>").Replace("\n","<br/>");
+                return _messageText?.Replace("\\n", "<br/>").Replace("\n","<br/>");
             }
             set 
             {
@@ -48,7 +48,7 @@ namespace ObvaTec.Common.Model
         {
             get 
             {
-				return MessageText.Replace("<br/>", " ").Replace("<b>", " ").Replace("</b>", " "); 
+				return MessageText?.Replace("<br/>", " ").Replace("<b>", " ").Replace("</b>", " "); 
             }
         }
 
