@@ -461,12 +461,15 @@ namespace ObvaTec.Services.VideoMeeting
 
                             this.ShowViewModel<ObvaTec.Common.ViewModels.VideoMeeting.VideoViewModel>();
 						}
+						else if (call.From != this._username)
+						{
+                            this.ChangePresentation(new ShowCloseCallHint());
+						}
 					}
                     else if (call.Message == "call_ended")
 					{
-                        // A hang-up from either side clears the in-meeting and prompt flags and
-                        // removes the prompt; the meeting sockets are left as they are.
-                        this._userInMeeting = false;
+                        // A hang-up from either side clears the prompt flag and removes the
+                        // prompt; the meeting state and sockets are left as they are.
                         this._messageNotified = false;
 
                         this.ChangePresentation(new ShowCloseCallHint());
@@ -753,7 +756,10 @@ namespace ObvaTec.Services.VideoMeeting
 			var candidate = new Candidate ();
 			candidate.candidate = request.candidate.candidate;
 			candidate.sdpMLineIndex = request.candidate.sdpMLineIndex;
-			this._conference.ReceiveCandidate(candidate, request.Userid + "_SS");
+			if (this._conference != null)
+			{
+				this._conference.ReceiveCandidate(candidate, request.Userid + "_SS");
+			}
 		}
 
 		private void StopShareScreen(MeetingRequest request)
