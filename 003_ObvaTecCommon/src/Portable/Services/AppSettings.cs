@@ -1103,6 +1103,8 @@ namespace ObvaTec.Common.Portable.Services
                 this.MessageReceivedSoundName = result["message_received_name"].Value<string>();
                 this.CalendarSound = result["calendar_sound"].Value<string>();
                 this.CalendarSoundName = result["calendar_sound_name"].Value<string>();
+                this.CallSound = (string)result["call_sound"];
+                this.CallSoundName = (string)result["call_sound_name"];
 
 				this.UserMail = result["user_mail"].Value<string>();
 
