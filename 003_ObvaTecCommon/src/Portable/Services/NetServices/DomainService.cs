@@ -22,8 +22,23 @@ namespace ObvaTec.Common.Portable.Services.NetServices
             {
                 if (response.StatusCode == 200)
                 {
-                    var result = JsonConvert.DeserializeObject<DomainList>(response.Content).Items;
-                    if (!result.Any(x => x.SiteUrl.Contains("caredev.")))
+                    DomainList list = null;
+                    try
+                    {
+                        list = JsonConvert.DeserializeObject<DomainList>(response.Content);
+                    }
+                    catch (Exception)
+                    {
+                        list = null;
+                    }
+                    var result = list != null ? list.Items : null;
+                    if (result == null)
+                    {
+                        callback.Invoke(false, null);
+                        _client = null;
+                        return;
+                    }
+                    if (!result.Any(x => x.SiteUrl != null && x.SiteUrl.Contains("caredev.")))
                     {
                         result.Add(new Domain
                         {
