@@ -43,6 +43,7 @@ namespace ObvaTec.Common.Portable.Services.NetServices
                 {
                     Mvx.Trace(ex.Message);
                     Mvx.GetSingleton<IInsightsService>().ReportError(ex);
+                    callback.Invoke(false, null);
 
                     return;
                 }
