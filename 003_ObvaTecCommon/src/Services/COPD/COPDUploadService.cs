@@ -208,10 +208,19 @@ namespace ObvaTec.Common.Services.COPD
 						// the caller.
 						if (!string.IsNullOrWhiteSpace(response.Content))
 						{
-							var serverResponse = JObject.Parse(response.Content);
-							var messageFromServer = serverResponse.SelectToken("errors").ToString();
-							var fullMessage = JsonConvert.DeserializeObject<PregnantRecordResponse>(messageFromServer, settings);
-							success(false, fullMessage.ToString());
+							string failureMessage;
+							try
+							{
+								var serverResponse = JObject.Parse(response.Content);
+								var messageFromServer = serverResponse.SelectToken("errors").ToString();
+								var fullMessage = JsonConvert.DeserializeObject<PregnantRecordResponse>(messageFromServer, settings);
+								failureMessage = fullMessage.ToString();
+							}
+							catch (Exception)
+							{
+								failureMessage = GetCodeResponse(response.StatusCode, "");
+							}
+							success(false, failureMessage);
 						}
 						else {
 							// An empty body falls back to the generic status text.
