@@ -88,6 +88,10 @@ namespace ObvaTec.Common.Services.EarlyDetection
                                 HandleError(response, callback, endPoint: handleErrorEndPoint, url: url, payload: request.PayLoad());
 							}
                         }                    
+                        else
+                        {
+                            callback(true, string.Empty, null);
+                        }
                     }
 					catch (Exception exc)
                     {
@@ -167,6 +171,10 @@ namespace ObvaTec.Common.Services.EarlyDetection
                                     HandleError(response, callback, endPoint: handleErrorEndPoint, url: url, payload: request.PayLoad());
                                 }
                             }                    
+                            else
+                            {
+                                callback(true, string.Empty, null);
+                            }
                         }
                         catch (Exception exc)
                         {
