@@ -57,10 +57,13 @@ namespace ObvaTec.Common.Services.EarlyDetection
 
 		ChangeSchemaDataOld HandleOldServers(JObject jobj)
 		{
-			var whatCitizenCanDo = jobj ["what_citizen_can_do"].ToString().Split(new[] {','});
+			var whatCitizenCanDo = jobj ["what_citizen_can_do"].ToString().Split(new[] {','}, StringSplitOptions.RemoveEmptyEntries);
 			bool[] booleans = new bool[7];
             foreach (var wcc in whatCitizenCanDo){
-				var i = int.Parse(wcc) - 1;
+				int n;
+				if (!int.TryParse(wcc, out n) || n < 1 || n > booleans.Length)
+					continue;
+				var i = n - 1;
 				booleans[i] = true;
 			}
 			var cfgArray = JsonConvert.SerializeObject(booleans);

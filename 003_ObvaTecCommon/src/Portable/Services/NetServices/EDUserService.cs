@@ -56,7 +56,7 @@ namespace ObvaTec.Common.Portable.Services.NetServices
 	        {
 	            try
 	            {
-	                var v = j1["what_citizen_can_do"].Value<string>().Split(',');
+	                var v = j1["what_citizen_can_do"].Value<string>().Split(new[] {','}, StringSplitOptions.RemoveEmptyEntries);
 	                j1["what_citizen_can_do"] = JArray.Parse(Translate(v));
 	            }
 	            catch (Exception)
@@ -79,7 +79,8 @@ namespace ObvaTec.Common.Portable.Services.NetServices
 	        foreach (var s in oldValues)
 	        {
 	            var i = int.Parse(s) - 1;
-	            newList.Add(WhatCanCitizenCanDoConsts[i]);
+	            if (i < WhatCanCitizenCanDoConsts.Length)
+	                newList.Add(WhatCanCitizenCanDoConsts[i]);
 	        }
 
 	        var cad = string.Format("[\"{0}\"]", string.Join("\",\"", newList));
