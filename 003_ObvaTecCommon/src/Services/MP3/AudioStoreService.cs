@@ -111,6 +111,10 @@ namespace ObvaTec.Common.Services.MP3
 				var networkUrl = audioFileDescription.NetworkUrl(siteUrl);
 
 				var httpResponse = await httpClient.GetAsync(audioFileDescription.NetworkUrl(siteUrl), HttpCompletionOption.ResponseHeadersRead);
+				if (!httpResponse.IsSuccessStatusCode)
+				{
+					return;
+				}
 				Stream httpStream = null;
 				try
 				{
