@@ -18,15 +18,25 @@ namespace ObvaTec.Common.Services.NetServices
             var client = BuildClient(url);
             client.ExecuteAsync(request, response =>
                 {
-                    var jobject = JObject.Parse(response.Content);
-                    var revisionTime = DateTime.Parse(jobject["revision_commit_time"].ToString());
+                    ServerInfo info = null;
+                    try
+                    {
+                        var jobject = JObject.Parse(response.Content);
+                        var revisionTime = DateTime.Parse(jobject["revision_commit_time"].ToString());
 
-                    callback(new ServerInfo
-                        {
-                            Branch = jobject["branch"].ToString(),
-                            ShaServerCommit = jobject["SHA"].ToString(),
-                            RevisionCommitTime = revisionTime,
-                        });
+                        info = new ServerInfo
+                            {
+                                Branch = jobject["branch"].ToString(),
+                                ShaServerCommit = jobject["SHA"].ToString(),
+                                RevisionCommitTime = revisionTime,
+                            };
+                    }
+                    catch (Exception)
+                    {
+                        return;
+                    }
+
+                    callback(info);
                 });
         }
     }
