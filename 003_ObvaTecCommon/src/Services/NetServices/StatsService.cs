@@ -24,6 +24,10 @@ namespace ObvaTec.Common.Services.NetServices
 
                 callback(true, stat);
             }
+            else
+            {
+                callback(false, new MobileStatsResults { Message = response.Content });
+            }
         }
     }
 }
