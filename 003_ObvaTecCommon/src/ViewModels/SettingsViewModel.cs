@@ -349,7 +349,7 @@ namespace ObvaTec.Common.ViewModels
         {
             get
             {
-                return new MvxCommand(()=> Mvx.GetSingleton<IWebCareService>().ShowWebPage(string.Format("{0}/licenseAgreement.htm", Mvx.GetSingleton<IAppSettings>().DomainUrl), "LicenseAgreement".Local()));
+                return new MvxCommand(()=> Mvx.GetSingleton<IWebCareService>().ShowWebPage(string.Format("{0}licenseAgreement.htm", Mvx.GetSingleton<IAppSettings>().DomainUrl), "LicenseAgreement".Local()));
             }
         }
 

@@ -30,7 +30,7 @@ namespace ObvaTec.Common.Services.NetServices
         {
             var request = BuildPostRequest("");
 
-            var url = string.Format("{0}/message/index/read?id={1}", domainUrl, message.Id); 
+            var url = string.Format("{0}message/index/read?id={1}", domainUrl, message.Id); 
             _client = BuildClient(url);
             _client.ExecuteAsync(request,
                 response =>

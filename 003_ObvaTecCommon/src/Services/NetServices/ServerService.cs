@@ -12,7 +12,7 @@ namespace ObvaTec.Common.Services.NetServices
         {
             var appSettings = Mvx.GetSingleton<IAppSettings>();
             var baseUrl = appSettings.DomainUrl;
-            string url = String.Format(@"{0}/version.txt", baseUrl);
+            string url = String.Format(@"{0}version.txt", baseUrl);
 
             var request = BuildPostRequest(string.Empty);
             var client = BuildClient(url);

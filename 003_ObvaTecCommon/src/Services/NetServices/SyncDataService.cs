@@ -255,7 +255,7 @@ namespace ObvaTec.Common.Services.NetServices
         {
             if (CanSyncData())
             {
-                var url = string.Format("{0}/offline/index/saveDepression", _appSettings.DomainUrl);
+                var url = string.Format("{0}offline/index/saveDepression", _appSettings.DomainUrl);
                 _measureService.PostDepressionData(url, schemaData, (success, messages, color) =>
                 {
                     if (success)
@@ -591,6 +591,11 @@ namespace ObvaTec.Common.Services.NetServices
             var url = string.Format("{0}offline/index/getUsers", _appSettings.DomainUrl);
             _userService.GetUsersData(url, (success, usersData) =>
             {
+                if (usersData == null)
+                {
+                    callbackUserList(_eventRepository.GetAllUsersData());
+                    return;
+                }
                 try
                 {
                     //Query data from images(call second)
@@ -633,7 +638,7 @@ namespace ObvaTec.Common.Services.NetServices
                     if (user != null)
                     {
                         var appSettings = Mvx.GetSingleton<IAppSettings>();
-                        ImageUtils.GetImage64(appSettings.DomainUrl + "/images/profile/40X40/" + user.Id + ".jpg", (baseImage) =>
+                        ImageUtils.GetImage64(appSettings.DomainUrl + "images/profile/40X40/" + user.Id + ".jpg", (baseImage) =>
                         {
                             user.Image = baseImage;
                             userUpdate.Add(user);
