@@ -27,6 +27,7 @@ namespace ObvaTec.Common.Services
 				{
 					await Task.Delay(500);
 
+					using(stream)
 					using(var mStream = new MemoryStream())
 					{
 						await stream.CopyToAsync(mStream,(int)stream.Length);				
