@@ -29,13 +29,16 @@ namespace ObvaTec.Common.Services.Repository {
             var fileStore = Mvx.Resolve<IMvxFileStore> ();
             string fileName = typeof(T).Name + ".apx";
             
-            EnsureFileExits (fileName);
-            return ReadFile<T>(fileStore.OpenRead (fileName));
+            lock(AddLockedObject(typeof(T))){
+                EnsureFileExits (fileName);
+                return ReadFile<T>(fileStore.OpenRead (fileName));
+            }
         }
 
         private static DbList<T> ReadFile<T> (Stream stream) where T : ICSVTable, new() {
             var list = new DbList<T> ();
             var sr = new StreamReader(stream);
+            try {
             string line = sr.ReadLine();
             var security = Mvx.GetSingleton<ISecurityService>();
             while(!string.IsNullOrEmpty(line)){
@@ -62,7 +65,9 @@ namespace ObvaTec.Common.Services.Repository {
                     ;
                 }
             }
-            sr.Dispose();
+            } finally {
+                sr.Dispose();
+            }
 
             return list; 
         }
@@ -85,7 +90,7 @@ namespace ObvaTec.Common.Services.Repository {
                             info.SetMethod.Invoke(value,new object[]{DateTime.ParseExact(splited[index],"MM/dd/yyyy hh:mm:ss tt",System.Globalization.CultureInfo.InvariantCulture)});
                         }
                         else if(realType == typeof(Dictionary<string,bool>)){
-                            var blocks = splited[index].Split(';');
+                            var blocks = splited[index].Split(new []{';'},StringSplitOptions.RemoveEmptyEntries);
                             var dict = new Dictionary<string,bool>();
                             foreach(var block in blocks){
                                 var array = block.Split('@');
