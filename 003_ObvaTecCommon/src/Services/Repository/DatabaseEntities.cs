@@ -136,6 +136,8 @@ namespace ObvaTec.Common.Services.Repository{
                 Common.Services.Repository.CSVUtils.Write(DeviceData);
             else if(typeof(T) == typeof(COPDRecord))
                  Common.Services.Repository.CSVUtils.Write(COPDRecord);
+            else if(typeof(T) == typeof(PregnantRecord))
+                 Common.Services.Repository.CSVUtils.Write(PregnantRecord);
             else if(typeof(T) == typeof(LogReport))
                  Common.Services.Repository.CSVUtils.Write(LogReports);
             else if(typeof(T) == typeof(FallRegistration))
@@ -150,6 +152,7 @@ namespace ObvaTec.Common.Services.Repository{
             Events.DeleteAll();
             EventTodoList.DeleteAll();
             TodoLists.DeleteAll();
+            TodoListItems.DeleteAll();
             Alarms.DeleteAll();
             AudioFileDescriptions.DeleteAll();
             Messages.DeleteAll ();
@@ -164,6 +167,7 @@ namespace ObvaTec.Common.Services.Repository{
             UserDefinedImage.DeleteAll();
             DeviceData.DeleteAll();
             COPDRecord.DeleteAll();
+            PregnantRecord.DeleteAll();
             LogReports.DeleteAll();
             EarlySigns.DeleteAll();
             FallRegistrations.DeleteAll();
