@@ -520,6 +520,7 @@ namespace ObvaTec.Common.Services.Repository
         {
             _db.TobsData.DeleteAll();
             _db.ChangeSchemaData.DeleteAll();
+            _db.ChairTestData.DeleteAll();
             _db.NutritionSchema.DeleteAll();
             _db.BMIData.DeleteAll();
             _db.PostDepressionSchemaData.DeleteAll();
