@@ -86,7 +86,7 @@ namespace ObvaTec.Common.Services.Repository
             int id;
             try
             {
-                id = _elements.Max(x => x.Id) + 1;
+                id = Elements.Max(x => x.Id) + 1;
             }
             catch
             {
