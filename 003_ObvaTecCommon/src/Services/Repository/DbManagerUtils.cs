@@ -10,7 +10,7 @@ namespace ObvaTec.Common.Services.Repository
     {
         public static List<Event> GetTodaysEventsOnly(IEnumerable<Event> events)
         {
-            return events.Where(e => e.StartTime.Date  == DateTime.Today || e.EndTime.Date  == DateTime.Today).ToList();
+            return events.Where(e => e.StartTime.Date  == DateTime.Today || e.EndTime.Date  == DateTime.Today || (e.StartTime.Date < DateTime.Today && e.EndTime.Date > DateTime.Today)).ToList();
         }
 
         public static List<Event> GetTodaysAndFutureEventsOnly(List<Event> events)
