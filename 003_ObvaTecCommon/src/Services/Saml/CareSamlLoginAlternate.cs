@@ -168,6 +168,8 @@ namespace ObvaTec.Common.Services.Saml
 				while (result.StatusCode == HttpStatusCode.Redirect)
 				{
 					var url = result.Headers.Location;
+					result.Dispose();
+					client.Dispose();
 					authHandler = new HttpClientHandler
 					{
 						CookieContainer = _cookieContainer,
@@ -192,10 +194,18 @@ namespace ObvaTec.Common.Services.Saml
                 {
                     CurrentState = CareSamlLoginState.ErrorDuringLogin;
                 }
+                finally
+                {
+                    result.Dispose();
+                }
             }
             catch
             {
                 CurrentState = CareSamlLoginState.ErrorDuringLogin;
+            }
+            finally
+            {
+                client.Dispose();
             }
         }
 
