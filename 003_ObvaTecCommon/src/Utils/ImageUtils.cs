@@ -42,25 +42,24 @@ namespace ObvaTec.Common.Utils
                             // it is recovered here to end the call.
                             System.Net.WebRequest req = (System.Net.HttpWebRequest)result.AsyncState;
 
-                            var response = req.EndGetResponse(result);
+                            using (var response = req.EndGetResponse(result))
+                            using (var imageStream = response.GetResponseStream())
+                            using (var buffer = new MemoryStream())
+                            {
+                                // The whole body is copied into a memory buffer, so the response
+                                // stream need not report its length.
+                                imageStream.CopyTo(buffer);
+                                var array = buffer.ToArray();
 
-                            var imageStream = response.GetResponseStream();
-
-                            // The whole body is read in one call into a buffer sized by the
-                            // stream's Length, so the response stream must report its length.
-                            var array = new byte[imageStream.Length];
-                            imageStream.Read(array, 0, (int)imageStream.Length);
-
-                            var imageString = Convert.ToBase64String(array);
-                            callbackOK(imageString);
+                                var imageString = Convert.ToBase64String(array);
+                                callbackOK(imageString);
+                            }
 
                         }
                         catch(System.Net.WebException ex) {
-                            // callbackError runs only for a WebException that carries a response.
+                            // callbackError runs for any WebException.
                             // Any other failure here calls neither callback.
-                            if (ex.Response != null) {
-                                callbackError(ex);
-                            }
+                            callbackError(ex);
                         }
                     }), hwr);
 
