@@ -14,7 +14,7 @@ namespace ObvaTec.Common.Utils
 
         public static Double ToDegrees(Double angle)
         {
-            return (float)(180 / Math.PI) * angle;
+            return (180 / Math.PI) * angle;
         }
     }
 }
