@@ -39,9 +39,10 @@ namespace ObvaTec.Common.Utils
 					// slash.
 					var request = (System.Net.HttpWebRequest)System.Net.HttpWebRequest.Create (string.Format ("{0}apps/version.json", appSettingsService.DomainUrl));
 					try{
-						var response = await request.GetResponseAsync ();
-
-						var jsonResult = new StreamReader (response.GetResponseStream ()).ReadToEnd ();
+						string jsonResult;
+						using (var response = await request.GetResponseAsync ())
+						using (var reader = new StreamReader (response.GetResponseStream ()))
+							jsonResult = reader.ReadToEnd ();
 						// The top-level JSON needs a numeric build and a string version; if a
 						// token is missing, the exception lands in the catch.
 						var build = JToken.Parse (jsonResult).SelectToken ("build").Value<int> ();
@@ -61,11 +62,13 @@ namespace ObvaTec.Common.Utils
 		{
 			IMvxReachability reachability = Cirrious.CrossCore.Mvx.Resolve<IMvxReachability>();
 			string url = AppStart.Host("https://care.example") + "/forcedUpdates.json";
-			if (reachability.IsHostReachable (url)) {
+			if (reachability.IsHostReachable (new Uri (url).Host)) {
 				var request = (System.Net.HttpWebRequest)System.Net.HttpWebRequest.Create (url);
 				try{
-					var response = await request.GetResponseAsync ();
-					var jsonResult = new StreamReader (response.GetResponseStream ()).ReadToEnd ();
+					string jsonResult;
+					using (var response = await request.GetResponseAsync ())
+					using (var reader = new StreamReader (response.GetResponseStream ()))
+						jsonResult = reader.ReadToEnd ();
 					// Only the first child of the parsed root is read. Its updateTo is prefixed to
 					// form the version, e.g. updateTo 12 gives 3.0.12.
 					var item = JToken.Parse (jsonResult).Children ().ToList () [0];
