@@ -92,7 +92,8 @@ namespace ObvaTec.Common.ViewModels
                 var userBaseLine = _eventRepository.GetUserBaseLine (int.Parse (_currentUserId));
                 parameters.Add (AnalyticsKeyNames.USERBASELINE, (userBaseLine == null).ToString ());
 
-                TriageColor = userBaseLine.StateColorValue;
+                if (userBaseLine != null)
+                    TriageColor = userBaseLine.StateColorValue;
 
                 Image = image;
             } catch (System.Exception ex) {
@@ -204,7 +205,10 @@ namespace ObvaTec.Common.ViewModels
                             _webCareService.ShowWebPage( AppSettings.MyActivitiesWebForUser (_currentUserId), "MyActivities".Local());   
                         });
                 }
-            }, succes=> { });
+            }, succes=> {
+                IInsightsService insightsService = Cirrious.CrossCore.Mvx.GetSingleton<IInsightsService> ();
+                insightsService.ReportError (new System.Exception (succes));
+            });
         }
 
         void GoMyResults()
