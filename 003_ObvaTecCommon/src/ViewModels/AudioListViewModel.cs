@@ -118,11 +118,11 @@ namespace ObvaTec.Common.ViewModels
                 _currentFile = value;
                 if (_currentFile != null)
                 {
-                    _currentFileName = _currentFile.LocalFilePath().ToFullLocalFilePath();
+                    CurrentFileName = _currentFile.LocalFilePath().ToFullLocalFilePath();
                 }
                 else
                 {
-                    _currentFileName = null;
+                    CurrentFileName = null;
                 }
                 RaisePropertyChanged(() => CurrentFile);
             }
