@@ -86,6 +86,8 @@ namespace ObvaTec.Common.ViewModels
         }
 
         private DateTime _timeOfLastSuccessfulAuth = DateTime.MinValue;
+        private readonly MvxSubscriptionToken _socketOnlineToken;
+        private readonly MvxSubscriptionToken _socketOffLineToken;
         private bool _isSubmitting;
         private Message _curMessage;
         private string _validationMessage;
@@ -102,15 +104,15 @@ namespace ObvaTec.Common.ViewModels
             //Handle Messages
 
             var messenger = Mvx.Resolve<IMvxMessenger>();
-            messenger.Subscribe<SocketOnlineMessage>(message =>
+            _socketOnlineToken = messenger.Subscribe<SocketOnlineMessage>(message =>
             {
                 _changeIconSignalling.Raise(true);
-            }, MvxReference.Strong);
+            }, MvxReference.Weak);
 
-            messenger.Subscribe<SocketOffLineMessage>(message =>
+            _socketOffLineToken = messenger.Subscribe<SocketOffLineMessage>(message =>
             {
                 _changeIconSignalling.Raise(false);
-            }, MvxReference.Strong);
+            }, MvxReference.Weak);
 
         }
 
@@ -408,7 +410,8 @@ namespace ObvaTec.Common.ViewModels
                 return;
             }
 
-            CareSamlLogin = _careSamlLoginFactory.Create(parameters);
+            var login = _careSamlLoginFactory.Create(parameters);
+            CareSamlLogin = login;
 
             var responseSent = false;
 
@@ -419,7 +422,7 @@ namespace ObvaTec.Common.ViewModels
                     return;
                 }
 
-                var ls = CareSamlLogin;
+                var ls = login;
                 if (ls.CurrentState.IsErrorState())
                 {
                     responseSent = true;
@@ -449,9 +452,9 @@ namespace ObvaTec.Common.ViewModels
                 }
             };
 
-            CareSamlLogin.CurrentStateChanged += eventHandler;
+            login.CurrentStateChanged += eventHandler;
 
-            CareSamlLogin.Start();
+            login.Start();
             Mvx.Trace("Auth started");
         }
 
