@@ -350,7 +350,7 @@ namespace ObvaTec.Common.ViewModels
                     userData.Sex = _appSettings.UserSex;
                     _dbManager.InsertUserData(userData);
                 }
-            });
+            }).Wait();
             _appSettings.RequireReloadFromServer = true;
 
             if (_appSettings.IsAdmin)
