@@ -88,10 +88,10 @@ namespace ObvaTec.Common.ViewModels
 		{
 			IsLoading = true;
 			RaisePropertyChanged(() => IsLoading);
-			IsLoading = false;
-			RaisePropertyChanged(() => IsLoading);
 
 			_syncDataService.GetDecisionTree(list => {
+				IsLoading = false;
+				RaisePropertyChanged(() => IsLoading);
 				Mvx.Trace("result-end");
 
 				var tree = new List<Tree>();
@@ -115,7 +115,11 @@ namespace ObvaTec.Common.ViewModels
 				{
 					RaiseError("", "fetch_trees_error".Local(), () => Close(this));
 				}
-			}, error => { RaiseError(error, "fetch_trees_error".Local(), () => Close(this)); });
+			}, error => {
+				IsLoading = false;
+				RaisePropertyChanged(() => IsLoading);
+				RaiseError(error, "fetch_trees_error".Local(), () => Close(this));
+			});
 		}
 
 		public bool IsLoading { get; set; }
