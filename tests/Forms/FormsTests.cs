@@ -255,6 +255,8 @@ namespace ObvaTec.Tests.Forms
 				Assert.Contains("score 3, red", text);
 				Assert.Equal(MvxColors.Red.ToAndroidColor(), color);
 				Assert.Equal(3, (int)Uploaded(device, "saveChange")["physical_activity"]);
+				// the follow-up questions left hidden go unanswered
+				Assert.Null((int?)Uploaded(device, "saveChange")["does_citizen_take_alternative_medicine"]);
 			}
 		}
 

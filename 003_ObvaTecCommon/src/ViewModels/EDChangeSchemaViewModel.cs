@@ -116,7 +116,7 @@ namespace ObvaTec.Common.ViewModels
         private int? SetMedicalValue(int? medicalValue, int? defaultValue = null)
         {
             if (AppSettings.DisableMedicine) return null;
-            if (medicalValue == -1) return defaultValue;
+            if (medicalValue == null || medicalValue == -1) return defaultValue;
             if (medicalValue == 0) return 1;
             return 0;
         }
