@@ -48,6 +48,10 @@ namespace ObvaTec.Common.ViewModels
         /// </summary>
         private readonly IReachabilityEx _reachAbility;
         /// <summary>
+        /// Subscription token for online users messages
+        /// </summary>
+        private readonly MvxSubscriptionToken _newUsersOnlineToken;
+        /// <summary>
         /// Check if ViewModel state is loading, if true then is not possible to select items in list
         /// </summary>
         private bool _isLoading;
@@ -83,7 +87,7 @@ namespace ObvaTec.Common.ViewModels
             _appSettings = appSettings;
             _videoMeetingApp = Mvx.GetSingleton<IVideoMeetingApp>();
             _messenger = Mvx.Resolve<IMvxMessenger>();
-            _messenger.Subscribe<NewUsersOnline>(sender => { UpdateCallOnline(); }, MvxReference.Strong);
+            _newUsersOnlineToken = _messenger.Subscribe<NewUsersOnline>(sender => { UpdateCallOnline(); }, MvxReference.Weak);
         }
 
         /// <summary>
