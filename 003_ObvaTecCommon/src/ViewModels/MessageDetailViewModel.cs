@@ -89,7 +89,10 @@ namespace ObvaTec.Common.ViewModels
         public string MoreDataUrl
         {
             get {
-                _moreDataUrl = string.Format("{0}", Message.Id);
+                if (Message != null)
+                {
+                    _moreDataUrl = string.Format("{0}", Message.Id);
+                }
                 return _moreDataUrl;
             }
             set {

@@ -42,7 +42,7 @@ namespace ObvaTec.Droid.UI.Main
 			TextView detailText = FindViewById<TextView>(Resource.Id.message_detail_read);
             // For null, empty or whitespace-only text, the TextView keeps whatever the layout gave
             // it.
-            if (!string.IsNullOrWhiteSpace(this.MessageDetailViewModel.Message.MessageText))
+            if (!string.IsNullOrWhiteSpace(this.MessageDetailViewModel.Message?.MessageText))
             {
                 // "\\n" is a backslash followed by n, not a newline. For example, the stored text
                 // Hi\nBye becomes two lines, and any HTML tags in such text are shown as they are.
