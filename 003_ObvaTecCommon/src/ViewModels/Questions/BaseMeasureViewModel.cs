@@ -113,7 +113,7 @@ namespace ObvaTec.Common.ViewModels.Questions
                 return new MvxCommand<BaseStepViewModel>(vm =>
                 {
                     SelectedViewModelIndex = Steps.IndexOf(vm);
-                    _yesNoAnswered = false;
+                    YesNoAnswered = false;
                 });
             }
         }
