@@ -51,6 +51,7 @@ namespace ObvaTec.Common.ViewModels.Questions
         public override void LoadFrom(WizardRecord record)
         {
             Answer = (record as COPDRecord).ColoredSputum;
+            Comment = (record as COPDRecord).Comment;
         }
     }
 }
