@@ -109,6 +109,8 @@ namespace ObvaTec.Common.ViewModels.Questions
         catch (Exception ex)
         {
           Mvx.Trace("Exception seen {0}", ex.ToLongString());
+          IsSubmitting = false;
+          RaiseError("", ex.Message, () => {});
         }
       }, network =>
       {
