@@ -40,6 +40,7 @@ namespace ObvaTec.Common.ViewModels.Questions
         public override void LoadFrom(WizardRecord record)
         {
             Answer = (record as PregnantRecord).DoYouFeelLife;
+            Comment = record.Comment;
         }
     }
 }
