@@ -65,6 +65,12 @@ namespace ObvaTec.Tests.Measure
 				Assert.Equal("80 95 3.45 37.1 1 0 101", string.Join(" ", new[] { "pulse", "oxygenSaturation", "lungFunction", "temperature", "difficultyBreating", "inceasedCough", "for_user" }.Select(k => (string)record[k])));
 				Assert.Equal("------", Done());
 				Assert.Equal(0, Mvx.Resolve<ObvaTec.Common.Services.COPD.ICOPDPersistence>().COPDRecord.Pulse);
+
+				// the temperature stops at its top
+				Device.Pick("treeList", 2);
+				for (var i = 0; i < 60; i++)
+					Device.Tap("temperature_increment_button_plus");
+				Assert.Equal("41.9", Device.Text("step3_lblvalue"));
 			}
 		}
 

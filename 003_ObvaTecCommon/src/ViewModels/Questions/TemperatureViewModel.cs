@@ -47,12 +47,12 @@ namespace ObvaTec.Common.ViewModels.Questions
 
 		public ICommand NudgeDown
 		{
-			get { return new MvxCommand(() => { if (Temperature > MinValue) { Temperature -= 0.1f; } }); }
+			get { return new MvxCommand(() => { if (Temperature > MinValue) { Temperature = Math.Max(MinValue, (float)Math.Round(Temperature - 0.1f, 1)); } }); }
 		}
 
 		public ICommand NudgeUp
 		{
-			get { return new MvxCommand(() => { if (Temperature < MaxValue) { Temperature += 0.1f; } }); }
+			get { return new MvxCommand(() => { if (Temperature < MaxValue) { Temperature = Math.Min(MaxValue, (float)Math.Round(Temperature + 0.1f, 1)); } }); }
 		}
 
 		public override bool IsDone

@@ -114,7 +114,7 @@ namespace ObvaTec.Common.ViewModels.Questions
 					{
 						if (DeviceRecord.LungFunction > MinValue)
 						{
-							DeviceRecord = new ZephyrRecord { LungFunction = DeviceRecord.LungFunction - 0.1f };
+							DeviceRecord = new ZephyrRecord { LungFunction = Math.Max(MinValue, DeviceRecord.LungFunction - 0.1f) };
 						}
 					});
 			}
@@ -130,7 +130,7 @@ namespace ObvaTec.Common.ViewModels.Questions
 						Cirrious.CrossCore.Mvx.Trace("nudgeup");
 						if (DeviceRecord.LungFunction < MaxValue)
 						{
-							DeviceRecord = new ZephyrRecord { LungFunction = DeviceRecord.LungFunction + 0.1f };
+							DeviceRecord = new ZephyrRecord { LungFunction = Math.Min(MaxValue, DeviceRecord.LungFunction + 0.1f) };
 						}
 					});
 			}
