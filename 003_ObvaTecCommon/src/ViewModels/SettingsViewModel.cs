@@ -359,7 +359,7 @@ namespace ObvaTec.Common.ViewModels
             string output = string.Empty;
             foreach (var item in flags)
             {
-                output += (item.Key +" "+ item.Value);
+                output += (item.Key +" "+ item.Value + Environment.NewLine);
             }
             return output;
         }
