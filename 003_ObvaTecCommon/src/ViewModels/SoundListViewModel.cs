@@ -50,6 +50,7 @@ namespace ObvaTec.Common.ViewModels
 					if ( _callback != null ){
 						_callback(element.Url, element.Name); 
 					}
+					_callback = null;
 					Close(this);
 				});
 			}
