@@ -317,7 +317,7 @@ namespace ObvaTec.Common.ViewModels
         {
             _serverService.GetServerInfo((SetInfo) =>
             {
-                var versionInfo = DateTime.ParseExact("25/05/2016", "dd/MM/yyyy", null);
+                var versionInfo = DateTime.ParseExact("25/05/2016", "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                 if (SetInfo.RevisionCommitTime > versionInfo)
                 {
                     _appSettings.OldVersionWhatCitizenCanDo = false;
@@ -532,7 +532,7 @@ namespace ObvaTec.Common.ViewModels
 
             var parsedImages = new Dictionary<string, string>();
             parsedImages.AddRange(measurements.Select(x => new { x.Id, x.Icon }).ToDictionary(x => x.Id, x => x.Icon));
-            parsedImages.AddRange(measurements.SelectMany(x => x.Steps.Select(y => new { y.Name, y.Icon })).ToDictionary(x => x.Name, x => x.Icon));
+            parsedImages.AddRange(measurements.SelectMany(x => x.Steps.Select(y => new { y.Name, y.Icon })).GroupBy(x => x.Name).ToDictionary(x => x.Key, x => x.First().Icon));
             _imageService.GetUsedDefinedImages(parsedImages);
         }
 
