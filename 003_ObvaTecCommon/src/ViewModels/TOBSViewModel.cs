@@ -159,8 +159,11 @@ namespace ObvaTec.Common.ViewModels
         {
             get
             {
-                ResetData();
-                return new MvxCommand(() => EnabledControls = true);
+                return new MvxCommand(() =>
+                    {
+                        ResetData();
+                        EnabledControls = true;
+                    });
             }
         }
 
