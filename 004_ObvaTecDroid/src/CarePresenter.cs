@@ -115,7 +115,7 @@ namespace ObvaTec.Droid
                     {
                         str = msg.MessageText.Substring(0, 60) + "...";
                     }
-                    AlertView.ShowYesNo(msg.Sender, str, "Read".Local(), "Cancel".Local(), () => vm.ShowCurrentMessage(),
+                    AlertView.ShowYesNo(msg.Sender, str, "Read".Local(), "Cancel".Local(), () => { vm.CurMessage = msg; vm.ShowCurrentMessage(); },
                         () => { });
                 }
                 vm.Messages = null;
@@ -216,7 +216,7 @@ namespace ObvaTec.Droid
                     if (act != null)
                     {
                         act.Finish();
-                        global::ObvaTec.Common.App.CallServiceInstance = _activities.FirstOrDefault();
+                        global::ObvaTec.Common.App.CallServiceInstance = _activities.LastOrDefault(x => x != activity);
                     }
 
                     return;
