@@ -16,7 +16,7 @@ namespace ObvaTec.Droid.Controls
 		TextView lblMinute, lblSecond, lblMinuteValue, lblSecondValue, lblStopwatch;
         System.Timers.Timer timer;
         private readonly Context _context;
-        private static int second;
+        private int second;
         bool isStarted;
         Activity parentActivity;
 
@@ -78,6 +78,12 @@ namespace ObvaTec.Droid.Controls
             btnClose.Click += (sender, e) => {
                 Dismiss();
             };
+        }
+
+        protected override void OnStop()
+        {
+            Reset();
+            base.OnStop();
         }
 
         private void Reset()
