@@ -53,7 +53,7 @@ namespace ObvaTec.Droid.Controls
             get { return _selectedIndex; }
             set
             {
-                if (_unselect && _selectedIndex == value)
+                if (_unselect && _selectedIndex == value && ChoiceMode != ChoiceMode.Multiple)
                 {
                     SetItemChecked(_selectedIndex, false);
                     _selectedIndex = -1;
@@ -121,7 +121,7 @@ namespace ObvaTec.Droid.Controls
             {
                 _selectedMultiBaseLine = value;
 
-                foreach (int item in ((int[])value))
+                foreach (int item in ((int[])SelectedMultiBaseLine))
                 {
                     SetBaseLine(item);
                     SetItemChecked(item, true);
@@ -131,7 +131,7 @@ namespace ObvaTec.Droid.Controls
 
         private void UnSelectAll()
         {
-            for (int i = 0; i < Count + 1; i++)
+            for (int i = 0; i < Count; i++)
             {
                 SetItemChecked(i, false);
             }
