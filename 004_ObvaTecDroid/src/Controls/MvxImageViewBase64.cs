@@ -104,27 +104,30 @@ namespace ObvaTec.Droid.Controls
 
         void DownloadImage(string url)
         {
-            ImageUtils.GetImage64(_url, (base64Image) =>
+            string imageId = _imageId;
+            ImageUtils.GetImage64(url, (base64Image) =>
             {
-                if (!string.IsNullOrEmpty(_imageId))
+                if (!string.IsNullOrEmpty(imageId))
                 {
-                    UserDefinedImage userDefinedImage = _dbManager.GetUserDefinedImage(_imageId);
+                    UserDefinedImage userDefinedImage = _dbManager.GetUserDefinedImage(imageId);
 
                     if (userDefinedImage == null)
                     {
                         userDefinedImage = new UserDefinedImage
                         {
                             Base64Image = base64Image,
-                            Name = _imageId
+                            Name = imageId
                         };
                         _dbManager.InsertUserDefinedImage(userDefinedImage);
                     }
 
-                    Base64Image = base64Image;
+                    if (url == _url)
+                        Base64Image = base64Image;
                 }
                 else
                 {
-                    Base64Image = base64Image;
+                    if (url == _url)
+                        Base64Image = base64Image;
                 }
 
 
