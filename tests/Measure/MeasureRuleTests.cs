@@ -35,6 +35,13 @@ namespace ObvaTec.Tests.Measure
 			Assert.True(Accepts(oximeter, (Resource.Id.editTextPercentage, "100")));
 			oximeter.FindViewById<Button>(Resource.Id.okButton).PerformClick();
 			Assert.Equal((220, 100f), nonin);
+			// a reading the dialogs open with is taken as it is
+			var filled = new NoninDialog(activity, "", "", "Ok", "Cancel", (p, o) => true, 80, 95f, 30, 220, 0, 100);
+			filled.Show();
+			Assert.True(Accepts(filled));
+			var weighed = new WeightDialog(activity, "", "", "Ok", "Cancel", w => true, 81.4f, 0.1f, 400f);
+			weighed.Show();
+			Assert.True(Accepts(weighed));
 
 			string weight = null;
 			var scale = new WeightDialog(activity, "", "", "Ok", "Cancel", w => { weight = w; return true; }, 0f, 0.1f, 400f);

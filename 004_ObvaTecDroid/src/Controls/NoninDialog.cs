@@ -90,6 +90,8 @@ namespace ObvaTec.Droid.Controls
                 ActivateOkButton();
             };
 
+            ActivateOkButton();
+
             SetCanceledOnTouchOutside(false);
         }
 

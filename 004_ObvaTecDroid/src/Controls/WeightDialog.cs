@@ -79,6 +79,7 @@ namespace ObvaTec.Droid.Controls
             _okButton.Enabled = false;
 
             _weightEditText.TextChanged += (sender, args) => { ActivateOkButton(); };
+            ActivateOkButton();
 
             Window.SetSoftInputMode(SoftInput.StateAlwaysHidden);
 
