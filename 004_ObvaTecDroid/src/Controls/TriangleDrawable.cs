@@ -48,7 +48,17 @@ namespace ObvaTec.Droid.Controls
 
         public float Angle { get; set; }
 
-        public string Text { get; set; }
+        private string _text;
+
+        public string Text
+        {
+            get { return _text; }
+            set
+            {
+                _text = value;
+                _textDrawable = new TextDrawable(value, 0);
+            }
+        }
 
         public TriangleDrawable(Context context, int position, string text) : this(context, Color.Red, position, text)
         {
