@@ -104,7 +104,7 @@ namespace ObvaTec.Droid.Controls
                     var keyEvent = new KeyEvent(eventTime, eventTime, KeyEventActions.Down, e.PrimaryCode, 0, 0, 0, 0, KeyEventFlags.SoftKeyboard | KeyEventFlags.KeepTouchMode);
                     DispatchKeyEvent(keyEvent);
                 }
-                else
+                else if (IsWeightValid)
                 {
                     AcceptDialog(null, null);
                 }
