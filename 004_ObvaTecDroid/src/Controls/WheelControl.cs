@@ -286,7 +286,7 @@ namespace ObvaTec.Droid.Controls
 
         private void ChangeColorsPie()
         {
-            var bitmap = ImageHelper.ToBitmap(_pie);
+            var bitmap = ImageHelper.ToBitmap(Context.Resources.GetDrawable(Resource.Drawable.Pie));
             bitmap = ImageHelper.ChangeColor(bitmap, FirstSliceColor, _wheelItems[0].SliceColor, 20);
             bitmap = ImageHelper.ChangeColor(bitmap, SecondSliceColor, _wheelItems[1].SliceColor, 20);
             bitmap = ImageHelper.ChangeColor(bitmap, ThirdSliceColor, _wheelItems[2].SliceColor, 20);
