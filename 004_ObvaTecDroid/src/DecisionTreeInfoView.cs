@@ -143,6 +143,7 @@ namespace ObvaTec.Droid
 					catch (IOException e)
 					{
 						Log.Debug("io exception", e.ToString());
+						zip.Dispose();
 						return 1;
 					}
 				}
@@ -159,9 +160,12 @@ namespace ObvaTec.Droid
 				catch (IOException e)
 				{
 					Log.Debug("io exception", e.ToString());
+					zip.Dispose();
 					return 1;
 				}
 			}
+
+			zip.Dispose();
 
 			//Load file in webview from the unzip folder and display the files within
 			Log.Debug("path", path + folderName);
