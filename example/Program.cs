@@ -367,7 +367,7 @@ namespace ObvaTec.Example
 				if (view is CompoundButton c) text.Append(c.Checked ? " [x]" : " [ ]");
 				if (view is ProgressBar p && !p.Indeterminate) text.Append(" " + p.Progress + "/" + p.Max);
 				if (view is Android.Widget.Wheel.WheelView w) text.Append(" [" + w.GetCurrentItem() + "]");
-				if (view is Android.Webkit.WebView web && web.Url != null) text.Append(" \"" + web.Title + "\" <" + web.Url + ">");
+				if (view is Android.Webkit.WebView web && web.Url != null) text.Append(" \"" + (web.Title ?? (web.Url == "about:blank" ? web.Data : null)) + "\" <" + web.Url + ">");
 				if (view.Background is Android.Graphics.Drawables.ColorDrawable colour) text.Append(" {" + colour.Color + "}");
 				if (view.Background is Android.Graphics.Drawables.GradientDrawable shape) text.Append(" {" + shape.Color + "}");
 				if (view.Visibility != ViewStates.Visible) text.Append(" (").Append(view.Visibility.ToString().ToLowerInvariant()).Append(')');

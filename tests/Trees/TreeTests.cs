@@ -66,6 +66,9 @@ namespace ObvaTec.Tests.Trees
 
 		static string Page(string idName) => Device.View<WebView>(idName).Url;
 
+		/// <summary>The question's text that the detail screen loaded into its web view.</summary>
+		static string Question() => Device.View<WebView>("desc_web").Data;
+
 		static bool Shown(string idName) => ActivityHost.Top.FindViewById((int)typeof(ObvaTec.Droid.Resource.Id).GetField(idName).GetValue(null)).Visibility == ViewStates.Visible;
 
 		[Fact]
@@ -86,16 +89,16 @@ namespace ObvaTec.Tests.Trees
 				Assert.True(Shown("buttonGoInfo"));
 				Device.Tap("buttonGoAcute");
 				Device.Wait<TreeDetailView>();
-				Assert.EndsWith("Is the citizen hurt?", Page("desc_web"));
+				Assert.EndsWith("Is the citizen hurt?", Question());
 				Assert.Equal("Yes", Device.Text("ButtonYes"));
 				Device.Tap("ButtonNo");
-				Assert.EndsWith("Help the citizen up and note the fall.", Page("desc_web"));
+				Assert.EndsWith("Help the citizen up and note the fall.", Question());
 				Assert.False(Shown("linearLayoutButtons"));
 				ActivityHost.Back();
 				Device.Settle();
-				Assert.EndsWith("Is the citizen hurt?", Page("desc_web"));
+				Assert.EndsWith("Is the citizen hurt?", Question());
 				Device.Tap("ButtonYes");
-				Assert.EndsWith("Call the nurse on duty.", Page("desc_web"));
+				Assert.EndsWith("Call the nurse on duty.", Question());
 				Device.Tap("btn_close");
 				Device.Wait<DecisionTreeMainElementView>();
 

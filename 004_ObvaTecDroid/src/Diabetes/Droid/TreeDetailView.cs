@@ -90,7 +90,7 @@ namespace Diabetes.Droid
 				   text= TreeDetailViewModel.CurrentQuestion.text;
 				
 				// A null question text is loaded as an empty page.
-				_descriptionWeb.LoadData (text, "text/html; charset=UTF-8", null);
+				_descriptionWeb.LoadDataWithBaseURL (null, text, "text/html", "UTF-8", null);
 
 				CheckTextInfoHeight ();
 
