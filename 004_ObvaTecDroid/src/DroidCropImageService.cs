@@ -67,8 +67,9 @@ namespace ObvaTec.Droid
                     var scaledImage = Bitmap.CreateScaledBitmap(e.CastObject as Bitmap, 80, 80, false);
                     cs.SetResult(ImageHelper.BitmapToBytes(scaledImage));
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    cs.TrySetException(ex);
                     
                 }
             };
