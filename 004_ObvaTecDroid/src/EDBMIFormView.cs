@@ -106,6 +106,7 @@ namespace ObvaTec.Droid
                     converted = 0;
 
                 txtWeight.Text = converted.ToString();
+                this._weightValue = p;
 
                 return true;
             }, this.Weight, EDBMIFormView.MinWeightValue, EDBMIFormView.MaxWeightValue);
@@ -183,6 +184,11 @@ namespace ObvaTec.Droid
 
         protected override void OnResume()
         {
+            if (this._errorInteractionSubscription != null)
+                this._errorInteractionSubscription.Dispose();
+            if (this._confirmInteractinSubscription != null)
+                this._confirmInteractinSubscription.Dispose();
+
             this._errorInteractionSubscription =
                 VM.ErrorInteraction.WeakSubscribe(this.HandleError);
 

@@ -87,6 +87,10 @@ namespace ObvaTec.Tests.Forms
 			{
 				SignedInAsNurse(device);
 				Open<EDBMIFormView>(CareModuleType.BMI);
+				// a screen opened over the form and closed again leaves one answer to each Save
+				ActivityHost.Launch(typeof(TimerActivity), new Android.Content.Intent(ActivityHost.Application, typeof(TimerActivity)));
+				ActivityHost.Back();
+				Device.Wait<EDBMIFormView>();
 				Assert.Equal("165", Device.Text("txtHeight"));
 				Device.Type("txtHeight", "400");
 				Device.Tap("btnSave");
@@ -103,6 +107,9 @@ namespace ObvaTec.Tests.Forms
 				Assert.False(Device.View<EditText>("txtHeight").Enabled);
 				Device.Tap("btnSave");
 				Assert.True(Device.View<EditText>("txtHeight").Enabled);
+				Device.Tap("btnSave");
+				Assert.Equal("The data was sent", Result());
+				Assert.Equal(2, device.Server.State.UploadsOf("saveBmi").Count);
 			}
 		}
 
