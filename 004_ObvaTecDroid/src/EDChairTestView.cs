@@ -155,9 +155,18 @@ namespace ObvaTec.Droid
 
         protected override void OnResume()
         {
+            if (_errorInteractionSubscription != null) _errorInteractionSubscription.Dispose();
+            if (_confirmInteractionSubscription != null) _confirmInteractionSubscription.Dispose();
             _errorInteractionSubscription = VM.ErrorInteraction.WeakSubscribe(HandleError);
             _confirmInteractionSubscription = VM.ConfirmInteraction.WeakSubscribe(HandleResponse);
             base.OnResume();
+        }
+
+        protected override void OnDestroy()
+        {
+            timer.Stop();
+            timer.Dispose();
+            base.OnDestroy();
         }
 
         private void BackSend()
