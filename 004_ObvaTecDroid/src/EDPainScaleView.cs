@@ -366,6 +366,12 @@ namespace ObvaTec.Droid
 
         protected override void OnResume()
         {
+            if (_errorInteractionSubscription != null)
+                _errorInteractionSubscription.Dispose();
+            if (_endSubmitSubscription != null)
+                _endSubmitSubscription.Dispose();
+            if (_confirmInteractionSubscription != null)
+                _confirmInteractionSubscription.Dispose();
             _errorInteractionSubscription =
                 EDPainScaleViewModel.ErrorInteraction.WeakSubscribe(HandleError);
             _endSubmitSubscription =
@@ -438,12 +444,13 @@ namespace ObvaTec.Droid
             }
             else
             {
-                if (!_clickCalling)
+                if (!_clickCalling && (e.Event.Action & MotionEventActions.Mask) == MotionEventActions.Up)
                 {
                     currentView.CallOnClick();
                     _clickCalling = true;
                 }
-                _clickCalling = false;
+                if ((e.Event.Action & MotionEventActions.Mask) == MotionEventActions.Down)
+                    _clickCalling = false;
             }
         }
 
@@ -506,6 +513,21 @@ namespace ObvaTec.Droid
 
         protected override void OnDestroy()
         {
+            if (_errorInteractionSubscription != null)
+            {
+                _errorInteractionSubscription.Dispose();
+                _errorInteractionSubscription = null;
+            }
+            if (_endSubmitSubscription != null)
+            {
+                _endSubmitSubscription.Dispose();
+                _endSubmitSubscription = null;
+            }
+            if (_confirmInteractionSubscription != null)
+            {
+                _confirmInteractionSubscription.Dispose();
+                _confirmInteractionSubscription = null;
+            }
             base.OnDestroy();
         }
 
