@@ -187,6 +187,10 @@ namespace ObvaTec.Droid
 
         protected override void OnResume()
         {
+            if (_errorInteractionSubscription != null)
+                _errorInteractionSubscription.Dispose();
+            if (_confirmInteractionSubscription != null)
+                _confirmInteractionSubscription.Dispose();
             _errorInteractionSubscription = TOBSViewModel.ErrorInteraction.WeakSubscribe(HandleError);
             _confirmInteractionSubscription = TOBSViewModel.ConfirmInteraction.WeakSubscribe(HandleResponse);
             base.OnResume();
