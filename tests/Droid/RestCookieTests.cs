@@ -48,6 +48,19 @@ namespace ObvaTec.Tests.Droid
 			Assert.Equal(new[] { "PHPSESSID=abc; SimpleSAMLAuthToken=tok", "PHPSESSID=abc; SimpleSAMLAuthToken=tok", "PHPSESSID=renewed" }, cookies);
 		}
 
+		[Fact]
+		public void ASiteOutOfReachStillAnswersTheCaller()
+		{
+			MvxSimpleIoCContainer.Reset();
+			ActivityHost.Reset();
+			Mvx.RegisterSingleton<ICookieInserter>(new CookieInserter(new AppSettings(new DroidStorage(ActivityHost.Application), new SecurityService())));
+			Mvx.RegisterSingleton<IJsonSerializer>(new NewtonsoftJsonSerializer());
+			var rest = new RestHelper();
+
+			// nothing listens on the port: the response has no body
+			Call(rest.BuildClient("http://127.0.0.1:" + FreePort() + "/"), rest.BuildRequest("site/LoggedInUser"));
+		}
+
 		private static void Call(IRestClient client, IRestRequest request)
 		{
 			var done = new ManualResetEventSlim();

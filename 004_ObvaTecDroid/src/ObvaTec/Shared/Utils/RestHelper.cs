@@ -44,8 +44,7 @@ namespace ObvaTec.Shared.Utils
                 {
                     _underlyingRestClient.ExecuteAsync(rr, response =>
                     {
-                        if (!string.IsNullOrEmpty(response.Content))
-                            action(new RestResponseWrapper(response));
+                        action(new RestResponseWrapper(response));
                     });
                 }
                 catch (Exception ex)
@@ -300,7 +299,7 @@ namespace ObvaTec.Shared.Utils
             if (param == null)
                 return new RestRequestWrapper(restRequest);
 
-            restRequest.AddBody(param);
+            restRequest.AddParameter("application/json", param, ParameterType.RequestBody);
             return new RestRequestWrapper(restRequest);
         }
 
