@@ -58,7 +58,7 @@ namespace ObvaTec.Droid.Services
             var notif = new Notification.Builder(context).SetContentTitle(title).SetContentText(string.Empty).SetSmallIcon(Resource.Drawable.Icon).SetContentIntent(pendingIntent).Build();
             notif.Flags = NotificationFlags.AutoCancel;
             notif.Defaults = NotificationDefaults.Vibrate;
-            notif.Flags = NotificationFlags.ShowLights;
+            notif.Flags |= NotificationFlags.ShowLights;
             notif.Sound = (RingtoneManager.GetDefaultUri(RingtoneType.Notification));
             notif.Defaults = NotificationDefaults.Vibrate;
             notif.Vibrate = new long[] { 100, 0 };
