@@ -35,9 +35,9 @@ namespace ObvaTec.Droid.Services
                     Subscribe(token);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                Log.Debug("RegistrationIntentService", "Failed to get a registration token");
+                Log.Error("RegistrationIntentService", "Failed to get a registration token: " + ex);
             }
         }
 
