@@ -23,6 +23,15 @@ namespace ObvaTec.Tests.Portal
 			Device.Wait<SettingActivity>();
 		}
 
+		/// <summary>The ringtone picker the app opened answers with the sound of that name.</summary>
+		static void PickSound(string name)
+		{
+			var picker = ActivityHost.ExternalIntents.Last(x => x.Intent.Action == Android.Media.RingtoneManager.ActionRingtonePicker);
+			var data = new Android.Content.Intent().PutExtra(Android.Media.RingtoneManager.ExtraRingtonePickedUri, Android.Net.Uri.Parse("content://media/internal/audio/media/" + name));
+			ActivityHost.DeliverResult((Activity)picker.From, picker.RequestCode, Result.Ok, data);
+			Device.Settle();
+		}
+
 		[Fact]
 		public void J12_AlarmsOffPersistsAndReschedulesTheEventAlarmSilent_TheIntervalWheelReschedulesTheSync_DevicesListed()
 		{
@@ -48,6 +57,13 @@ namespace ObvaTec.Tests.Portal
 				Device.Tap("theCheckBox");
 				Assert.False(device.Settings.AlarmEnabled);
 				Assert.False(AlarmOf(1).Operation.Intent.GetBooleanExtra("include_sound", true));
+				// each sound picked goes to the setting whose button opened the picker
+				Device.Tap("button1");
+				PickSound("Bell");
+				Device.Tap("button2");
+				PickSound("Chime");
+				Assert.Equal("content://media/internal/audio/media/Bell", device.Settings.CalendarSound);
+				Assert.Equal("content://media/internal/audio/media/Chime", device.Settings.MessageReceivedSound);
 				ActivityHost.Back();
 				Device.Wait<SettingActivity>();
 

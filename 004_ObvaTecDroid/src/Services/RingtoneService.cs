@@ -4,6 +4,7 @@ using Android.Content;
 using Android.Media;
 using Cirrious.MvvmCross.Droid.Views;
 using Cirrious.CrossCore.Droid.Views;
+using Cirrious.CrossCore.Core;
 using ObvaTec.Common.Services.Sound;
 using ObvaTec.Common;
 using ObvaTec.Common.Model;
@@ -31,7 +32,7 @@ namespace ObvaTec.Droid.Services
         {
             var activity = App.CallServiceInstance as MvxActivity;
             var intent = new Intent(RingtoneManager.ActionRingtonePicker);
-            intent.PutExtra(RingtoneManager.ExtraRingtoneType, RingtoneManager.ExtraRingtoneType);
+            intent.PutExtra(RingtoneManager.ExtraRingtoneType, (int)RingtoneType.All);
             intent.PutExtra(RingtoneManager.ExtraRingtoneTitle, "Select ringtone");
             if (!string.IsNullOrEmpty(defaultTone))
             {
@@ -44,8 +45,10 @@ namespace ObvaTec.Droid.Services
                 intent.PutExtra(RingtoneManager.ExtraRingtoneExistingUri, uri);
             }
             activity.StartActivityForResult(intent, (int)Activities.Ringtone);
-            activity.ActivityResultCalled += (s, e) =>
+            EventHandler<MvxValueEventArgs<MvxActivityResultParameters>> handler = null;
+            handler = (s, e) =>
             {
+                activity.ActivityResultCalled -= handler;
                 if (e.Value.ResultCode == Android.App.Result.Ok)
                 {
                     var uri = (Android.Net.Uri)e.Value.Data.GetParcelableExtra(RingtoneManager.ExtraRingtonePickedUri);
@@ -61,6 +64,7 @@ namespace ObvaTec.Droid.Services
                     callback.Invoke(strRingtone, strTitle);
                 }
             };
+            activity.ActivityResultCalled += handler;
         }
     }
 }
