@@ -94,10 +94,12 @@ namespace ObvaTec.Droid
 		{
 			Mvx.RegisterSingleton<IHelpService>(new HelpService());
 			Mvx.RegisterSingleton<IHelpFactoryService>(new HelpFactoryService());
+#if DEBUG
 			if ((int)global::Android.OS.Build.VERSION.SdkInt >= 19)
 			{
 				global::Android.Webkit.WebView.SetWebContentsDebuggingEnabled(true);
 			}
+#endif
 		}
 
 		protected override void InitializeFirstChance()
