@@ -90,5 +90,17 @@ namespace ObvaTec.Droid
             lblSecondValue.Text = string.Format("{0:00}", second % 60);
             });
         }
+
+        protected override void OnDestroy()
+        {
+            if (timer != null)
+            {
+                timer.Stop();
+                timer.Elapsed -= timerAction;
+                timer.Dispose();
+                timer = null;
+            }
+            base.OnDestroy();
+        }
     }
 }
