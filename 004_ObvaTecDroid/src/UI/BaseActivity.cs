@@ -119,6 +119,7 @@ namespace ObvaTec.Droid.UI
         protected override void OnPause()
         {
             base.OnPause();
+            (this.ViewModel as BaseViewModel).ChangeIconSignalling.Occurred -= HandleIconSignalling;
             App.isForegroundMode = false;
             // Both pause and stop flag a reload, so returning to any screen fetches fresh data.
             Mvx.GetSingleton<IAppSettings>().RequireReloadFromServer = true;
