@@ -120,6 +120,7 @@ namespace ObvaTec.Droid.UI
 
 			groupNameLayout.AddView (textView);
 			groupNameLayout.AddView (listView);
+			CheckVisibilityGroup (answer.Name, listView.Visibility == ViewStates.Visible);
 
 			if (answer.IncludeComment) 
 			{
