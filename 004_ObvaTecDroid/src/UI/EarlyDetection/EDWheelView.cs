@@ -68,6 +68,16 @@ namespace ObvaTec.Droid.UI.EarlyDetection
             base.OnResume();
         }
 
+        protected override void OnPause()
+        {
+            if (_confirmInteractionSubscription != null)
+            {
+                _confirmInteractionSubscription.Dispose();
+                _confirmInteractionSubscription = null;
+            }
+            base.OnPause();
+        }
+
         private void GridViewItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
             var position = EDWheelViewModel.Position;
