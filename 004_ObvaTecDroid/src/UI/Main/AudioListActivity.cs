@@ -126,6 +126,8 @@ namespace ObvaTec.Droid.UI.Main
                 _mediaPlayer.Start();
                 _btnPlay.SetImageResource(Resource.Drawable.btnPause);
                 ((AudioListViewModel)ViewModel).IsPlayingAudio = true;
+                _btnPlay.Click -= PauseMediaPlayer;
+                _btnPlay.Click -= ResumeMediaPlayer;
                 _btnPlay.Click += PauseMediaPlayer;
 
             }
@@ -133,7 +135,7 @@ namespace ObvaTec.Droid.UI.Main
             else if(audioFileDescription.IsPDF)
             {
                 var uri1 = Android.Net.Uri.FromFile(
-                    new Java.IO.File(audioFileDescription.LocalFilePath()));
+                    new Java.IO.File(path));
                 var pdfIntent = new Intent(Intent.ActionView);
                 pdfIntent.SetDataAndType(uri1, "application/pdf");
                 this.StartActivity(pdfIntent);
