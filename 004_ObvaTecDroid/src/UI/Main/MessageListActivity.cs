@@ -54,9 +54,6 @@ namespace ObvaTec.Droid.UI.Main
 
             this.RegisterWithPresenter();
             bool isPhone = this.IsPhone();
-            base.OnCreate(bundle);
-
-            this.RegisterWithPresenter();
             // The result of IsPhone alone decides which of the two list layouts is used.
             if (isPhone)
             {
