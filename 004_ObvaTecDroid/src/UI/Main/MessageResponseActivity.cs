@@ -44,7 +44,11 @@ namespace ObvaTec.Droid.UI.Main
 
         protected override void OnResume()
         {
-            // Runs on every resume and replaces the token from the previous resume in this field.
+            // Runs on every resume; the token from the previous resume is disposed first.
+            if (_confirmInteractinSubscription != null)
+            {
+                _confirmInteractinSubscription.Dispose();
+            }
             _confirmInteractinSubscription  = this.MessageResponseViewModel.ConfirmInteraction.WeakSubscribe(this.HandleMessage);
       
             base.OnResume();
