@@ -325,7 +325,7 @@ namespace ObvaTec.Droid.UI.Measure.Base
             State = STATE_ABORTED;
         }
 
-        public void OnModelBound(Android.OS.IParcelable model)
+        public virtual void OnModelBound(Android.OS.IParcelable model)
         {
         }
 
