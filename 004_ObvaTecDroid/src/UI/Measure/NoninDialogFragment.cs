@@ -24,6 +24,10 @@ namespace ObvaTec.Droid.UI.Measure
             set { base.ViewModel = value; }
         }
 
+        public NoninDialogFragment()
+        {
+        }
+
         public NoninDialogFragment(Context context, NoninViewModel noninViewModel)
         {
             _context = context;
@@ -33,6 +37,11 @@ namespace ObvaTec.Droid.UI.Measure
         public override Dialog OnCreateDialog(Bundle savedState)
         {
             EnsureBindingContextSet(savedState);
+            if (ViewModel == null)
+            {
+                DismissAllowingStateLoss();
+                return base.OnCreateDialog(savedState);
+            }
             var cb = new Func<int, float, bool>((p, o) =>
             {
                 ViewModel.Pulse = p;

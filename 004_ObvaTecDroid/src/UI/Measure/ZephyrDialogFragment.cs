@@ -25,6 +25,10 @@ namespace ObvaTec.Droid.UI.Measure
             set { base.ViewModel = value; }
         }
 
+        public ZephyrDialogFragment()
+        {
+        }
+
         public ZephyrDialogFragment(Context context, ZephyrViewModel zephyrViewModel)
         {
             _context = context;
@@ -34,6 +38,11 @@ namespace ObvaTec.Droid.UI.Measure
         public override Dialog OnCreateDialog(Bundle savedState)
         {
             EnsureBindingContextSet(savedState);
+            if (ViewModel == null)
+            {
+                DismissAllowingStateLoss();
+                return base.OnCreateDialog(savedState);
+            }
             var cb = new Func<string, bool>(n =>
             {
                 ViewModel.Reading = n;
