@@ -114,6 +114,10 @@ namespace ObvaTec.Droid.UI.Setting
                     _credentialsSubscription.Dispose();
                 if (_errorSubscription != null)
                     _errorSubscription.Dispose();
+                if (_confirmSubscription != null)
+                    _confirmSubscription.Dispose();
+                if (_progressSubscription != null)
+                    _progressSubscription.Dispose();
             }
 
             base.Dispose(disposing);
