@@ -55,6 +55,21 @@ namespace ObvaTec.Droid.UI.Setting
 
             base.OnResume();
         }
+
+        protected override void OnDestroy()
+        {
+            if (_errorInteractionSubscription != null)
+            {
+                _errorInteractionSubscription.Dispose();
+                _errorInteractionSubscription = null;
+            }
+            if (_progressInteractionSubscription != null)
+            {
+                _progressInteractionSubscription.Dispose();
+                _progressInteractionSubscription = null;
+            }
+            base.OnDestroy();
+        }
         
 
         #endregion Activity Override Methods
