@@ -106,6 +106,8 @@ namespace ObvaTec.Droid.UI.Setting
             {
                 if (_errorSubscription != null)
                     _errorSubscription.Dispose();
+                if (_confirmSubscription != null)
+                    _confirmSubscription.Dispose();
             }
 
             base.Dispose(disposing);
