@@ -111,7 +111,7 @@ namespace ObvaTec.Droid.UI.Utils
         {
             IMvxAndroidCurrentTopActivity androidCurrentTopActivity = Mvx.Resolve<IMvxAndroidCurrentTopActivity>();
 
-            if (_progressDialog == null)
+            if (_progressDialog == null || !_progressDialog.IsShowing)
             {
                 _progressDialog = new ApolloProgressDialog(androidCurrentTopActivity.Activity, title, "Cancel".Local(), cancelAction, progress, maxProgress);
 
