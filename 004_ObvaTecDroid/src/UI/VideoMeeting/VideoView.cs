@@ -99,6 +99,7 @@ namespace ObvaTec.Droid.UI.VideoMeeting
 
                     _formShareContainer.Visibility = ViewStates.Visible;
                     PrepareFormSharing();
+                    _videoFormSharing.OnResume();
                     _videoFormSharing.LoadUrl(url);
                 }
             });
@@ -122,6 +123,7 @@ namespace ObvaTec.Droid.UI.VideoMeeting
                 _formShareContainer.Visibility = ViewStates.Gone;
                 _videoFormSharing.LoadUrl("about:blank");
                 _videoFormSharing.OnPause();
+                _openFormSharingCalled = false;
             });
         }
         private void ShowFormSharing()
@@ -169,6 +171,23 @@ namespace ObvaTec.Droid.UI.VideoMeeting
                 _videoLayout.AddView(_formShareContainer);
             }
             if (_localMediaStarted) VideoMeetingApp.Instance.ResumeLocalVideo();
+        }
+        protected override void OnDestroy()
+        {
+            if (_videoMeetingApp != null)
+            {
+                _videoMeetingApp.LeaveMeetingCallback -= LeaveMeeting;
+                _videoMeetingApp.OpenFormSharingCallback -= OpenFormSharing;
+                _videoMeetingApp.CloseFormSharingCallback -= CloseFormSharing;
+                _videoMeetingApp.ShowFormSharingCallback -= ShowFormSharing;
+                _videoMeetingApp.HideFormSharingCallback -= HideFormSharing;
+            }
+            if (_formShareContainer != null)
+            {
+                if (_videoFormSharing != null) _formShareContainer.RemoveView(_videoFormSharing);
+                if (_formShareContainer.Context == this) _formShareContainer = null;
+            }
+            base.OnDestroy();
         }
 
         public override bool OnTouchEvent(MotionEvent e)
