@@ -110,6 +110,8 @@ namespace ObvaTec.Droid.UI.Web
             {
                 if (null == data)
                 {
+                    if (null != mUploadMessage) mUploadMessage.OnReceiveValue(null);
+                    mUploadMessage = null;
                     return;
                 }
                 if (requestCode == FILECHOOSER_RESULTCODE)
