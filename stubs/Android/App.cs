@@ -317,6 +317,10 @@ namespace Android.App
 			new RunningAppProcessInfo { ProcessName = ActivityHost.PackageName, Pid = Process.MyPid(), Importance = ActivityHost.Top?.State == ActivityState.Resumed ? Importance.Foreground : Importance.Background }
 		};
 		public class RunningAppProcessInfo : Java.Lang.Object { public Importance Importance { get; set; } public string ProcessName { get; set; } public int Pid { get; set; } }
+		// The app's services that the host holds started.
+		public virtual IList<RunningServiceInfo> GetRunningServices(int maxNum) =>
+			ActivityHost.Services.Take(maxNum).Select(s => new RunningServiceInfo { Service = new Content.ComponentName(ActivityHost.PackageName, s.GetType().FullName) }).ToList();
+		public class RunningServiceInfo : Java.Lang.Object { public Content.ComponentName Service { get; set; } }
 		public class MemoryInfo : Java.Lang.Object { public long AvailMem { get; set; } = 1L << 30; public long TotalMem { get; set; } = 2L << 30; public bool LowMemory { get; set; } }
 		public virtual void GetMemoryInfo(MemoryInfo outInfo) { }
 		public virtual int MemoryClass => 256;

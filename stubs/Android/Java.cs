@@ -124,6 +124,14 @@ namespace Java.Lang
 		public static long NanoTime() => DateTime.UtcNow.Ticks * 100;
 		public static string GetProperty(string key) => key == "line.separator" ? System.Environment.NewLine : null;
 	}
+
+	// A .NET type seen as its Java class: the name is the one a ComponentName made from the type holds.
+	public sealed class Class : Object
+	{
+		Class(System.Type type) { Name = type.FullName; }
+		public static Class FromType(System.Type type) => new Class(type);
+		public string Name { get; }
+	}
 }
 
 namespace Java.IO

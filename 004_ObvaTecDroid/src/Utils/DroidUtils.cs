@@ -166,8 +166,7 @@ namespace ObvaTec.Droid.Utils
         public static bool ServiceRunning(System.Type serviceType)
         {
             var context = Mvx.GetSingleton<IMvxAndroidGlobals>().ApplicationContext;
-            var runningAppProcesses = ((ActivityManager)context.GetSystemService(Context.ActivityService)).RunningAppProcesses;
-            return runningAppProcesses.Any(x => x.GetType() == serviceType);
+            return ((ActivityManager)context.GetSystemService(Context.ActivityService)).GetRunningServices(int.MaxValue).Any(x => x.Service.ClassName == Java.Lang.Class.FromType(serviceType).Name);
         }
 
         public static bool KillProcess(string name)
@@ -256,8 +255,8 @@ namespace ObvaTec.Droid.Utils
                 {
                     if (mp != null && mp.IsPlaying)
                     {
-                        mp.Reset();
                         mp.Stop();
+                        mp.Reset();
                         mp.Release();
                     }
                 }
@@ -291,7 +290,7 @@ namespace ObvaTec.Droid.Utils
                 var context = Mvx.GetSingleton<IMvxAndroidGlobals>().ApplicationContext;
                 var connectivity = (ConnectivityManager)context.GetSystemService(Context.ConnectivityService);
                 //Check for wi-fi connection
-                if (connectivity.GetNetworkInfo(ConnectivityType.Wifi) != null)
+                if (connectivity.GetNetworkInfo(ConnectivityType.Wifi) != null && connectivity.GetNetworkInfo(ConnectivityType.Wifi).IsConnected)
                 {
                     WifiInfo wifiInfo = ((WifiManager)context.GetSystemService(Context.WifiService)).ConnectionInfo;
                     if (wifiInfo != null)
@@ -335,7 +334,10 @@ namespace ObvaTec.Droid.Utils
             if (!string.IsNullOrEmpty(name))
             {
                 var resourceId = context.Resources.GetIdentifier(name, "drawable", context.PackageName);
-                return context.Resources.GetDrawable(resourceId);
+                if (resourceId != 0)
+                {
+                    return context.Resources.GetDrawable(resourceId);
+                }
             }
 
             return context.Resources.GetDrawable(Resource.Drawable.default_actor);
