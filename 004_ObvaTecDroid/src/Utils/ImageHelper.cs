@@ -51,7 +51,7 @@ namespace ObvaTec.Droid.Utils
 
             try
             {
-                bitmap = Bitmap.CreateBitmap(drawable.IntrinsicWidth, drawable.IntrinsicHeight, Bitmap.Config.Argb8888);
+                bitmap = Bitmap.CreateBitmap(System.Math.Max(1, drawable.IntrinsicWidth), System.Math.Max(1, drawable.IntrinsicHeight), Bitmap.Config.Argb8888);
                 Canvas canvas = new Canvas(bitmap);
                 drawable.SetBounds(0, 0, canvas.Width, canvas.Height);
                 drawable.Draw(canvas);
