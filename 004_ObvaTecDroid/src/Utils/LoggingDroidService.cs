@@ -33,6 +33,7 @@ namespace ObvaTec.Droid.Utils
         /// lines and flags are discarded instead of written.
         /// </summary>
         private bool _reading;
+        private readonly object _logLock = new object();
 
         public void StartLogging()
         {
@@ -50,20 +51,26 @@ namespace ObvaTec.Droid.Utils
                     _logWriter = new StreamWriter(logLocation, true);
                     // Lines from stdout and stderr go to the same writer and are flushed one by
                     // one, so a later ReadLog sees everything written so far.
-                    Exec(new[] { "/system/bin/logcat", "*:W -v long" }, (o, e) =>
+                    Exec(new[] { "/system/bin/logcat", "*:W", "-v", "long" }, (o, e) =>
                     {
-                        if (!_reading)
+                        lock (_logLock)
                         {
-                            _logWriter.WriteLine(e.Data);
-                            _logWriter.Flush();
+                            if (!_reading)
+                            {
+                                _logWriter.WriteLine(e.Data);
+                                _logWriter.Flush();
+                            }
                         }
                     },
                     (o, e) =>
                     {
-                        if (!_reading)
+                        lock (_logLock)
                         {
-                            _logWriter.WriteLine(e.Data);
-                            _logWriter.Flush();
+                            if (!_reading)
+                            {
+                                _logWriter.WriteLine(e.Data);
+                                _logWriter.Flush();
+                            }
                         }
                     });
                 }
@@ -79,18 +86,23 @@ namespace ObvaTec.Droid.Utils
         {
             var logLocation = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + FileLogLocation;
             string result = string.Empty;
+            StreamReader l_reader = null;
+            bool l_writerClosed = false;
             try
             {
                 // Closing flushes the writer and releases the file before it is opened for
                 // reading.
-                _logWriter.Close();
-                _reading = true;
-                StreamReader l_reader = new StreamReader(logLocation);
+                lock (_logLock)
+                {
+                    _logWriter.Close();
+                    l_writerClosed = true;
+                    _reading = true;
+                }
+                l_reader = new StreamReader(logLocation);
                 string l_line = l_reader.ReadLine();
 
-                // Reading stops at the first empty line or at end of file, so lines after a blank
-                // one are not returned.
-                while (!string.IsNullOrEmpty(l_line))
+                // Reading continues to end of file, so lines after a blank one are returned too.
+                while (l_line != null)
                 {
                     result += l_line + Environment.NewLine;
                     l_line = l_reader.ReadLine();
@@ -99,12 +111,35 @@ namespace ObvaTec.Droid.Utils
                 l_reader.Close();
                 // Reopened without append, so the file is truncated and capture continues into an
                 // empty log after each read.
-                _logWriter = new StreamWriter(logLocation);
-                _reading = false;
+                lock (_logLock)
+                {
+                    _logWriter = new StreamWriter(logLocation);
+                    l_writerClosed = false;
+                    _reading = false;
+                }
             }
             catch (Exception ex)
             {
                 Mvx.Trace("Error when read log file {0}", ex.Message);
+            }
+            finally
+            {
+                if (l_reader != null) l_reader.Close();
+                if (l_writerClosed)
+                {
+                    lock (_logLock)
+                    {
+                        try
+                        {
+                            _logWriter = new StreamWriter(logLocation, true);
+                            _reading = false;
+                        }
+                        catch (Exception ex)
+                        {
+                            Mvx.Trace("Error when write log file {0}", ex.Message);
+                        }
+                    }
+                }
             }
 
             return result;
@@ -114,10 +149,11 @@ namespace ObvaTec.Droid.Utils
         {
             var flagLocation = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + FileFlagLocation;
             Dictionary<string, string> result = new Dictionary<string, string>();
+            StreamReader l_readerFlags = null;
             try
             {
                 _reading = true;
-                StreamReader l_readerFlags = new StreamReader(flagLocation);
+                l_readerFlags = new StreamReader(flagLocation);
                 string l_line = l_readerFlags.ReadLine();
 
                 while (!string.IsNullOrEmpty(l_line))
@@ -136,6 +172,11 @@ namespace ObvaTec.Droid.Utils
             catch (Exception ex)
             {
                 Mvx.Trace("Error when read flag file {0}", ex.Message);
+            }
+            finally
+            {
+                if (l_readerFlags != null) l_readerFlags.Close();
+                _reading = false;
             }
 
             return result;
@@ -203,8 +244,8 @@ namespace ObvaTec.Droid.Utils
 
         private static int Exec(string[] command, EventHandler<DataReceivedEventArgs> stdout, EventHandler<DataReceivedEventArgs> stderr)
         {
-            // Every argument after the program is quoted and joined: { "/system/bin/logcat", "*:W
-            // -v long" } gives the argument string "\"*:W -v long\"".
+            // Every argument after the program is quoted and joined: { "/system/bin/logcat", "*:W",
+            // "-v", "long" } gives the argument string "\"*:W\" \"-v\" \"long\"".
             var info = new ProcessStartInfo(command[0], '"' + string.Join("\" \"", command.Skip(1)) + '"')
             {
                 RedirectStandardOutput = true,
