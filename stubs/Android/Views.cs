@@ -324,6 +324,10 @@ namespace Android.Views
 		public event EventHandler<ChildViewAddedEventArgs> ChildViewAdded;
 		public event EventHandler<ChildViewRemovedEventArgs> ChildViewRemoved;
 		public virtual bool DescendantFocusability { get; set; }
+		public void OffsetDescendantRectToMyCoords(View descendant, Graphics.Rect rect)
+		{
+			for (var v = descendant; v != null && v != this; v = v.Parent as View) rect.Offset(v.Left - v.ScrollX, v.Top - v.ScrollY);
+		}
 
 		public virtual void AddView(View child) => AddView(child, -1);
 		public virtual void AddView(View child, int index) => AddView(child, index, child.LayoutParameters ?? GenerateDefaultLayoutParams());

@@ -150,16 +150,18 @@ namespace ObvaTec.Droid.Utils
         public static void ScrollTo(this ScrollView scrollView, View toScrollTo, int increment = 0)
         {
             Rect rect = new Rect();
-            // The top of the visible rect plus increment becomes the vertical scroll position, and
-            // its left edge becomes the horizontal one.
-            toScrollTo.GetLocalVisibleRect(rect);
+            // The top of the child's rect in the scroll view's coordinates plus increment becomes
+            // the vertical scroll position, and its left edge becomes the horizontal one.
+            toScrollTo.GetDrawingRect(rect);
+            scrollView.OffsetDescendantRectToMyCoords(toScrollTo, rect);
             scrollView.ScrollTo(rect.Left, rect.Top + increment);
         }
 
         public static void SmoothScrollTo(this ScrollView scrollView, View toScrollTo, int increment = 0)
         {
             Rect rect = new Rect();
-            toScrollTo.GetLocalVisibleRect(rect);
+            toScrollTo.GetDrawingRect(rect);
+            scrollView.OffsetDescendantRectToMyCoords(toScrollTo, rect);
             scrollView.SmoothScrollTo(rect.Left, rect.Top + increment);
         }
 
@@ -169,7 +171,10 @@ namespace ObvaTec.Droid.Utils
             {
                 // A new HttpClient is created on each call. Any failure, including a bad url, is
                 // logged and null is returned.
-                return await new HttpClient().GetByteArrayAsync(url);
+                using (var client = new HttpClient())
+                {
+                    return await client.GetByteArrayAsync(url);
+                }
             }
             catch (Exception ex)
             {
