@@ -13,7 +13,7 @@ namespace ObvaTec.Droid.ValueConverters
         protected override void SetValueImpl(object target, object value)
         {
             var textView = (EditText)target;   
-            textView.Hint = value.ToString();
+            textView.Hint = value == null ? null : value.ToString();
         }
 
         public override Type TargetType
