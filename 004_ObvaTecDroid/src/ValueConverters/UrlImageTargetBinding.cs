@@ -15,7 +15,7 @@ namespace ObvaTec.Droid.ValueConverters
             var image = (MvxImageViewBase64)target;
             if (image != null)
             {
-                image.Url = value.ToString();
+                image.Url = value == null ? null : value.ToString();
             }
         }
 
