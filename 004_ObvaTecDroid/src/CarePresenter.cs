@@ -111,11 +111,11 @@ namespace ObvaTec.Droid
                 {
                     var str = msg.MessageText;
                     vm.CurMessage = msg;
-                    if (msg.MessageText.Length > 60)
+                    if (msg.MessageText?.Length > 60)
                     {
                         str = msg.MessageText.Substring(0, 60) + "...";
                     }
-                    AlertView.ShowYesNo(msg.Sender, str, "Read".Local(), "Cancel".Local(), () => vm.ShowCurrentMessage(),
+                    AlertView.ShowYesNo(msg.Sender, str, "Read".Local(), "Cancel".Local(), () => { vm.CurMessage = msg; vm.ShowCurrentMessage(); },
                         () => { });
                 }
                 vm.Messages = null;
@@ -216,7 +216,7 @@ namespace ObvaTec.Droid
                     if (act != null)
                     {
                         act.Finish();
-                        global::ObvaTec.Common.App.CallServiceInstance = _activities.FirstOrDefault();
+                        global::ObvaTec.Common.App.CallServiceInstance = _activities.LastOrDefault(x => x != activity);
                     }
 
                     return;

@@ -87,6 +87,10 @@ namespace ObvaTec.Tests.Forms
 			{
 				SignedInAsNurse(device);
 				Open<EDBMIFormView>(CareModuleType.BMI);
+				// a screen opened over the form and closed again leaves one answer to each Save
+				ActivityHost.Launch(typeof(TimerActivity), new Android.Content.Intent(ActivityHost.Application, typeof(TimerActivity)));
+				ActivityHost.Back();
+				Device.Wait<EDBMIFormView>();
 				Assert.Equal("165", Device.Text("txtHeight"));
 				Device.Type("txtHeight", "400");
 				Device.Tap("btnSave");
@@ -103,6 +107,9 @@ namespace ObvaTec.Tests.Forms
 				Assert.False(Device.View<EditText>("txtHeight").Enabled);
 				Device.Tap("btnSave");
 				Assert.True(Device.View<EditText>("txtHeight").Enabled);
+				Device.Tap("btnSave");
+				Assert.Equal("The data was sent", Result());
+				Assert.Equal(2, device.Server.State.UploadsOf("saveBmi").Count);
 			}
 		}
 
@@ -255,6 +262,8 @@ namespace ObvaTec.Tests.Forms
 				Assert.Contains("score 3, red", text);
 				Assert.Equal(MvxColors.Red.ToAndroidColor(), color);
 				Assert.Equal(3, (int)Uploaded(device, "saveChange")["physical_activity"]);
+				// the follow-up questions left hidden go unanswered
+				Assert.Null((int?)Uploaded(device, "saveChange")["does_citizen_take_alternative_medicine"]);
 			}
 		}
 

@@ -349,7 +349,7 @@ namespace ObvaTec.Common.ViewModels
         {
             get
             {
-                return new MvxCommand(()=> Mvx.GetSingleton<IWebCareService>().ShowWebPage(string.Format("{0}/licenseAgreement.htm", Mvx.GetSingleton<IAppSettings>().DomainUrl), "LicenseAgreement".Local()));
+                return new MvxCommand(()=> Mvx.GetSingleton<IWebCareService>().ShowWebPage(string.Format("{0}licenseAgreement.htm", Mvx.GetSingleton<IAppSettings>().DomainUrl), "LicenseAgreement".Local()));
             }
         }
 
@@ -359,7 +359,7 @@ namespace ObvaTec.Common.ViewModels
             string output = string.Empty;
             foreach (var item in flags)
             {
-                output += (item.Key +" "+ item.Value);
+                output += (item.Key +" "+ item.Value + Environment.NewLine);
             }
             return output;
         }

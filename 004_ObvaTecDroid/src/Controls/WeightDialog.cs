@@ -79,6 +79,7 @@ namespace ObvaTec.Droid.Controls
             _okButton.Enabled = false;
 
             _weightEditText.TextChanged += (sender, args) => { ActivateOkButton(); };
+            ActivateOkButton();
 
             Window.SetSoftInputMode(SoftInput.StateAlwaysHidden);
 
@@ -103,7 +104,7 @@ namespace ObvaTec.Droid.Controls
                     var keyEvent = new KeyEvent(eventTime, eventTime, KeyEventActions.Down, e.PrimaryCode, 0, 0, 0, 0, KeyEventFlags.SoftKeyboard | KeyEventFlags.KeepTouchMode);
                     DispatchKeyEvent(keyEvent);
                 }
-                else
+                else if (IsWeightValid)
                 {
                     AcceptDialog(null, null);
                 }

@@ -12,21 +12,31 @@ namespace ObvaTec.Common.Services.NetServices
         {
             var appSettings = Mvx.GetSingleton<IAppSettings>();
             var baseUrl = appSettings.DomainUrl;
-            string url = String.Format(@"{0}/version.txt", baseUrl);
+            string url = String.Format(@"{0}version.txt", baseUrl);
 
             var request = BuildPostRequest(string.Empty);
             var client = BuildClient(url);
             client.ExecuteAsync(request, response =>
                 {
-                    var jobject = JObject.Parse(response.Content);
-                    var revisionTime = DateTime.Parse(jobject["revision_commit_time"].ToString());
+                    ServerInfo info = null;
+                    try
+                    {
+                        var jobject = JObject.Parse(response.Content);
+                        var revisionTime = DateTime.Parse(jobject["revision_commit_time"].ToString());
 
-                    callback(new ServerInfo
-                        {
-                            Branch = jobject["branch"].ToString(),
-                            ShaServerCommit = jobject["SHA"].ToString(),
-                            RevisionCommitTime = revisionTime,
-                        });
+                        info = new ServerInfo
+                            {
+                                Branch = jobject["branch"].ToString(),
+                                ShaServerCommit = jobject["SHA"].ToString(),
+                                RevisionCommitTime = revisionTime,
+                            };
+                    }
+                    catch (Exception)
+                    {
+                        return;
+                    }
+
+                    callback(info);
                 });
         }
     }
