@@ -205,9 +205,9 @@ namespace ObvaTec.Common.ViewModels
                             _webCareService.ShowWebPage( AppSettings.MyActivitiesWebForUser (_currentUserId), "MyActivities".Local());   
                         });
                 }
-            }, succes=> {
+            }, error=> {
                 IInsightsService insightsService = Cirrious.CrossCore.Mvx.GetSingleton<IInsightsService> ();
-                insightsService.ReportError (new System.Exception (succes));
+                insightsService.ReportError (new System.Exception (error));
             });
         }
 
