@@ -422,13 +422,12 @@ namespace ObvaTec.Common.ViewModels
                     return;
                 }
 
-                var ls = login;
-                if (ls.CurrentState.IsErrorState())
+                if (login.CurrentState.IsErrorState())
                 {
                     responseSent = true;
                     CareSamlLogin = null;
-                    var sError = LookupErrorMessage(ls.CurrentState);
-                    if (ls.CurrentState == CareSamlLoginState.ErrorNotAuthorised)
+                    var sError = LookupErrorMessage(login.CurrentState);
+                    if (login.CurrentState == CareSamlLoginState.ErrorNotAuthorised)
                     {
                         error.Invoke(new UnauthorizedAccessException(sError));
                     }
@@ -443,12 +442,12 @@ namespace ObvaTec.Common.ViewModels
                     }
                 }
 
-                if (ls.CurrentState == CareSamlLoginState.Authorised)
+                if (login.CurrentState == CareSamlLoginState.Authorised)
                 {
                     responseSent = true;
                     CareSamlLogin = null;
 
-                    success.Invoke(parameters, ls.CookieHeader);
+                    success.Invoke(parameters, login.CookieHeader);
                 }
             };
 
