@@ -17,17 +17,23 @@ namespace ObvaTec.Tests.Droid
 {
 	public class RestCookieTests
 	{
-		[Fact]
-		public void StoredCookieHeaderGoesOnEveryRestRequest()
+		/// <summary>The REST helper and what it needs, registered as Setup.InitializeFirstChance does.</summary>
+		private static IRestHelper Registered(out AppSettings settings)
 		{
 			MvxSimpleIoCContainer.Reset();
 			ActivityHost.Reset();
-			var settings = new AppSettings(new DroidStorage(ActivityHost.Application), new SecurityService());
-			// registered as Setup.InitializeFirstChance does
+			settings = new AppSettings(new DroidStorage(ActivityHost.Application), new SecurityService());
 			Mvx.RegisterSingleton<ICookieInserter>(new CookieInserter(settings));
 			Mvx.RegisterSingleton<IJsonSerializer>(new NewtonsoftJsonSerializer());
 			Mvx.RegisterSingleton<IRestHelper>(new RestHelper());
-			var rest = Mvx.Resolve<IRestHelper>();
+			return Mvx.Resolve<IRestHelper>();
+		}
+
+		[Fact]
+		public void StoredCookieHeaderGoesOnEveryRestRequest()
+		{
+			AppSettings settings;
+			var rest = Registered(out settings);
 
 			var port = FreePort();
 			var site = "http://127.0.0.1:" + port + "/";
@@ -51,11 +57,8 @@ namespace ObvaTec.Tests.Droid
 		[Fact]
 		public void ASiteOutOfReachStillAnswersTheCaller()
 		{
-			MvxSimpleIoCContainer.Reset();
-			ActivityHost.Reset();
-			Mvx.RegisterSingleton<ICookieInserter>(new CookieInserter(new AppSettings(new DroidStorage(ActivityHost.Application), new SecurityService())));
-			Mvx.RegisterSingleton<IJsonSerializer>(new NewtonsoftJsonSerializer());
-			var rest = new RestHelper();
+			AppSettings settings;
+			var rest = Registered(out settings);
 
 			// nothing listens on the port: the response has no body
 			Call(rest.BuildClient("http://127.0.0.1:" + FreePort() + "/"), rest.BuildRequest("site/LoggedInUser"));
