@@ -104,11 +104,15 @@ namespace CareSite
 			lock (this) Uploads.Add(new Upload { Kind = kind, Path = path, UserId = user?.Id, Data = data, At = DateTime.Now });
 		}
 
-		/// <summary>"today 10:00", "today+1 09:00" or "now+5" (minutes) in the seed: a date relative to the server's start.</summary>
+		/// <summary>"today 10:00", "today+1 09:00" or "now+5" (minutes) in the seed: a date relative to the server's start.
+		/// A "now" time past midnight is kept at today's last second, so today's events stay today late in the evening.</summary>
 		static string ResolveToday(string value)
 		{
 			if (value.StartsWith("now"))
-				return DateTime.Now.AddMinutes(value.Length > 3 ? int.Parse(value.Substring(3)) : 0).ToString("yyyy-MM-dd HH:mm:ss");
+			{
+				var at = DateTime.Now.AddMinutes(value.Length > 3 ? int.Parse(value.Substring(3)) : 0);
+				return (at.Date > DateTime.Today ? DateTime.Today.AddDays(1).AddSeconds(-1) : at).ToString("yyyy-MM-dd HH:mm:ss");
+			}
 			var parts = value.Split(' ');
 			var days = parts[0].Length > 5 ? int.Parse(parts[0].Substring(5)) : 0;
 			var time = parts.Length > 1 ? TimeSpan.Parse(parts[1]) : TimeSpan.Zero;

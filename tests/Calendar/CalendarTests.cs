@@ -169,7 +169,7 @@ namespace ObvaTec.Tests.Calendar
 				// The message alarm rings 30 s after the sync, the seed's pills two minutes after the site started.
 				foreach (var receiver in new[] { typeof(ObvaTec.Droid.Receivers.MessageReceiver), typeof(ObvaTec.Droid.Receivers.ReminderReceiver) })
 					ActivityHost.FireAlarm(ActivityHost.Alarms.Single(a => a.Operation.Intent.Component.ClassName == receiver.FullName
-						&& a.TriggerAt < DateTimeOffset.Now.AddMinutes(3)));
+						&& a.TriggerAt < DateTimeOffset.Now.AddMinutes(3) && a.Operation.Intent.GetIntExtra("reminder_event_uid", 3) == 3));
 				Device.Wait<ReminderActivity>();
 				Assert.Equal("Take your pills", ActivityHost.Top.FindViewById<TextView>(Resource.Id.summaryTextView).Text);
 				var prompt = ActivityHost.Dialogs.Last(d => d.IsShowing);
