@@ -60,7 +60,7 @@ namespace ObvaTec.Tests.BluetoothDroid
 			Assert.Equal(BluetoothServiceState.Connecting, Next(states));
 			Assert.Equal(BluetoothServiceState.Connected, Next(states));
 			var first = Next(records);
-			Assert.Equal(new DateTime(14, 3, 21, 9, 30, 0), first.MeasurementDate);
+			Assert.Equal(new DateTime(2014, 3, 21, 9, 30, 0), first.MeasurementDate);
 			Assert.Equal(9.99f, first.BloodSugar);
 			Assert.Equal(9.99f, Next(records).BloodSugar);
 			Assert.Equal(BluetoothServiceState.None, Next(states));

@@ -73,14 +73,14 @@ namespace ObvaTec.Tests.BluetoothPlugin
 		public void MyGlucoHealthRecordGivesDateAndBloodSugarInMmolPerLitre()
 		{
 			var parser = new MyGlucoHealthResponseParser();
-			// five header bytes, then year 14, March 21st, 20 degrees, 180 mg/dl, 09:30, and two trailing bytes
+			// five header bytes, then year 14 (2014), March 21st, 20 degrees, 180 mg/dl, 09:30, and two trailing bytes
 			var frame = new byte[] { 0x80, 0, 0, 0, 0, 28, 117, 80, 180, 2, 94, 0, 0 };
 
 			var waiting = parser.ParseDeviceResponse(frame.Take(7).ToArray());
 			var record = parser.ParseDeviceResponse(frame.Skip(7).ToArray());
 
 			Assert.Equal(DateTime.MinValue, waiting.MeasurementDate);
-			Assert.Equal(new DateTime(14, 3, 21, 9, 30, 0), record.MeasurementDate);
+			Assert.Equal(new DateTime(2014, 3, 21, 9, 30, 0), record.MeasurementDate);
 			Assert.Equal(9.99f, record.BloodSugar);
 		}
 

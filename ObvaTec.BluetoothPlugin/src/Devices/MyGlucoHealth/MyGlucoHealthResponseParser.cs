@@ -28,7 +28,7 @@ namespace ObvaTec.BluetoothPlugin.Devices.MyGlucoHealth
 
             var meterRecrod = new MyGlucoHealthRecord
                 {
-                    MeasurementDate = new DateTime(record.Year, record.Mon, record.Day, record.Hour, record.Min, 0),
+                    MeasurementDate = new DateTime(2000 + record.Year, record.Mon, record.Day, record.Hour, record.Min, 0),
                     BloodSugar = ConvertFromMgDLToMmolL(record.Result),
                 };
             return meterRecrod;
