@@ -101,6 +101,9 @@ namespace ObvaTec.Tests.Start
 				SignedIn(device, "anna", "anna123");
 				// the site's wizard ("Daily check") joins the list when the first sync brings it
 				Device.Settle(() => Device.Rows("modulemenuList").Contains("Daily check"));
+				// the first sync also sends the device's stats for the user
+				Device.Settle(() => device.Server.State.UploadsOf("MobileAppVersion").Any());
+				Assert.Equal(101, (int)device.Server.State.UploadsOf("MobileAppVersion").Single().Data["userid"]);
 				Assert.Equal(new[]
 				{
 					"Web portal", "My activities", "Calendar", "Results", "Messages", "Audio",

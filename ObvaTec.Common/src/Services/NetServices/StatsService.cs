@@ -10,7 +10,7 @@ namespace ObvaTec.Common.Services.NetServices
     {
         public void RegisterMainStats(string url, MobileStats stats, Action<bool, MobileStatsResults> callback )
         {
-            var request = BuildPostRequest(url);
+            var request = BuildPostRequest(url, "", stats);
             var client = BuildClient(url);
             client.ExecuteAsync(request, response => HandleResponse(callback, response));
         }
