@@ -319,7 +319,12 @@ namespace ObvaTec.Tests.Forms
 				Answer(2, 0);
 				Answer(3, 1);
 				Assert.Equal(Android.Views.ViewStates.Visible, Flat(ActivityHost.Top.Window.DecorView).OfType<AdapterView>().ElementAt(4).Visibility);
-				for (var q = 4; q < 8; q++)
+				Answer(4, 0);
+				// a screen opened over the form and closed again keeps the shown follow-up's answer
+				ActivityHost.Launch(typeof(TimerActivity), new Android.Content.Intent(ActivityHost.Application, typeof(TimerActivity)));
+				ActivityHost.Back();
+				Device.Wait<EDNutritionSchemaView>();
+				for (var q = 5; q < 8; q++)
 					Answer(q, 0);
 				Device.Tap("btnSubmitForm");
 				Assert.Contains("score 2, yellow", Result());

@@ -41,6 +41,7 @@ namespace ObvaTec.Common.ViewModels
         private bool _enabledControls = true;
         private string _buttonActionText = "sendStr".Local();
         private List<string> _optionalFields = new List<string>();
+        private bool _optionalFieldsFilled;
 
         public abstract IAutoFormModel AutoFormModel { get; set; }
         public IChangeVisibilityInteraction ChangeVisibilityInteraction { get { return _changeVisibilityInteraction; } }
@@ -154,7 +155,11 @@ namespace ObvaTec.Common.ViewModels
             {
                 return new MvxCommand(() =>
                 {
-                    _optionalFields.AddRange(FillOptionalFields());
+                    if (!_optionalFieldsFilled)
+                    {
+                        _optionalFieldsFilled = true;
+                        _optionalFields.AddRange(FillOptionalFields());
+                    }
                 });
             }
         }
@@ -246,7 +251,7 @@ namespace ObvaTec.Common.ViewModels
                 }
                 else
                 {
-                    if (_optionalFields.Contains(attr.FieldsToDoVisible))
+                    if (!_optionalFields.Contains(attr.FieldsToDoVisible))
                     {
                         _optionalFields.AddRange(attr.FieldsToDoVisible);
                     }
@@ -298,7 +303,8 @@ namespace ObvaTec.Common.ViewModels
             {
                 var propertyInfoNothinOption = AutoFormModel.GetType().GetRuntimeProperties()
                 .Where(x => x.GetCustomAttributes(typeof(AutoFormMultiAnswerAttribute), true).Any())
-                .FirstOrDefault(x => x.GetCustomAttribute<AutoFormMultiAnswerAttribute>().UnSelectOption);
+                .FirstOrDefault(x => x.GetCustomAttribute<AutoFormMultiAnswerAttribute>().UnSelectOption
+                                && x.GetCustomAttribute<AutoFormMultiAnswerAttribute>().MultiSelectAnswerGroup == attribute.MultiSelectAnswerGroup);
 
 
                 if (propertyInfoNothinOption != null)
@@ -325,7 +331,8 @@ namespace ObvaTec.Common.ViewModels
         private void UnSelectOptions(string groupMultiSelectGroup, int nothingIndex)
         {
             var multiSelectFiedls = AutoFormModel.GetType().GetRuntimeProperties()
-                .Where(x => x.GetCustomAttributes(typeof(AutoFormMultiAnswerAttribute), true).Any());
+                .Where(x => x.GetCustomAttributes(typeof(AutoFormMultiAnswerAttribute), true).Any()
+                            && x.GetCustomAttribute<AutoFormMultiAnswerAttribute>().MultiSelectAnswerGroup == groupMultiSelectGroup);
 
             foreach (var field in multiSelectFiedls)
             {
