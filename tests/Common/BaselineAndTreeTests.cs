@@ -17,7 +17,7 @@ namespace ObvaTec.Tests.Common
 		[Fact]
 		public void BaselineScoresBecomeFormAnswersAndEmptyOrInvalidOnesStayUnanswered()
 		{
-			var baseline = new UserBaseline { Appetite = "2", Mood = "", Memory = "n/a", Pain = "-1", Weight = null, Fall = " 0 " };
+			var baseline = new UserBaseline { Appetite = "2", Mood = "", Memory = "n/a", Pain = "-1", Weight = null, Fall = " 0 ", HowDoesTheHomeLook = "1", HomeLook_Comment = "Dishes piled up" };
 
 			var form = baseline.ToChangeSchema();
 
@@ -27,6 +27,7 @@ namespace ObvaTec.Tests.Common
 			Assert.Null(form.Memory);
 			Assert.Null(form.Pain);
 			Assert.Null(form.Weight);
+			Assert.Equal("Dishes piled up", form.HowDoesTheHomeLookComment);
 			baseline.SetChangeSchemaBaseLine(form);
 			Assert.Equal("2", baseline.Appetite);
 		}

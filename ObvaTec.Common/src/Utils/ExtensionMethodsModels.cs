@@ -58,7 +58,7 @@ namespace ObvaTec.Common.Utils
                 MoodComment = userBaseLine.Mood_Comment,
                 MemoryComment = userBaseLine.Memory_Comment,
                 SleepDisorderComment = userBaseLine.SleepDisorder_Comment,
-                HowDoesTheHomeLookComment = userBaseLine.HowDoesTheHomeLook,
+                HowDoesTheHomeLookComment = userBaseLine.HomeLook_Comment,
                 WhatCitizenCanDoComment = userBaseLine.WhatCitizen_Comment,
                 GenerallyInitiativeOfCitizenComment = userBaseLine.GenerallyInitiative_Comment,
                 TheDegreeOfHygieneComment = userBaseLine.DegreeOfHygiene_Comment,
