@@ -30,11 +30,11 @@ namespace ObvaTec.Droid.ValueConverters
             button.Enabled = val;
             if(val)
             {
-                button.SetBackgroundColor(context.Resources.GetColor(2131165206));
+                button.SetBackgroundColor(context.Resources.GetColor(Resource.Color.yes_color));
             }
             else
             {
-                button.SetBackgroundColor(context.Resources.GetColor(2131165198));
+                button.SetBackgroundColor(context.Resources.GetColor(Resource.Color.lightgray_color));
             }
         }
     }

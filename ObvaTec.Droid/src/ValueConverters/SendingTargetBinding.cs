@@ -24,12 +24,12 @@ namespace ObvaTec.Droid.ValueConverters
             var context = Mvx.GetSingleton<IMvxAndroidGlobals>().ApplicationContext;
             if (val)
             {
-                button.SetBackgroundColor(context.Resources.GetColor(2131165198));
+                button.SetBackgroundColor(context.Resources.GetColor(Resource.Color.lightgray_color));
 				((TextView) button).Text = LanguageExtensions.Local("Waiting"); 
             }
             else
             {
-                button.SetBackgroundColor(context.Resources.GetColor(2131165206));
+                button.SetBackgroundColor(context.Resources.GetColor(Resource.Color.yes_color));
 				((TextView) button).Text = LanguageExtensions.Local("sendStr");
             }
         }
