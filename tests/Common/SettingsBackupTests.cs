@@ -28,7 +28,7 @@ namespace ObvaTec.Tests.Common
 			return storage;
 		}
 
-		private static ISecurityService PlainText()
+		internal static ISecurityService PlainText()
 		{
 			var security = Fake.Of<ISecurityService>();
 			Fake.Of(security).Answer = (method, args) => args[0];

@@ -20,6 +20,8 @@ using ObvaTec.Common.Services.Security;
 namespace ObvaTec.Common.Services.Repository {
     public static class CSVUtils {
         private const char SEPARATOR='|';
+        // a separator inside a stored text is written as this control character, and read back as the separator
+        private const char SEPARATOR_IN_TEXT='\u001F';
 	    private static object _generalLock = new object (); 
         private static Dictionary<Type, object> _lockedDictionary = new Dictionary<Type, object>();
 
@@ -106,7 +108,7 @@ namespace ObvaTec.Common.Services.Repository {
                         else if(realType==typeof(IMvxCommand))
                             info.SetMethod.Invoke(value,new object[]{null});
                         else
-                            info.SetMethod.Invoke (value, new object[]{ConvertUtils.ChangeType(splited[index],realType)});
+                            info.SetMethod.Invoke (value, new object[]{ConvertUtils.ChangeType(splited[index].Replace(SEPARATOR_IN_TEXT,SEPARATOR),realType)});
                     }
                     else
                         info.SetMethod.Invoke (value, new object[]{null});
@@ -194,7 +196,7 @@ namespace ObvaTec.Common.Services.Repository {
                         line+=SEPARATOR;
                     }
                     else
-                        line+= value.ToString ()+SEPARATOR;
+                        line+= value.ToString ().Replace(SEPARATOR,SEPARATOR_IN_TEXT)+SEPARATOR;
                 }
                 else
                 {
