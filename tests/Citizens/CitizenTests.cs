@@ -143,7 +143,7 @@ namespace ObvaTec.Tests.Citizens
 				Assert.Equal(new Color(255, 230, 128), ((ColorDrawable)Device.View<View>("header").Background).Color);
 				Assert.Equal(new[]
 				{
-					"BMI", "Chair-stand test", "Depression scale", "Early signs of illness", "Functional change", "Fall registration",
+					"BMI", "Chair-stand test", "Depression scale", "Early signs of illness", "Fall registration", "Functional change",
 					"My activities", "Nutrition screening", "Observation wheel", "Pain scale", "Results", "Take profile photo", "Vital signs (TOBS)"
 				}, Device.Rows("ed_modulelist"));
 

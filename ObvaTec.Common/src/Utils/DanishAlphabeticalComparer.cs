@@ -1,9 +1,10 @@
 /*
- * Orders strings by the UTF-16 code of their first character only, so "Zoo" precedes "apple";
- * empty strings throw.
+ * Orders strings letter by letter as the Danish alphabet does (da-DK), with Æ, Ø and Å after Z;
+ * case only breaks a tie.
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace ObvaTec.Common.Utils
 {
@@ -11,9 +12,7 @@ namespace ObvaTec.Common.Utils
     {
         public int Compare(string first, string second)
         {
-            var x = (int)first.ToCharArray()[0];
-            var y = (int)second.ToCharArray()[0];
-            return x.CompareTo(y);
+            return string.Compare(first, second, new CultureInfo("da-DK"), CompareOptions.None);
         }
     }
 }
