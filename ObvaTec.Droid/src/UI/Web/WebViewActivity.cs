@@ -127,7 +127,9 @@ namespace ObvaTec.Droid.UI.Web
             }
             public override void OnPermissionRequest(PermissionRequest request)
             {
-                ((Activity)WebViewActivity.Instance).RunOnUiThread(() => request.Grant(request.GetResources()));
+                System.Uri site;
+                var fromSite = System.Uri.TryCreate(Mvx.Resolve<IAppSettings>().DomainUrl, UriKind.Absolute, out site) && request.Origin.Host == site.Host;
+                ((Activity)WebViewActivity.Instance).RunOnUiThread(() => { if (fromSite) request.Grant(request.GetResources()); else request.Deny(); });
             }
         }   
 
