@@ -12,7 +12,7 @@ namespace ObvaTec.Common.Utils
     {
         public int Compare(string first, string second)
         {
-            return string.Compare(first, second, new CultureInfo("da-DK"), CompareOptions.None);
+            return string.Compare(first, second, CultureInfo.GetCultureInfo("da-DK"), CompareOptions.None);
         }
     }
 }
