@@ -33,7 +33,7 @@ namespace ObvaTec.Tests.Common
 		public void AStoredTextHoldingTheSeparatorIsReadBackWholeWithTheFieldsAfterIt()
 		{
 			CommonKit.Boot();
-			Mvx.RegisterSingleton<IMvxFileStore>(new MvxFileStore(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))));
+			Mvx.RegisterSingleton<IMvxFileStore>(new MvxFileStore(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName));
 			Mvx.RegisterSingleton(SettingsBackupTests.PlainText());
 			var messages = new DbList<Message>();
 			messages.Insert(new Message { Id = 7, MessageText = "Milk | bread", SenderId = 201 }, false);
